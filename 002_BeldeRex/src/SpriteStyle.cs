@@ -1,0 +1,26 @@
+namespace BeldeRex
+{
+    /// <summary>
+    /// The one-image styles cut a single picture into square pieces, so the picture's length along
+    /// the stated direction should be a whole multiple of its other side.
+    /// </summary>
+    public enum SpriteStyle
+    {
+        /// <summary>
+        /// there are multiple images and they are next to each other in horizontal order
+        /// </summary>
+        MultipleImagesHorizontal,
+        /// <summary>
+        /// there are multiple images and they are next to each other in vertical order
+        /// </summary>
+        MultipleImagesVertical,
+        /// <summary>
+        /// there is one image and it's divided into multiple square images next to each other in horizontal order
+        /// </summary>
+        OneImageHorizontal,
+        /// <summary>
+        /// there is one image and it's divided into multiple square images next to each other in vertical order
+        /// </summary>
+        OneImageVertical,
+    }
+}

@@ -1,0 +1,11 @@
+namespace BeldeRex.Controls {
+    /// <summary>
+    /// All, Left or Right.
+    /// </summary>
+    public enum OverflowControl
+    {
+        All,
+        Left,
+        Right
+    }
+}
