@@ -527,6 +527,17 @@ namespace BeldeRex.MLI
             }
         }
 
+        /// <summary>
+        /// Puts the language value into the format: "%value" stands for the value, "%colon" for a
+        /// colon and "%elipsis" for an elipsis.
+        /// </summary>
+        public string GetFormattedLanguageValue(string value, string format, params ReplaceRule[] replaceRules)
+        {
+            return format.Replace("%colon", Colon.ToString())
+                         .Replace("%elipsis", Elipsis.ToString())
+                         .Replace("%value", this[value, replaceRules]);
+        }
+
         public string GetEnumString<TEnum>(TEnum variable) where TEnum : System.Enum
         {
             System.Type type = typeof(TEnum);

@@ -194,8 +194,8 @@ namespace BeldeRex.Plugins
 
         private static bool IsWithinFolder(string basePath, string candidatePath)
         {
-            string root = Path.TrimEndingDirectorySeparator(Path.GetFullPath(basePath));
-            string full = Path.TrimEndingDirectorySeparator(Path.GetFullPath(candidatePath));
+            string root = Path.GetFullPath(basePath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            string full = Path.GetFullPath(candidatePath).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
 
             // The separator is appended so that a sibling folder such as "C:\pluginsX" does not
             // count as lying inside "C:\plugins". The comparison is ordinal and case-sensitive.

@@ -96,7 +96,7 @@ namespace BeldeRex.Settings
 
         private void ActivateConverter(Type type)
         {
-            if (type.IsAssignableTo(typeof(ITypeConverter)) && type.IsClass)
+            if (typeof(ITypeConverter).IsAssignableFrom(type) && type.IsClass)
             {
                 settingSerialiser.Converters.Add((ITypeConverter)Activator.CreateInstance(type));
             }

@@ -56,7 +56,7 @@ namespace BeldeRex.Settings
                     throw new IncompatibleContainerException(IncompatibleContainerReason.OldApplicationVersion);
                 }
 
-                XmlNodeList settings = processor[$"{BaseXPath}/setting"];
+                XmlNodeList settings = processor.GetNodesFromPath($"{BaseXPath}/setting");
 
                 foreach (XmlNode setting in settings)
                 {

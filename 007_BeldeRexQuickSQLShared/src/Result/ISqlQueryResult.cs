@@ -1,8 +1,5 @@
 using BeldeRex.Controls.Interfaces;
-using BeldeRex.Graphics.Images;
-using BeldeRex.Helpers;
 using BeldeRex.MLI;
-using BeldeRex.MLI.Elements.Users;
 using BeldeRex.QuickSQL.Shared.Plugins.Interfaces;
 using System;
 using System.Collections.Generic;

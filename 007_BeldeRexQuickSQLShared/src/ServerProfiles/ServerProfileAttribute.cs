@@ -1,5 +1,4 @@
 using System;
-using System.Reflection.Metadata;
 
 namespace BeldeRex.QuickSQL.Shared.ServerProfiles
 {

@@ -98,12 +98,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 			throw new NullReferenceException("File is null");
 		if (!File.Exists)
 			throw new FileNotFoundException(fileName);
-        using var reader = new StreamReader(File.FullName, Encoding, true, new FileStreamOptions()
-        {
-            Access = FileAccess.Read,
-            Share = FileShare.Read,
-            Mode = FileMode.Open
-        });
+        using var reader = new StreamReader(new FileStream(File.FullName, FileMode.Open, FileAccess.Read, FileShare.Read), Encoding, true);
 		// Keeps the encoding detected from the byte-order mark so a later save writes the same
 		// encoding.
 		Encoding = reader.CurrentEncoding;
@@ -198,14 +193,14 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
             foreach (DataColumn dc in Table.Columns.OfType<DataColumn>())
                 columnNames.Add(dc.ColumnName);
             var columns = string.Join(Dilimiter.ToString(), columnNames);
-            await writer.WriteLineAsync(columns.AsMemory(), cancellationToken);
+            await writer.WriteLineAsync(columns);
         }
         foreach (DataRow dr in Table.Rows.OfType<DataRow>())
         {
             // Rows whose cells are all blank are skipped, so a save then load can drop rows; a
             // null cell fails ToString here.
             if (!dr.ItemArray.All(d => string.IsNullOrWhiteSpace(d.ToString())))
-                await writer.WriteLineAsync(ParseData(dr.ItemArray).AsMemory(), cancellationToken);
+                await writer.WriteLineAsync(ParseData(dr.ItemArray));
         }
 
         return true;
@@ -240,7 +235,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 			else
 				finalData.Add(dtring);
 		}
-		return string.Join(Dilimiter, finalData);
+		return string.Join(Dilimiter.ToString(), finalData);
 	}
 
     /// <summary>

@@ -67,4 +67,11 @@ public class DownloadInfo : IDownloadInfo
 	/// Gets or sets the local path where the downloaded file will be saved.
 	/// </summary>
 	public string LocalPath { get; set; }
+	/// <summary>
+	/// Completes the download operation, invoking the action specified in <see cref="RunOnComplete"/>.
+	/// </summary>
+	public void Complete()
+	{
+		RunOnComplete?.Invoke();
+	}
 }

@@ -99,7 +99,7 @@ public sealed class DownloadManager : HttpManager, IDisposable
             var headers = responseMessage.Content.Headers;
             // -1 marks an unknown length when the server sends no Content-Length.
             var totSize = headers.ContentLength ?? -1L;
-            using var str = await responseMessage.Content.ReadAsStreamAsync(cancellationToken);
+            using var str = await responseMessage.Content.ReadAsStreamAsync();
             // FileMode.Create truncates an existing file at LocalPath before any data arrives.
             using var fs = new FileStream(info.LocalPath, FileMode.Create);
             // BufferSize is in KiB: the default 512 gives a 524288-byte buffer.
@@ -115,10 +115,10 @@ public sealed class DownloadManager : HttpManager, IDisposable
             PerformDownloadBegin(totSize, info);
             do
             {
-                count = await str.ReadAsync(buffer.AsMemory(0, buffer.Length), cancellationToken);
+                count = await str.ReadAsync(buffer, 0, buffer.Length, cancellationToken);
                 totBytes += count;
                 bufferPart += count;
-                await fs.WriteAsync(buffer.AsMemory(0, count), cancellationToken);
+                await fs.WriteAsync(buffer, 0, count, cancellationToken);
 				// Status fires about once per full buffer of data, not per read; reads can return
 				// less than a buffer, so bufferPart accumulates.
 				if (bufferPart >= bufferSize)

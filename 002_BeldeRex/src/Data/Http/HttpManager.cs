@@ -71,7 +71,7 @@ public class HttpManager
     public async Task<byte[]> PostStringAsByteAsync(Uri uri, string content, Encoding encoding = null, string mediaType = "", CancellationToken cancellationToken = default)
     {
         using var response = await GetStringPostResponseAsync(uri, content, encoding, mediaType, cancellationToken);
-        return await response.Content.ReadAsByteArrayAsync(cancellationToken);
+        return await response.Content.ReadAsByteArrayAsync();
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class HttpManager
     public async Task<string> PostStringAsStringAsync(Uri uri, string content, Encoding encoding = null, string mediaType = "", CancellationToken cancellationToken = default)
     {
         using var response = await GetStringPostResponseAsync(uri, content, encoding, mediaType, cancellationToken);
-        using var ms = await response.Content.ReadAsStreamAsync(cancellationToken);
+        using var ms = await response.Content.ReadAsStreamAsync();
         using var sr = new StreamReader(ms);
         // Checked once after headers arrive; cancellation here yields an empty string rather than
         // an exception.
@@ -110,7 +110,7 @@ public class HttpManager
         using var response = await GetStringPostResponseAsync(uri, content, encoding, mediaType, cancellationToken);
         var fileInfo = new FileInfo(fileName);
         using var writeStream = fileInfo.Open(FileMode.Create, FileAccess.Write);
-        await response.Content.CopyToAsync(writeStream, cancellationToken);
+        await response.Content.CopyToAsync(writeStream);
         return fileInfo;
     }
 

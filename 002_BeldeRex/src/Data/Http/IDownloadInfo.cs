@@ -22,10 +22,5 @@ public interface IDownloadInfo
     /// <summary>
     /// Completes the download operation, invoking the action specified in <see cref="RunOnComplete"/>.
     /// </summary>
-    public void Complete()
-    {
-        // Default interface method: only reachable through an IDownloadInfo reference, which is
-        // how DownloadManager calls it.
-        RunOnComplete?.Invoke();
-    }
+    void Complete();
 }

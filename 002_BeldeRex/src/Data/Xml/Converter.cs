@@ -63,7 +63,7 @@ internal static class Converter
     public static async Task<bool> XmlDocToFileAsync(XmlDocument document, string fileName, System.Threading.CancellationToken cancellationToken = default)
     {
         using StreamWriter outFile = new(fileName, false, Encoding.Unicode);
-        await outFile.WriteAsync(XmlDocToString(document).AsMemory(), cancellationToken);
+        await outFile.WriteAsync(XmlDocToString(document));
         return true;
     }
 
