@@ -9,18 +9,18 @@ namespace BeldeRex
         /// <summary>
         /// there are multiple images and they are next to each other in horizontal order
         /// </summary>
-        MultipleImagesHorizontal,
+        Horizontal,
         /// <summary>
         /// there are multiple images and they are next to each other in vertical order
         /// </summary>
-        MultipleImagesVertical,
+        Vertical,
         /// <summary>
         /// there is one image and it's divided into multiple square images next to each other in horizontal order
         /// </summary>
-        OneImageHorizontal,
+        SingleHorizontal,
         /// <summary>
         /// there is one image and it's divided into multiple square images next to each other in vertical order
         /// </summary>
-        OneImageVertical,
+        SingleVertical,
     }
 }

@@ -142,7 +142,7 @@ namespace BeldeRex.QuickSQL
                 var bmp = new Bitmap(32, 32);
                 var graphics = Graphics.FromImage(bmp);
 
-                graphics.DrawIcon(IconTools.GetIconsFromFile(ApplicationFile, IconSize.Medium).First(), 0, 0);
+                graphics.DrawIcon(IconTools.GetIconsFromFile(ApplicationFile, IconSize.Large).First(), 0, 0);
                 graphics.DrawImageUnscaled(Properties.Resources.shortcuticon, 0, 19);
                 return bmp;
             }

@@ -215,7 +215,7 @@ namespace BeldeRex.QuickSQL
             if (fileInfo.Exists)
             {
                 ImageList imageList = new();
-                var icons = fileInfo.GetIconsFromFile(IconSize.SmallIcon);
+                var icons = fileInfo.GetIconsFromFile(IconSize.Small);
                 if (!icons.Any())
                 {
                     RegistryTools registryTools = new();

@@ -24,5 +24,9 @@ namespace BeldeRex.Controls
         /// when mouse hover, the window shows a border around
         /// </summary>
         SimpleSplit,
+        /// <summary>
+        /// the whole button opens the drop-down menu; the arrow is shown without a split line.
+        /// </summary>
+        FullClickCommandButton,
     }
 }

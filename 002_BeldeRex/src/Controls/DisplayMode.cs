@@ -22,6 +22,6 @@ namespace BeldeRex.Controls
         /// <summary>
         /// displays both image and text (if available, otherwise shows what is available).
         /// </summary>
-        Both,
+        ImageAndText,
     }
 }

@@ -12,6 +12,10 @@ namespace BeldeRex.Controls
         /// <summary>
         /// does not align the image. the image is printed as is without any adjustments.
         /// </summary>
-        Middle = 0,
+        None = 0,
+        /// <summary>
+        /// centres the image(s) in the control.
+        /// </summary>
+        Center = 1,
     }
 }

@@ -8,18 +8,18 @@ namespace BeldeRex.Controls
         /// <summary>
         /// when mouse doesn't hover.
         /// </summary>
-        None,
+        MouseUp,
         /// <summary>
         /// when mouse is hovering.
         /// </summary>
-        Hover,
+        MouseOver,
         /// <summary>
         /// when mouse clicked the left button (or the alternate derivative button).
         /// </summary>
-        ClickLeft,
+        LeftMouseDown,
         /// <summary>
         /// when mouse clicked any other button.
         /// </summary>
-        ClickOther,
+        OtherMouseDown,
     }
 }

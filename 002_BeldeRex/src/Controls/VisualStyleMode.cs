@@ -1,12 +1,12 @@
 namespace BeldeRex.Controls
 {
     /// <summary>
-    /// Three settings for when visual styles apply: never, automatically, always.
+    /// Three settings for when visual styles apply: never (Classic), automatically, always (Custom).
     /// </summary>
     public enum VisualStyleMode
     {
-        Never,
+        Classic,
         Automatic,
-        Always,
+        Custom,
     }
 }

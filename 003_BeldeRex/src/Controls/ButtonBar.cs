@@ -253,7 +253,7 @@ public sealed class ButtonBar : System.Windows.Forms.Control, ILanguagesObject
 			ButtonState state = ButtonState.Normal;
 
 			if (btn == HoveredButton)
-				state |= ButtonState.Hot;
+				state |= ButtonState.MouseHover;
 
 			if (btn == FocusedButton)
 				state |= ButtonState.Focused;
@@ -461,7 +461,7 @@ public sealed class ButtonBar : System.Windows.Forms.Control, ILanguagesObject
 public sealed class ButtonInfo
 {
 	public ButtonInfo(System.Drawing.Rectangle rectangle, string text, System.Drawing.Image image = null,
-		ButtonState state = ButtonState.Normal, ImagePosition position = ImagePosition.Left)
+		ButtonState state = ButtonState.Normal, ImagePosition position = ImagePosition.LeftFromText)
 	{
 		Rectangle = rectangle;
 		Text = text;
@@ -473,7 +473,7 @@ public sealed class ButtonInfo
 		DisplayMode = DisplayMode.ImageAndText;
 		Font = System.Drawing.SystemFonts.DefaultFont;
 		ForeColor = System.Drawing.SystemColors.ButtonFace;
-		SplitStyle = ButtonSplitStyle.None;
+		SplitStyle = ButtonSplitStyle.NoSplit;
 		IsDefault = false;
 		IsKeyActivated = false;
 		Focused = false;

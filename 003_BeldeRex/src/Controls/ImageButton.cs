@@ -83,20 +83,20 @@ namespace BeldeRex.Controls
 
                 switch (state)
                 {
-                    case ButtonState.Focus:
+                    case ButtonState.Normal:
                         // The focus image is shown only when the button is the default button or
                         // has focus; otherwise the default image is shown.
                         if (IsDefault || Focused) return FocusImage;
                         else return DefaultImage;
-                    case ButtonState.Hover:
+                    case ButtonState.MouseHover:
                         return HoverImage;
                     case ButtonState.Disabled:
                         // A disabled image is built from DefaultImage on every paint of this
                         // state.
                         return DefaultImage.ToDisabledImage();
-                    case ButtonState.Up:
-                    // Up and Down both draw the down image.
-                    case ButtonState.Down:
+                    case ButtonState.MouseOtherDown:
+                    // Both pressed states (other and default button) draw the down image.
+                    case ButtonState.MouseDefaultDown:
                         return DownImage;
                 }
 
@@ -133,7 +133,7 @@ namespace BeldeRex.Controls
         }
 
         /// <summary>
-        /// Gets or sets the <see cref="Image"/> which is shown when <see cref="ButtonState.Down"/>
+        /// Gets or sets the <see cref="Image"/> which is shown when <see cref="ButtonState.MouseDefaultDown"/>
         /// </summary>
 		[DefaultValue(null), Category("Images"), Description("The image shown when the control is clicked")]
         public Image DownImage
@@ -172,7 +172,7 @@ namespace BeldeRex.Controls
             }
         }
         /// <summary>
-        /// Gets or sets the image shown when <see cref="ButtonState.Hover"/>.
+        /// Gets or sets the image shown when <see cref="ButtonState.MouseHover"/>.
         /// </summary>
 		[DefaultValue(null), Category("Images"), Description("The image shown when the control is hovered")]
         public Image HoverImage

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BeldeRex.MLI;
 using BeldeRex.Events;
-using BeldeRex.MLI.Attributes;
-using BeldeRex.Win479;
 
 namespace BeldeRex.Controls {
     /// <summary>
@@ -50,26 +48,26 @@ Description("Indicates wheter if the control should respond to non default mouse
 
         /// <summary>
         /// Sealed so every subclass paints through OnButtonPaint with a state already mapped from
-        /// the mouse state; a disabled control always paints Inactive.
+        /// the mouse state; a disabled control always paints Disabled.
         /// </summary>
         protected sealed override void OnPaint(PaintEventArgs e) {
             ButtonState cbs = ButtonState.Normal;
             if (!Enabled) {
-                cbs = ButtonState.Inactive;
+                cbs = ButtonState.Disabled;
             } else {
                 switch (_mouse) {
                 case MouseState.MouseUp:
                     cbs = ButtonState.Normal;
                     break;
                 case MouseState.MouseOver:
-                    cbs = ButtonState.Hot;
+                    cbs = ButtonState.MouseHover;
                     break;
                 case MouseState.LeftMouseDown:
-                    cbs = ButtonState.Pushed;
+                    cbs = ButtonState.MouseDefaultDown;
                     break;
                 case MouseState.OtherMouseDown:
-                    // Checked stands for a pressed right button when OtherMouseButton is set.
-                    cbs = ButtonState.Checked;
+                    // MouseOtherDown stands for a pressed right button when OtherMouseButton is set.
+                    cbs = ButtonState.MouseOtherDown;
                     break;
                 }
 

@@ -44,12 +44,12 @@ namespace BeldeRex.Controls {
         }
 
         /// <summary>
-        /// Automatic hides the arrow without a menu, or with an empty menu while
-        /// DrawDropDownOnCount is set; CommandButton never shows it; every other style always does.
+        /// AutomaticNormalSplit hides the arrow without a menu, or with an empty menu while
+        /// DrawDropDownOnCount is set; NoSplit never shows it; every other style always does.
         /// </summary>
         private bool GetShouldDrawDropDown() {
             switch (splitStyle) {
-            case ButtonSplitStyle.Automatic:
+            case ButtonSplitStyle.AutomaticNormalSplit:
                 if (DropDownMenu != null) {
                     if (DrawDropDownOnCount && DropDownMenu.Items.Count == 0) {
                         return false;
@@ -58,7 +58,7 @@ namespace BeldeRex.Controls {
                     return false;
                 }
                 break;
-            case ButtonSplitStyle.CommandButton:
+            case ButtonSplitStyle.NoSplit:
                 return false;
             default:
                 break;
@@ -126,11 +126,11 @@ Description("The menu displayed when the dropdownbutton is pressed")]
                     dropDownMenu.ItemAdded += dropDownChanged;
                     dropDownMenu.ItemRemoved += dropDownChanged;
                 }
-                // Losing the menu resets every style but CommandButton to Automatic, which then
+                // Losing the menu resets every style but NoSplit to AutomaticNormalSplit, which then
                 // hides the arrow.
                 if (dropDownMenu == null) {
-                    if (SplitStyle != ButtonSplitStyle.CommandButton) {
-                        SplitStyle = ButtonSplitStyle.Automatic;
+                    if (SplitStyle != ButtonSplitStyle.NoSplit) {
+                        SplitStyle = ButtonSplitStyle.AutomaticNormalSplit;
                     }
                 }
             }

@@ -10,10 +10,10 @@ public static class IconTools {
         => Resize(original, new Size(width, height));
 
     /// <summary>
-    /// NormalSmall gives 32x32; every other value gives 16x16.
+    /// Large gives 32x32; every other value gives 16x16.
     /// </summary>
     public static Icon Resize(this Icon original, IconSize iconSize) {
-        var size = iconSize == IconSize.NormalSmall
+        var size = iconSize == IconSize.Large
             ? new Size(32, 32)
             : new Size(16, 16);
 

@@ -53,13 +53,13 @@ public static class FormsStaticTools {
     }
 
     /// <summary>
-    /// Checked shares the pressed look; unknown states fall back to Normal.
+    /// MouseOtherDown shares the pressed look; unknown states fall back to Normal.
     /// </summary>
     public static PushButtonState ConvertState(this Controls.ButtonState state, bool isDefault = false) => state switch {
         Controls.ButtonState.Normal => isDefault ? PushButtonState.Default : PushButtonState.Normal,
-        Controls.ButtonState.Hover => PushButtonState.Hot,
-        Controls.ButtonState.Pressed
-        or Controls.ButtonState.Checked => PushButtonState.Pressed,
+        Controls.ButtonState.MouseHover => PushButtonState.Hot,
+        Controls.ButtonState.MouseDefaultDown
+        or Controls.ButtonState.MouseOtherDown => PushButtonState.Pressed,
         Controls.ButtonState.Disabled => PushButtonState.Disabled,
         _ => PushButtonState.Normal,
     };
