@@ -132,7 +132,7 @@ public sealed class DCSqlServer : DatabaseConnectBase
         {
             switch (type)
             {
-                case TableType.Table:
+                case TableType.BaseTable:
                     {
                         query = $"SELECT name, [type] FROM [{database}].sys.tables WHERE is_ms_shipped = 0 order by name";
                         break;
@@ -147,7 +147,7 @@ public sealed class DCSqlServer : DatabaseConnectBase
         Dictionary<string, TableType> tables = [];
         using var reader = ExecuteReader(query);
         // Only type code "U" maps to Table; every other code is treated as a view.
-        foreach (var r in reader.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = i.GetString(1).Trim() == "U" ? TableType.Table : TableType.View }))
+        foreach (var r in reader.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = i.GetString(1).Trim() == "U" ? TableType.BaseTable : TableType.View }))
         {
             // Add throws on a duplicate name, such as a view and a table sharing one name.
             tables.Add(r.Name, r.Type);

@@ -112,7 +112,7 @@ public class DCMySQL : DatabaseConnectBase
 		{
 			using (var r = ExecuteReader(sql))
 			{
-				foreach (var a in r.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = TableType.Normal }))
+				foreach (var a in r.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = TableType.BaseTable }))
 				{
 					// All tables are reported as Normal, and the all and type arguments are not
 					// used for filtering.

@@ -90,7 +90,7 @@ namespace BeldeRex.QuickSQL.Engine.JalnoTra
                 using (var md5 = MD5.Create())
                 using (var stream = File.OpenRead(file))
                 {
-                    hash = Convert.ToHexString(md5.ComputeHash(stream));
+                    hash = BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "");
                 }
 
                 if (!string.Equals(hash, update.Md5.Trim(), StringComparison.OrdinalIgnoreCase))

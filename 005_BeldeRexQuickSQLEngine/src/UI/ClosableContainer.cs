@@ -1,7 +1,6 @@
 using BeldeRex.Linq;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine.UI.Designer;
-using BeldeRex.Windows.Forms;
 using BeldeRex.Windows.Tools;
 using System.ComponentModel;
 using System.Windows.Forms;

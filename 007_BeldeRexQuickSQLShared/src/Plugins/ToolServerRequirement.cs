@@ -9,6 +9,6 @@ namespace BeldeRex.QuickSQL.Shared.Plugins;
 public enum ToolServerRequirement
 {
     None,
-    SqlServer = 2,
+    SQLServer = 2,
     External = 8
 }

@@ -7,7 +7,7 @@ namespace BeldeRex.QuickSQL.Shared.Result;
 /// </summary>
 public sealed class QueryEventArgs : EventArgs
 {
-    public QueryEventArgs(ISqlQueryResult result, bool newWindow)
+    public QueryEventArgs(ISqlQueryResult result, bool newWindow = false)
     {
         NewWindow = newWindow;
         Result = result;

@@ -1,7 +1,6 @@
 using BeldeRex.Data.Xml;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Shared.ServerProfiles;
-using System.Diagnostics.CodeAnalysis;
 using System.Xml;
 
 namespace BeldeRex.QuickSQL.Shared.Connection;
@@ -105,7 +104,7 @@ public class SavedConnection : IXmlObject, IEqualityComparer<SavedConnection>
         return Equals(this, obj as SavedConnection);
     }
     /// <inheritdoc/>
-    public int GetHashCode([DisallowNull] SavedConnection obj)
+    public int GetHashCode(SavedConnection obj)
     {
         // This delegates to the override, which hashes Password and leaves out ProfileName and
         // Database, unlike Equals.
@@ -122,7 +121,7 @@ public class SavedConnection : IXmlObject, IEqualityComparer<SavedConnection>
         var src = DataSource;
         // Full file paths, as used by file-based sources, are shortened to the file name for
         // display, e.g. C:\db\app.sqlite shows as app.sqlite.
-        if (Path.IsPathFullyQualified(src))
+        if (Path.IsPathRooted(src))
         {
             src = Path.GetFileName(src);
         }
@@ -143,7 +142,7 @@ public class SavedConnection : IXmlObject, IEqualityComparer<SavedConnection>
     public string GetUserSourceDisplay()
     {
         var src = DataSource;
-        if (Path.IsPathFullyQualified(src))
+        if (Path.IsPathRooted(src))
         {
             src = Path.GetFileName(src);
         }

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("BeldeRex.QuickSQL")]
+[assembly: InternalsVisibleTo("BeldeRex.QuickSQL.Tests")]
