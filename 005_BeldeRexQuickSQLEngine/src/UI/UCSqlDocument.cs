@@ -61,7 +61,7 @@ public partial class UCSqlDocument : UserControl
             // parent.
             Controls.Add(alias);
             alias.Dock = DockStyle.Fill;
-            sqlTextBox = new FastSyntaxHighlight(alias);
+            sqlTextBox = CreateEditor(alias);
         }
         else
         {
@@ -94,6 +94,12 @@ public partial class UCSqlDocument : UserControl
         query.ActivateSqlQueryResult += Query_ActivateSqlQueryResult;
         Dock = DockStyle.Fill;
     }
+    /// <summary>
+    /// Wraps the editor in a method of its own: mono loads the editor's types when it compiles a
+    /// method that creates <see cref="FastSyntaxHighlight"/>, so only this one may need the file.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static ISqlTextBox CreateEditor(Control editor) => new FastSyntaxHighlight(editor);
     /// <summary>
     /// Activates the control of a query result.
     /// </summary>

@@ -227,7 +227,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 			if (dtring.Contains(Dilimiter))
 			{
 				if (dtring.Contains(duble))
-					dtring = dtring.Insert(dtring.IndexOf(duble) - 1, duble);
+					dtring = dtring.Replace(duble, escape + duble);
 				// Only values holding the delimiter are quoted; embedded quotes without a
 				// delimiter are written as is.
 				finalData.Add($"{doubleQuote}{dtring}{doubleQuote}");

@@ -1,0 +1,74 @@
+using BeldeRex.QuickSQL.Engine;
+using BeldeRex.Settings;
+using BeldeRex.Tools;
+using BeldeRex.Tools.TypeConverters;
+using Xunit;
+
+namespace BeldeRex.QuickSQL.Tests.Library;
+
+public sealed class SettingsTests : IDisposable
+{
+    private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+    public void Dispose() => Directory.Delete(dir, true);
+
+    [Fact]
+    public void QuickSqlSettingsComeBackFromTheCsvFile()
+    {
+        // As Program does: a file in a settings folder that does not exist yet; Load makes the folder.
+        string file = Path.Combine(dir, "Settings", "quicksql.set");
+        var saved = new QuickSQLSettings(file);
+        saved.Load();
+        saved.StartUpMode = StartUpMode.Login;
+        saved.UseSystemCulture = false;
+        saved.CultureName = "nl-NL";
+        saved.DocumentsFolder = "/home/a;b/Queries";
+        saved.TableContainerWidth = 321;
+        saved.Save();
+
+        var loaded = new QuickSQLSettings(file);
+        loaded.Load();
+        Assert.Equal(StartUpMode.Login, loaded.StartUpMode);
+        Assert.False(loaded.UseSystemCulture);
+        Assert.Equal("nl-NL", loaded.CultureName);
+        Assert.Equal("/home/a;b/Queries", loaded.DocumentsFolder);
+        Assert.Equal(321, loaded.TableContainerWidth);
+        Assert.True(loaded.ShowNullValueAsNull);
+    }
+
+    [Fact]
+    public void XmlContainerWithConvertersComesBackFromTheXmlFile()
+    {
+        string file = Path.Combine(dir, "settings.xml");
+        Guid id = Guid.NewGuid();
+        using (var saved = new XmlSettings(file))
+        {
+            saved.Mode = StartUpMode.MainWindow;
+            saved.Names = ["a,b", "ü;c"];
+            saved.Location = new Point(-3, 40);
+            saved.Id = id;
+            saved.Limit = 7;
+        } // Dispose saves.
+
+        var loaded = new XmlSettings(file);
+        loaded.Load();
+        Assert.Equal(StartUpMode.MainWindow, loaded.Mode);
+        Assert.Equal(["a,b", "ü;c"], loaded.Names);
+        Assert.Equal(new Point(-3, 40), loaded.Location);
+        Assert.Equal(id, loaded.Id);
+        Assert.Equal(7, loaded.Limit);
+        Assert.Null(loaded.Empty);
+    }
+
+    public sealed class XmlSettings(string fileName) : SettingContainerBase<XmlSettings>(fileName,
+        new XmlSettingSerialiser(new AssemblyInfo(typeof(XmlSettings).Assembly)), false,
+        typeof(StartUpMode), typeof(ListTypeConverter<string>), typeof(PointTypeConverter), typeof(GuidTypeConverter))
+    {
+        public StartUpMode Mode { get; set; } = StartUpMode.Login;
+        public IList<string> Names { get; set; } = [];
+        public Point Location { get; set; }
+        public Guid Id { get; set; }
+        public int? Limit { get; set; }
+        public int? Empty { get; set; }
+    }
+}
