@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using BeldeRex.Plugins;
 using System.Data.Common;
-using BeldeRex.Tools.Extensions;
 using BeldeRex.QuickSQL.Shared.Connection;
 using BeldeRex.QuickSQL.Shared.ServerProfiles;
 using BeldeRex.Tools;
@@ -92,12 +91,12 @@ public class DCMySQL : DatabaseConnectBase
 		}
 	}
 
-	public override async void ConnectToDatabase(string database)
+	public override void ConnectToDatabase(string database)
 	{
 		if (string.IsNullOrWhiteSpace(database)) return;
 		// Backticks in the name are doubled so the quoted identifier cannot be closed early.
 		string sql = $"USE `{database.Replace("`", "``")}`";
-		await CreateCommand(sql).ExecuteNonQueryAsync();
+		CreateCommand(sql).ExecuteNonQuery();
 		PerformDatabaseChanged();
 	}
 

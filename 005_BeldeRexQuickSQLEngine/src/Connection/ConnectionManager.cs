@@ -197,7 +197,7 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
 
     public void Dispose()
     {
-        foreach (DatabaseConnectBase connection in connections)
+        foreach (DatabaseConnectBase connection in connections.ToArray())
         {
             connection.Dispose();
         }

@@ -95,6 +95,7 @@ public class SavedConnectionManager : IEnumerable<SavedConnection>
     {
         var savedConnection = new SavedConnection(connectBase);
         this.Add(savedConnection);
+        Sort(true);
     }
 
     /// <summary>
