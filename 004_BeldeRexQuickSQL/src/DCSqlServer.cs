@@ -102,7 +102,7 @@ public sealed class DCSqlServer : DatabaseConnectBase
             // A result of 0 from HAS_DBACCESS means no access, so the switch is skipped silently.
             if (accessResult.HasRows && await accessResult.ReadAsync())
             {
-                if (accessResult.GetInt32("Access") == 0) { return; }
+                if (accessResult.GetInt32(accessResult.GetOrdinal("Access")) == 0) { return; }
             }
         }
         // Closing brackets are doubled so a name like a]b becomes [a]]b] and stays one identifier.

@@ -1,4 +1,3 @@
-using BeldeRex.CollectionsExtensions;
 using BeldeRex.Controls;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine.UI;

@@ -46,11 +46,11 @@ namespace BeldeRex.QuickSQL
             {
                 if (rdbLoginScreen.Checked)
                 {
-                    return StartUpMode.LoginScreen;
+                    return StartUpMode.Login;
                 }
                 else if (rdbMainScreen.Checked)
                 {
-                    return StartUpMode.MainScreen;
+                    return StartUpMode.MainWindow;
                 }
                 else
                 {
@@ -103,8 +103,8 @@ namespace BeldeRex.QuickSQL
             settingsMenuBar.AddButton("%adv", null, null, false, pnlAdvanced);
             // All three are assigned so exactly one ends up checked for any stored value; a value
             // outside the three cases unchecks all, and the getter then reports StartScreen.
-            rdbLoginScreen.Checked = settings.StartUpMode == StartUpMode.LoginScreen;
-            rdbMainScreen.Checked = settings.StartUpMode == StartUpMode.MainScreen;
+            rdbLoginScreen.Checked = settings.StartUpMode == StartUpMode.Login;
+            rdbMainScreen.Checked = settings.StartUpMode == StartUpMode.MainWindow;
             rdbStartscreen.Checked = settings.StartUpMode == StartUpMode.StartScreen;
             this.pluginZipLoader = pluginZipLoader;
             // Language Extender
@@ -190,8 +190,8 @@ namespace BeldeRex.QuickSQL
             chkEnableHistory.Text = lng["enbhist"];
             chkCloseLastDocument.Text = lng["aclstq"];
             chkTableQueryNewTab.Text = lng["tqnt"];
-            rdbLoginScreen.Text = lng.GetEnumString(StartUpMode.LoginScreen);
-            rdbMainScreen.Text = lng.GetEnumString(StartUpMode.MainScreen);
+            rdbLoginScreen.Text = lng.GetEnumString(StartUpMode.Login);
+            rdbMainScreen.Text = lng.GetEnumString(StartUpMode.MainWindow);
             rdbStartscreen.Text = lng.GetEnumString(StartUpMode.StartScreen);
             settingsMenuBar.SetLanguage();
         }

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using BeldeRex;
 using BeldeRex.Controls;
-using BeldeRex.FileDatabase;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;

@@ -1,7 +1,4 @@
 using BeldeRex.MLI;
-using BeldeRex.MLI.Strings;
-using BeldeRex.Controls.IO;
-using BeldeRex.QuickSQL.Engine.Classes;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.UI;
 using BeldeRex.Windows.Imaging;

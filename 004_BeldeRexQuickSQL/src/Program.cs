@@ -1,16 +1,13 @@
 using Microsoft.Data.SqlClient;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
-using BeldeRex.QuickSQL.Engine.Driver.ZipDriver;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.Result;
-using BeldeRex.QuickSQL.Engine.Specialized.MSSQL;
 using BeldeRex.QuickSQL.Shared;
 using BeldeRex.QuickSQL.Shared.Connection;
 using BeldeRex.Tools;
 using BeldeRex.Windows.Settings;
 using BeldeRex.Windows.Tools;
-using BeldeRex.WindowsTools;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -58,9 +55,8 @@ namespace BeldeRex.QuickSQL
 
                 QuickSQLHelper helper = new(settings);
 
-                // Never assigned from the arguments, so the data file branch below runs only if
-                // something sets file before it.
-                string file = string.Empty;
+                // A single argument that is not an option is a file to open.
+                string file = args.Length == 1 && !args[0].StartsWith("-") ? args[0] : string.Empty;
                 CommandLineConnectInfo? commandLineConnectInfo = null;
 
                 // Arguments are read before the language is loaded from settings and before the
@@ -125,7 +121,7 @@ namespace BeldeRex.QuickSQL
         private static void Start(StartUpMode startUpMode, CommandLineConnectInfo? commandLineConnectInfo, QuickSQLHelper helper, PluginZipLoader pluginLoader, string file)
         {
             // no commandLine Connect info and start up mode is Start
-            if (commandLineConnectInfo is null && startUpMode is StartUpMode.Start)
+            if (commandLineConnectInfo is null && startUpMode is StartUpMode.StartScreen)
             {
                 // Plugins start loading in the background while the launcher is shown; the same
                 // loader instance is passed on to later windows.
@@ -139,17 +135,17 @@ namespace BeldeRex.QuickSQL
 
                 switch (result.StartOption)
                 {
-                    case StartOption.None:
+                    case StartOption.Exit:
                         {
                             break;
                         }
 
-                    case StartOption.MainScreen:
-                    case StartOption.OpenDatFile:
+                    case StartOption.Default:
+                    case StartOption.OpenQueryFile:
                         {
-                            // Only OpenDatFile carries a file name; MainScreen clears file so a
+                            // Only OpenQueryFile carries a file name; Default clears file so a
                             // value passed in from the command line is not reopened.
-                            file = result.StartOption == StartOption.OpenDatFile ? result.FileName : string.Empty;
+                            file = result.StartOption == StartOption.OpenQueryFile ? result.FileName : string.Empty;
                             FrmQuickSQL frmQuickSQL = new FrmQuickSQL(helper, pluginLoader, commandLineConnectInfo, file);
 
                             // If connected open the screen
@@ -165,13 +161,13 @@ namespace BeldeRex.QuickSQL
                             break;
                         }
 
-                    case StartOption.OpenExecFile:
+                    case StartOption.OpenDataFile:
                         {
                             OpenDataFile(result.FileName);
                             break;
                         }
 
-                    case StartOption.ShowLogin:
+                    case StartOption.Login:
                         {
                             // Reenters Start in Login mode; commandLineConnectInfo is null here,
                             // so this reaches the login branch.
@@ -179,7 +175,7 @@ namespace BeldeRex.QuickSQL
                             break;
                         }
 
-                    case StartOption.Update:
+                    case StartOption.InstallUpdate:
                         {
                             // Runs the downloaded installer elevated through "runas" with
                             // "/SILENT"; the program then exits without waiting for it.
@@ -218,7 +214,7 @@ namespace BeldeRex.QuickSQL
             }
 
             // Command line arguments and/or start up mode is MainScreen
-            if (commandLineConnectInfo is not null || startUpMode is StartUpMode.MainScreen)
+            if (commandLineConnectInfo is not null || startUpMode is StartUpMode.MainWindow)
             {
                 Application.Run(new FrmQuickSQL(helper, pluginLoader, commandLineConnectInfo, file));
             }
@@ -245,7 +241,12 @@ namespace BeldeRex.QuickSQL
                         // A missing .sql or .txt file returns empty and, with cancelExecute still
                         // true, stops startup.
                         if (File.Exists(fileName))
+                        {
+                            // The query file opens in the main window, so the start goes on there.
+                            cancelExcute = false;
+                            overrideMode = StartUpMode.MainWindow;
                             return fileName;
+                        }
 
                         break;
                     }
@@ -322,6 +323,7 @@ namespace BeldeRex.QuickSQL
                             // Assumes a culture name follows "-i"; with no second argument this
                             // indexing throws IndexOutOfRangeException.
                             settings.CultureName = args[1];
+                            settings.UseSystemCulture = false;
                             settings.Save();
                         }
 
@@ -349,8 +351,8 @@ namespace BeldeRex.QuickSQL
                         // switch above lowercases only args[0].
                         overrideMode = args[1] switch
                         {
-                            "start" => StartUpMode.Start,
-                            "main" => StartUpMode.MainScreen,
+                            "start" => StartUpMode.StartScreen,
+                            "main" => StartUpMode.MainWindow,
                             "login" => StartUpMode.Login,
                             _ => null
                         };
@@ -444,15 +446,15 @@ namespace BeldeRex.QuickSQL
             #region Buttons
             // All three buttons are added with the same arguments; the chosen one becomes the
             // start mode for this run only.
-            TaskDialogButton buttonGUI = page.Buttons.Add(language.GetEnumString(StartUpMode.Start), true, true);
-            TaskDialogButton buttonMainScreen = page.Buttons.Add(language.GetEnumString(StartUpMode.MainScreen), true, true);
+            TaskDialogButton buttonGUI = page.Buttons.Add(language.GetEnumString(StartUpMode.StartScreen), true, true);
+            TaskDialogButton buttonMainScreen = page.Buttons.Add(language.GetEnumString(StartUpMode.MainWindow), true, true);
             TaskDialogButton buttonLogin = page.Buttons.Add(language.GetEnumString(StartUpMode.Login), true, true);
             // An unrecognised saved mode leaves no default button.
             TaskDialogButton buttonDefault = settings.StartUpMode switch
             {
-                StartUpMode.MainScreen => buttonMainScreen,
+                StartUpMode.MainWindow => buttonMainScreen,
                 StartUpMode.Login => buttonLogin,
-                StartUpMode.Start => buttonGUI,
+                StartUpMode.StartScreen => buttonGUI,
                 _ => null
             };
             #endregion
@@ -468,7 +470,7 @@ namespace BeldeRex.QuickSQL
 
             if (result == buttonMainScreen)
             {
-                overrideMode = StartUpMode.MainScreen;
+                overrideMode = StartUpMode.MainWindow;
                 return false;
             }
             else if (result == buttonLogin)
@@ -478,7 +480,7 @@ namespace BeldeRex.QuickSQL
             }
             else if (result == buttonGUI)
             {
-                overrideMode = StartUpMode.Start;
+                overrideMode = StartUpMode.StartScreen;
                 return false;
             }
 

@@ -1,4 +1,3 @@
-using BeldeRex.QuickSQL.Classes;
 using Microsoft.Data.SqlClient;
 using System.Resources;
 using System.Windows.Forms;

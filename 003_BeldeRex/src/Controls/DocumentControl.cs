@@ -188,8 +188,10 @@ public sealed class DocumentControl : Control
         ResizeRecalculate();
     }
 
-    private float CalculateByDpi(int x) => DeviceDpi / 96f * x;
-    private float CalculateByDpi(float x) => DeviceDpi / 96f * x;
+    // The screen's DPI stands for Control.DeviceDpi, which mono's Windows Forms lacks.
+    private static readonly float screenDpi = Graphics.FromHwnd(IntPtr.Zero).DpiX;
+    private float CalculateByDpi(int x) => screenDpi / 96f * x;
+    private float CalculateByDpi(float x) => screenDpi / 96f * x;
     private SizeF CalculateByDpi(Size size) => new(CalculateByDpi(size.Width), CalculateByDpi(size.Height));
     private SizeF CalculateByDpi(SizeF size) => new(CalculateByDpi(size.Width), CalculateByDpi(size.Height));
     private RectangleF CalculateByDpi(RectangleF rect) => new(rect.Location, CalculateByDpi(rect.Size));
@@ -869,7 +871,7 @@ public sealed class DocumentControl : Control
 
     const char Times = '×';
     List<IControlDocument> documents;
-    int activeButtonIndex, activeButtonHeight = 22;
+    int activeButtonIndex = -1, activeButtonHeight = 22;
     bool showIcons = true, alwaysShowCloseButton;
     Color inactiveTabColor = Color.FromArgb(0x3b, 0x4f, 0x81),
         backColor = Color.FromArgb(0x5d, 0x6b, 0x99),

@@ -1,0 +1,85 @@
+namespace BeldeRex.QuickSQL;
+
+partial class FrmQuickSQL
+{
+    private System.ComponentModel.IContainer components = null;
+
+    protected override void Dispose(bool disposing)
+    {
+        if (disposing && (components != null))
+        {
+            components.Dispose();
+        }
+        base.Dispose(disposing);
+    }
+
+    private void InitializeComponent()
+    {
+        documentControl = new BeldeRex.Controls.DocumentControl();
+        pnlDocuments = new Panel();
+        statusStrip = new StatusStrip();
+        lblConnection = new ToolStripStatusLabel();
+        lblState = new ToolStripStatusLabel();
+        statusStrip.SuspendLayout();
+        SuspendLayout();
+        // 
+        // documentControl
+        // 
+        documentControl.Dock = DockStyle.Top;
+        documentControl.Location = new Point(0, 0);
+        documentControl.Name = "documentControl";
+        documentControl.Size = new Size(884, 28);
+        documentControl.TabIndex = 0;
+        // 
+        // pnlDocuments
+        // 
+        pnlDocuments.Dock = DockStyle.Fill;
+        pnlDocuments.Location = new Point(0, 28);
+        pnlDocuments.Name = "pnlDocuments";
+        pnlDocuments.Size = new Size(884, 511);
+        pnlDocuments.TabIndex = 1;
+        // 
+        // statusStrip
+        // 
+        statusStrip.Items.AddRange(new ToolStripItem[] { lblConnection, lblState });
+        statusStrip.Location = new Point(0, 539);
+        statusStrip.Name = "statusStrip";
+        statusStrip.Size = new Size(884, 22);
+        statusStrip.TabIndex = 2;
+        // 
+        // lblConnection
+        // 
+        lblConnection.Image = Properties.Resources.database;
+        lblConnection.Name = "lblConnection";
+        lblConnection.Size = new Size(769, 17);
+        lblConnection.Spring = true;
+        lblConnection.TextAlign = ContentAlignment.MiddleLeft;
+        // 
+        // lblState
+        // 
+        lblState.Name = "lblState";
+        lblState.Size = new Size(100, 17);
+        // 
+        // FrmQuickSQL
+        // 
+        AutoScaleDimensions = new SizeF(7F, 15F);
+        AutoScaleMode = AutoScaleMode.Font;
+        ClientSize = new Size(884, 561);
+        Controls.Add(pnlDocuments);
+        Controls.Add(documentControl);
+        Controls.Add(statusStrip);
+        Name = "FrmQuickSQL";
+        Text = "BeldeRex QuickSQL";
+        FormClosed += FrmQuickSQL_FormClosed;
+        statusStrip.ResumeLayout(false);
+        statusStrip.PerformLayout();
+        ResumeLayout(false);
+        PerformLayout();
+    }
+
+    private BeldeRex.Controls.DocumentControl documentControl;
+    private Panel pnlDocuments;
+    private StatusStrip statusStrip;
+    private ToolStripStatusLabel lblConnection;
+    private ToolStripStatusLabel lblState;
+}
