@@ -19,15 +19,23 @@ public class CommandLineTests
     private const string StartScreen = "^BeldeRex QuickSQL$";
 
     [Fact]
-    public void FirstStartAsksForTheDocumentsFolderAndCreatesIt()
+    public void FirstStartAsksForTheDocumentsFolderAndKeepsIt()
     {
         using QuickSQLProcess program = new(withDocumentsFolder: false);
+        string chosen = Path.Combine(program.Home, "docs");
         program.Start();
 
-        program.Key(program.WaitForWindow("^Documents folder$"), "Return");
+        // The proposed folder is selected, so typing replaces it.
+        string dialog = program.WaitForWindow("^Documents folder$");
+        program.Type(dialog, chosen);
+        program.Key(dialog, "Return");
+        program.Key(program.WaitForWindow(StartScreen), "Escape");
 
-        program.WaitForWindow(StartScreen);
-        Assert.True(Directory.Exists(program.DocumentsFolder));
+        Assert.Equal(0, program.WaitForExit());
+        Assert.True(Directory.Exists(chosen));
+        QuickSQLSettings settings = new(program.SettingsFile);
+        settings.Load();
+        Assert.Equal(chosen, settings.DocumentsFolder);
     }
 
     [Fact]
