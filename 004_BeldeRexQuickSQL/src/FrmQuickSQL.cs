@@ -67,13 +67,13 @@ internal sealed partial class FrmQuickSQL : Form
     /// <summary>
     /// Adds an empty document.
     /// </summary>
-    internal void NewDocument()
+    private void NewDocument()
         => AddDocument(new SqlQueryResult(string.Empty, Path.Combine(helper.Settings.DocumentsFolder, lng["qry", false] + "1.sql")));
 
     /// <summary>
     /// Adds a document with the query of a .sql or .txt file.
     /// </summary>
-    internal async Task OpenDocumentAsync(string fileName)
+    private async Task OpenDocumentAsync(string fileName)
     {
         try
         {
