@@ -15,13 +15,55 @@ partial class FrmQuickSQL
 
     private void InitializeComponent()
     {
+        menuStrip = new MenuStrip();
+        mnuFile = new ToolStripMenuItem();
+        mnuView = new ToolStripMenuItem();
+        mnuTools = new ToolStripMenuItem();
+        mnuHelp = new ToolStripMenuItem();
+        toolStrip = new ToolStrip();
         documentControl = new BeldeRex.Controls.DocumentControl();
         pnlDocuments = new Panel();
         statusStrip = new StatusStrip();
         lblConnection = new ToolStripStatusLabel();
         lblState = new ToolStripStatusLabel();
+        menuStrip.SuspendLayout();
         statusStrip.SuspendLayout();
         SuspendLayout();
+        // 
+        // menuStrip
+        // 
+        menuStrip.Items.AddRange(new ToolStripItem[] { mnuFile, mnuView, mnuTools, mnuHelp });
+        menuStrip.Location = new Point(0, 0);
+        menuStrip.Name = "menuStrip";
+        menuStrip.Size = new Size(884, 24);
+        menuStrip.TabIndex = 3;
+        // 
+        // mnuFile
+        // 
+        mnuFile.Name = "mnuFile";
+        mnuFile.Size = new Size(37, 20);
+        // 
+        // mnuView
+        // 
+        mnuView.Name = "mnuView";
+        mnuView.Size = new Size(44, 20);
+        // 
+        // mnuTools
+        // 
+        mnuTools.Name = "mnuTools";
+        mnuTools.Size = new Size(46, 20);
+        // 
+        // mnuHelp
+        // 
+        mnuHelp.Name = "mnuHelp";
+        mnuHelp.Size = new Size(44, 20);
+        // 
+        // toolStrip
+        // 
+        toolStrip.Location = new Point(0, 24);
+        toolStrip.Name = "toolStrip";
+        toolStrip.Size = new Size(884, 25);
+        toolStrip.TabIndex = 4;
         // 
         // documentControl
         // 
@@ -68,15 +110,26 @@ partial class FrmQuickSQL
         Controls.Add(pnlDocuments);
         Controls.Add(documentControl);
         Controls.Add(statusStrip);
+        Controls.Add(toolStrip);
+        Controls.Add(menuStrip);
+        MainMenuStrip = menuStrip;
         Name = "FrmQuickSQL";
         Text = "BeldeRex QuickSQL";
         FormClosed += FrmQuickSQL_FormClosed;
+        menuStrip.ResumeLayout(false);
+        menuStrip.PerformLayout();
         statusStrip.ResumeLayout(false);
         statusStrip.PerformLayout();
         ResumeLayout(false);
         PerformLayout();
     }
 
+    private MenuStrip menuStrip;
+    private ToolStripMenuItem mnuFile;
+    private ToolStripMenuItem mnuView;
+    private ToolStripMenuItem mnuTools;
+    private ToolStripMenuItem mnuHelp;
+    private ToolStrip toolStrip;
     private BeldeRex.Controls.DocumentControl documentControl;
     private Panel pnlDocuments;
     private StatusStrip statusStrip;

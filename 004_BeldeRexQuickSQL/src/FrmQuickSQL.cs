@@ -41,7 +41,22 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.DatabaseChanged += ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged += ConnectionManager_ConnectionStateChanged;
         helper.ConnectionManager.ConnectionException += ConnectionManager_ConnectionException;
-        lng.AddNewFileMethod(UpdateStatus, true);
+        lng.AddNewFileMethod(SetLanguage, true);
+        messageFilter = new();
+    }
+
+    /// <summary>
+    /// Routes the program's keys (<see cref="Shared.ApplicationMessageOptions"/>) to this window's commands.
+    /// </summary>
+    private readonly MessageFilterHelper messageFilter;
+
+    private void SetLanguage()
+    {
+        mnuFile.Text = lng["file", false];
+        mnuView.Text = lng["view", false];
+        mnuTools.Text = lng["tools", false];
+        mnuHelp.Text = lng["help", false];
+        UpdateStatus();
     }
 
     /// <summary>
