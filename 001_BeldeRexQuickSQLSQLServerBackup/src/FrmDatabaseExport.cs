@@ -1,9 +1,6 @@
-using BeldeRex.Communication;
 using BeldeRex.Events;
-using BeldeRex.ExceptionHandling;
 using BeldeRex.Imaging;
 using BeldeRex.MLI;
-using BeldeRex.MSQL;
 using BeldeRex.QuickSQL.Shared.Connection;
 using System.Threading.Tasks;
 using System.Windows.Forms;

@@ -22,5 +22,9 @@ namespace BeldeRex
         /// there is one image and it's divided into multiple square images next to each other in vertical order
         /// </summary>
         SingleVertical,
+        /// <summary>
+        /// one image divided like <see cref="SingleHorizontal"/>, whose frames play forward to the last and then backward to the first
+        /// </summary>
+        BackAndForth,
     }
 }

@@ -9,6 +9,7 @@ public class Sprite {
     public SpriteStyle Style { get; set; }
     public int ActiveImageIndex { get; set; }
     public int ActiveFrameIndex { get; set; }
+    private bool playingBackward;
 
     protected void InvokeRepaint()
         => Repaint?.Invoke(this, EventArgs.Empty);
@@ -42,11 +43,19 @@ public class Sprite {
     }
 
     /// <summary>
-    /// Stops at the last frame unless autoReset is set, which wraps to frame 0.
+    /// Stops at the last frame unless autoReset is set, which wraps to frame 0; BackAndForth turns
+    /// back at either end.
     /// </summary>
     public virtual void NextFrame(bool autoReset = false) {
         var count = CountFrames();
-        if (count > 1 && ActiveFrameIndex != count - 1) {
+        if (Style == SpriteStyle.BackAndForth && count > 1) {
+            // Turns at either end instead of wrapping, so the frames play forward, then backward.
+            if (ActiveFrameIndex == count - 1 || ActiveFrameIndex == 0) {
+                playingBackward = ActiveFrameIndex != 0;
+            }
+            ActiveFrameIndex += playingBackward ? -1 : 1;
+            InvokeRepaint();
+        } else if (count > 1 && ActiveFrameIndex != count - 1) {
             ActiveFrameIndex++;
             InvokeRepaint();
         } else if (autoReset && ActiveFrameIndex == count - 1) {
@@ -61,12 +70,12 @@ public class Sprite {
     public int CountImages() => Style switch {
         SpriteStyle.Vertical => CountFrameRows(),
         SpriteStyle.Horizontal => CountFrameColumns(),
-        SpriteStyle.SingleHorizontal or SpriteStyle.SingleVertical => 1,
+        SpriteStyle.SingleHorizontal or SpriteStyle.SingleVertical or SpriteStyle.BackAndForth => 1,
         _ => -1
     };
 
     public int CountFrames() => Style switch {
-        SpriteStyle.Horizontal or SpriteStyle.SingleHorizontal => CountFrameColumns(),
+        SpriteStyle.Horizontal or SpriteStyle.SingleHorizontal or SpriteStyle.BackAndForth => CountFrameColumns(),
         SpriteStyle.Vertical or SpriteStyle.SingleVertical => CountFrameRows(),
         _ => -1
     };
@@ -165,7 +174,7 @@ public class Sprite {
         return Style switch {
             SpriteStyle.SingleVertical => this[frame, 0],
             SpriteStyle.Vertical => this[frame, ActiveImageIndex],
-            SpriteStyle.SingleHorizontal => this[0, frame],
+            SpriteStyle.SingleHorizontal or SpriteStyle.BackAndForth => this[0, frame],
             SpriteStyle.Horizontal => this[ActiveImageIndex, frame],
             _ => null!
         };
