@@ -1,4 +1,3 @@
-using System.Collections.Concurrent;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -85,60 +84,22 @@ static class BackupTestSupport
     }
 
     /// <summary>
-    /// Runs the body on a new STA thread, as the program's windows run, and fails instead of
-    /// hanging when it does not end within a minute. Mono's WindowsFormsSynchronizationContext
-    /// hands every continuation to the first thread that ever made a control, so this thread keeps
-    /// its own context, whose continuations PumpUntil runs.
+    /// Runs the body on the tests' window thread.
     /// </summary>
-    public static void RunSta(Action body)
-    {
-        Exception error = null;
-        var thread = new Thread(() =>
-        {
-            bool autoInstall = WindowsFormsSynchronizationContext.AutoInstall;
-            try
-            {
-                WindowsFormsSynchronizationContext.AutoInstall = false;
-                SynchronizationContext.SetSynchronizationContext(new PumpingContext());
-                body();
-            }
-            catch (Exception ex) { error = ex; }
-            finally { WindowsFormsSynchronizationContext.AutoInstall = autoInstall; }
-        }) { IsBackground = true };
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        if (!thread.Join(TimeSpan.FromMinutes(1)))
-            throw new TimeoutException("The window test did not end.");
-        if (error != null)
-            throw new Exception(error.Message, error);
-    }
+    public static void RunSta(Action body) => Ui.Run(body);
 
     /// <summary>
-    /// Runs continuations and window messages until the condition holds, for at most ten seconds.
+    /// Runs window messages and continuations until the condition holds, for at most ten seconds.
     /// </summary>
     public static void PumpUntil(Func<bool> condition)
     {
         var end = DateTime.Now.AddSeconds(10);
         while (!condition() && DateTime.Now < end)
         {
-            ((PumpingContext)SynchronizationContext.Current).RunPosted();
             Application.DoEvents();
             Thread.Sleep(10);
         }
         Assert.True(condition(), "The window did not get there in time.");
-    }
-
-    sealed class PumpingContext : SynchronizationContext
-    {
-        readonly ConcurrentQueue<(SendOrPostCallback Callback, object State)> posted = new();
-
-        public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
-
-        public void RunPosted()
-        {
-            while (posted.TryDequeue(out var item))
-                item.Callback(item.State);
-        }
     }
 
     public static T Find<T>(Control parent, string name) where T : Control => (T)parent.Controls.Find(name, true).Single();
@@ -152,13 +113,4 @@ static class BackupTestSupport
         Directory.CreateDirectory(path);
         return path;
     }
-}
-
-/// <summary>
-/// The window tests change the process-wide AutoInstall while they run, so they run alone.
-/// </summary>
-[CollectionDefinition(Name, DisableParallelization = true)]
-public class WindowTestCollection
-{
-    public const string Name = "Backup windows";
 }

@@ -8,7 +8,7 @@ using static BeldeRex.QuickSQL.Tests.Backup.BackupTestSupport;
 
 namespace BeldeRex.QuickSQL.Tests.Backup;
 
-[Collection(WindowTestCollection.Name)]
+[Collection(WindowsCollection.Name)]
 public class BackupWindowTests
 {
     /// <summary>xp_fixeddrives lists drive C; xp_dirtree lists a folder and a file in any folder.</summary>

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Library;
 
+[Collection(WindowsCollection.Name)]
 public sealed class UCSqlDocumentTests : IDisposable
 {
     private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

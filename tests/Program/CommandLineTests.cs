@@ -4,15 +4,10 @@ using Xunit;
 namespace BeldeRex.QuickSQL.Tests.ProgramTests;
 
 /// <summary>
-/// Windows of one test must not be taken for those of another, so these run alone.
+/// The program's jobs as a user runs them: the built exe on the test display. Windows of one test
+/// must not be taken for those of another, so these run alone.
 /// </summary>
-[CollectionDefinition(nameof(ProgramWindows), DisableParallelization = true)]
-public class ProgramWindows { }
-
-/// <summary>
-/// The program's jobs as a user runs them: the built exe on the test display.
-/// </summary>
-[Collection(nameof(ProgramWindows))]
+[Collection(WindowsCollection.Name)]
 public class CommandLineTests
 {
     private const string MainWindow = " - BeldeRex QuickSQL$";

@@ -13,7 +13,7 @@ namespace BeldeRex.QuickSQL.Tests.ProgramTests;
 /// <summary>
 /// The main and result windows, made as Program makes them and run on a thread of their own.
 /// </summary>
-[Collection(nameof(ProgramWindows))]
+[Collection(WindowsCollection.Name)]
 public class WindowTests
 {
     [Fact]
@@ -27,7 +27,7 @@ public class WindowTests
             Run(() => new FrmQuickSQL(helper, loader, null, file), async form =>
             {
                 var documents = form.Controls.OfType<DocumentControl>().Single();
-                await WaitUntil(() => documents.Documents.Count == 1);
+                await Ui.Until(() => documents.Documents.Count == 1);
 
                 Assert.Equal(Path.GetFileName(file), documents.ActiveDocument.Title);
                 var editor = form.Controls.OfType<Panel>().Single().Controls.OfType<UCSqlDocument>().Single();
@@ -87,41 +87,13 @@ public class WindowTests
     }
 
     /// <summary>
-    /// Runs the window's message loop on an STA thread and <paramref name="act"/> on it once shown;
-    /// the window is closed afterwards.
+    /// Shows the window on the window thread, runs <paramref name="act"/> and closes it.
     /// </summary>
-    private static void Run<TForm>(Func<TForm> create, Func<TForm, Task> act) where TForm : Form
+    private static void Run<TForm>(Func<TForm> create, Func<TForm, Task> act) where TForm : Form => Ui.Run(async () =>
     {
-        Exception? error = null;
-        Thread thread = new(() =>
-        {
-            try
-            {
-                TForm form = create();
-                form.Shown += async (s, e) =>
-                {
-                    try { await act(form); }
-                    catch (Exception ex) { error = ex; }
-                    finally { form.Close(); }
-                };
-                Application.Run(form);
-            }
-            catch (Exception ex)
-            {
-                error = ex;
-            }
-        }) { IsBackground = true };
-        thread.SetApartmentState(ApartmentState.STA);
-        thread.Start();
-        Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "The window did not close.");
-        if (error is not null)
-            throw new AggregateException(error);
-    }
-
-    private static async Task WaitUntil(Func<bool> condition)
-    {
-        for (int i = 0; i < 200 && !condition(); i++)
-            await Task.Delay(50);
-        Assert.True(condition());
-    }
+        using TForm form = create();
+        form.Show();
+        await act(form);
+        form.Close();
+    });
 }
