@@ -236,7 +236,8 @@ namespace BeldeRex.QuickSQL
                 txtPassword.Enabled = attribute.UsePassword;
                 sBDatabase.Visible = !enabled;
                 txtDatabase.Enabled = enabled;
-                txtDatabase.Text = string.Empty;
+                if (!enabled)
+                    txtDatabase.Text = string.Empty;
             }
             // Credentials left over from another server type are cleared when neither field can be
             // edited.
@@ -267,14 +268,14 @@ namespace BeldeRex.QuickSQL
                 };
             }
             // An empty or whitespace source keeps the dialog open: DialogResult is set only after
-            // this check, and the database field is never passed on.
+            // this check.
             if (string.IsNullOrWhiteSpace(txtSource.Text))
             {
                 MessageBox.Show(this, languages["shortcut_no_source_required"], ApplicationInformation.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 txtSource.Focus();
                 return;
             }
-            CommandLineConnectInfo = new CommandLineConnectInfo(plugin, txtSource.Text, txtUser.Text, txtPassword.Text, string.Empty);
+            CommandLineConnectInfo = new CommandLineConnectInfo(plugin, txtSource.Text, txtUser.Text, txtPassword.Text, txtDatabase.Text);
             // Setting DialogResult on the button inside its own Click handler closes the modal
             // dialog with OK.
             sBOK.DialogResult = DialogResult.OK;

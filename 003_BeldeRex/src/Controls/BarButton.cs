@@ -14,6 +14,9 @@ public sealed class BarButton
 	public BarButton(string text, System.Drawing.Image image, System.Windows.Forms.Control connectedControl)
 	{
 		Text = text;
+		// A text starting with "%" names its language key, as FrmSettings' "%gen".
+		if (text?.StartsWith("%") == true)
+			languageValue = text.Substring(1);
 		this.image = image;
 		ConnectedControl = connectedControl;
 	}
