@@ -26,6 +26,11 @@ partial class FrmQuickSQL
         statusStrip = new StatusStrip();
         lblConnection = new ToolStripStatusLabel();
         lblState = new ToolStripStatusLabel();
+        // Settings, language, about and shortcut items
+        mnuCreateShortcut = new ToolStripMenuItem();
+        mnuLanguage = new ToolStripMenuItem();
+        mnuSettings = new ToolStripMenuItem();
+        mnuAbout = new ToolStripMenuItem();
         menuStrip.SuspendLayout();
         statusStrip.SuspendLayout();
         SuspendLayout();
@@ -57,6 +62,23 @@ partial class FrmQuickSQL
         // 
         mnuHelp.Name = "mnuHelp";
         mnuHelp.Size = new Size(44, 20);
+        // 
+        // Settings, language, about and shortcut items
+        // 
+        mnuFile.DropDownItems.Add(mnuCreateShortcut);
+        mnuTools.DropDownItems.AddRange(new ToolStripItem[] { mnuLanguage, mnuSettings });
+        mnuHelp.DropDownItems.Add(mnuAbout);
+        mnuCreateShortcut.Image = Properties.Resources.quicksql_shortcut;
+        mnuCreateShortcut.Name = "mnuCreateShortcut";
+        mnuCreateShortcut.Click += MnuCreateShortcut_Click;
+        mnuLanguage.Image = Properties.Resources.langiconclassic_r9_c22;
+        mnuLanguage.Name = "mnuLanguage";
+        mnuLanguage.DropDownOpening += MnuLanguage_DropDownOpening;
+        mnuSettings.Name = "mnuSettings";
+        mnuSettings.Click += MnuSettings_Click;
+        mnuAbout.Image = Properties.Resources.quickSqlMiniIcon;
+        mnuAbout.Name = "mnuAbout";
+        mnuAbout.Click += MnuAbout_Click;
         // 
         // toolStrip
         // 
@@ -135,4 +157,9 @@ partial class FrmQuickSQL
     private StatusStrip statusStrip;
     private ToolStripStatusLabel lblConnection;
     private ToolStripStatusLabel lblState;
+    // Settings, language, about and shortcut items
+    private ToolStripMenuItem mnuCreateShortcut;
+    private ToolStripMenuItem mnuLanguage;
+    private ToolStripMenuItem mnuSettings;
+    private ToolStripMenuItem mnuAbout;
 }

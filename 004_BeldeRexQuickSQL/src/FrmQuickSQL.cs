@@ -1,11 +1,14 @@
 using System.Data;
 using BeldeRex.Events;
+using BeldeRex.Linq;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.Result;
+using BeldeRex.QuickSQL.Engine.ServerProfiles;
 using BeldeRex.QuickSQL.Engine.UI;
 using BeldeRex.QuickSQL.Shared.Connection;
+using BeldeRex.Tools;
 
 namespace BeldeRex.QuickSQL;
 
@@ -43,6 +46,8 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.ConnectionException += ConnectionManager_ConnectionException;
         lng.AddNewFileMethod(SetLanguage, true);
         messageFilter = new();
+        ApplySettings();
+        FillLanguageMenu();
     }
 
     /// <summary>
@@ -57,6 +62,10 @@ internal sealed partial class FrmQuickSQL : Form
         mnuTools.Text = lng["tools", false];
         mnuHelp.Text = lng["help", false];
         UpdateStatus();
+        mnuCreateShortcut.Text = lng["crshct", false];
+        mnuLanguage.Text = lng["lng", false];
+        mnuSettings.Text = lng["set", false] + "…";
+        mnuAbout.Text = lng["abt", false] + " " + ApplicationInformation.ApplicationName;
     }
 
     /// <summary>
@@ -215,6 +224,99 @@ internal sealed partial class FrmQuickSQL : Form
     {
         if (!IsDisposed && IsHandleCreated)
             BeginInvoke(action);
+    }
+
+    #endregion
+
+    #region Settings, language, about and shortcut
+
+    /// <summary>
+    /// Applies the settings that this window and its connection use: on top, closing the last
+    /// document and keeping a history of results.
+    /// </summary>
+    private void ApplySettings()
+    {
+        TopMost = helper.Settings.MainFormAlwaysOnTop;
+        documentControl.AllowClosingLastDocument = helper.Settings.AllowClosingLastDocument;
+        if (DatabaseConnect is not null)
+            DatabaseConnect.EnableHistory = helper.Settings.EnableHistory;
+    }
+
+    /// <summary>
+    /// Stores the values of <see cref="FrmSettings"/> closed with OK, saves and applies them; later
+    /// windows and connections read them from the settings.
+    /// </summary>
+    private async void MnuSettings_Click(object sender, EventArgs e)
+    {
+        // The Plugins page lists what the loader has found in the plugin folders.
+        await pluginLoader.GetPluginsAsync();
+        using FrmSettings frmSettings = new(lng, helper.Settings, pluginLoader);
+        if (frmSettings.ShowDialog(this) != DialogResult.OK)
+            return;
+
+        var settings = helper.Settings;
+        settings.MainFormAlwaysOnTop = frmSettings.MainWindowTopMost;
+        settings.UseSystemCulture = frmSettings.UseSystemLanguage;
+        // A chosen language is kept by the first culture of its file, as the Language menu keeps it.
+        if (!frmSettings.UseSystemLanguage)
+            settings.CultureName = LanguagesTools.GetCulturesFromStream(File.OpenRead(Path.Combine(lng.Folder, frmSettings.Language + ".msel"))).First();
+        settings.AlwaysUseWindowsAuthentication = frmSettings.UseWindowsAuthentication;
+        settings.AlwaysAllowQueryEdit = frmSettings.AlwaysAllowQueryEdit;
+        settings.ResultDefaultOnTop = frmSettings.ResultDefaultOnTop;
+        settings.ShowSystemDatabases = frmSettings.ShowSystemDatabase;
+        settings.ShowNullValueAsNull = frmSettings.ShowNullValueAsNull;
+        settings.DateTimeFormat = frmSettings.DateFormat;
+        settings.EnableHistory = frmSettings.EnableHistory;
+        settings.AllowClosingLastDocument = frmSettings.AllowClosingLastDocument;
+        settings.OpenTableQueryInNewTab = frmSettings.TableQueryNewTab;
+        settings.StartUpMode = frmSettings.StartUpMode;
+        settings.Save();
+
+        Reflection.LoadLanguageFromSetting(lng, settings);
+        ApplySettings();
+    }
+
+    /// <summary>
+    /// The items are made anew at each opening, so their check marks follow the settings.
+    /// </summary>
+    private void MnuLanguage_DropDownOpening(object sender, EventArgs e) => FillLanguageMenu();
+
+    private void FillLanguageMenu()
+    {
+        mnuLanguage.DropDownItems.ReplaceRange(lng.GetLanguageMenuItems(helper.Settings));
+        // Added after the item's own handler, so the language it has set is kept.
+        foreach (ToolStripItem item in mnuLanguage.DropDownItems)
+            item.Click += (s, e) => helper.Settings.Save();
+    }
+
+    /// <summary>
+    /// Shows <see cref="FrmAbout"/> with the plugins the loader finds.
+    /// </summary>
+    private async void MnuAbout_Click(object sender, EventArgs e)
+    {
+        await pluginLoader.GetPluginsAsync();
+        using FrmAbout frmAbout = new(lng, pluginLoader, TopMost);
+        frmAbout.ShowDialog(this);
+    }
+
+    /// <summary>
+    /// Asks where the shortcut goes, then shows <see cref="FrmShortcut"/> with this window's
+    /// connection and the program's own icons, and writes the shortcut it is closed with.
+    /// </summary>
+    private void MnuCreateShortcut_Click(object sender, EventArgs e)
+    {
+        using SaveFileDialog dialog = new() { Filter = lng["shct", false] + "|*.lnk", DefaultExt = "lnk" };
+        if (dialog.ShowDialog(this) != DialogResult.OK)
+            return;
+
+        var connection = DatabaseConnect;
+        CommandLineConnectInfo connectInfo = connection is null
+            ? new(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty)
+            : new(ServerProfile.GetServerProfileAttribute(connection)?.Name, connection.DataSource, connection.User, connection.Password, connection.Database);
+        FileInfo applicationFile = new(typeof(FrmQuickSQL).Assembly.Location);
+        using FrmShortcut frmShortcut = new(lng, helper.Settings, pluginLoader, applicationFile, new FileInfo(dialog.FileName), TopMost, connectInfo);
+        if (frmShortcut.ShowDialog(this) == DialogResult.OK)
+            ShortcutFile.CreateShortcut(frmShortcut.ShortcutFile, frmShortcut.ApplicationFile, frmShortcut.ArgsLine, frmShortcut.IconFileName, frmShortcut.IconIndex)?.Dispose();
     }
 
     #endregion
