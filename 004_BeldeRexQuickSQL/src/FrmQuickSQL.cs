@@ -1,11 +1,14 @@
 using System.Data;
 using BeldeRex.Events;
 using BeldeRex.MLI;
+using BeldeRex.Plugins;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.Result;
 using BeldeRex.QuickSQL.Engine.UI;
 using BeldeRex.QuickSQL.Shared.Connection;
+using BeldeRex.QuickSQL.Shared.Plugins;
+using BeldeRex.QuickSQL.Shared.Plugins.Interfaces;
 
 namespace BeldeRex.QuickSQL;
 
@@ -77,6 +80,8 @@ internal sealed partial class FrmQuickSQL : Form
 
         if (commandLineConnectInfo is not null)
             await ConnectAsync(commandLineConnectInfo);
+
+        await AddToolPluginItemsAsync();
     }
 
     /// <summary>
@@ -219,6 +224,69 @@ internal sealed partial class FrmQuickSQL : Form
 
     #endregion
 
+    #region Tool plugins
+
+    /// <summary>
+    /// Lists the tool plugins that have a menu item in the Tools menu, each checked while it runs.
+    /// </summary>
+    private async Task AddToolPluginItemsAsync()
+    {
+        await pluginLoader.GetPluginsAsync();
+        foreach (var info in pluginLoader.GetPlugins<IDatabaseToolPlugin>().Where(p => p.HasMenuItem))
+        {
+            Image? image = info.MenuItemImage is null ? null : Image.FromStream(new MemoryStream(info.MenuItemImage));
+            mnuTools.DropDownItems.Add(new ToolStripMenuItem(info.MenuItemText, image, ToolPluginItem_Click) { Tag = info });
+        }
+        pluginLoader.PluginStarted += PluginLoader_PluginStarted;
+        pluginLoader.PluginStopped += PluginLoader_PluginStopped;
+        mnuTools.DropDownOpening += MnuTools_DropDownOpening;
+    }
+
+    private IEnumerable<ToolStripMenuItem> ToolPluginItems
+        => mnuTools.DropDownItems.OfType<ToolStripMenuItem>().Where(i => i.Tag is ZipPluginInfo<QuickSqlPluginBase>);
+
+    /// <summary>
+    /// A tool works on the window's connection, so it can be chosen only while there is one.
+    /// </summary>
+    private void MnuTools_DropDownOpening(object sender, EventArgs e)
+    {
+        foreach (var item in ToolPluginItems)
+            item.Enabled = DatabaseConnect is not null;
+    }
+
+    /// <summary>
+    /// Starts the tool on the window's connection; a tool that does not support it, or does not
+    /// load, is told in a message.
+    /// </summary>
+    private async void ToolPluginItem_Click(object sender, EventArgs e)
+    {
+        var info = (ZipPluginInfo<QuickSqlPluginBase>)((ToolStripItem)sender).Tag;
+        if (DatabaseConnect is null)
+            return;
+        try
+        {
+            var contract = PluginZipLoader.GetContract(lng, ApplicationInformation.SettingsFolder, info.File.DirectoryName,
+                pluginLoader.PluginExtractFolder(info), helper.Settings.EnableHistory);
+            await pluginLoader.StartDatabaseToolAsync(info, contract, DatabaseConnect);
+        }
+        catch (Exception ex) when (ex is UnsupportedConnectionException or PluginLoadException)
+        {
+            MessageBox.Show(this, ex.Message, info.MenuItemText, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+
+    private void PluginLoader_PluginStarted(object sender, EventArgs e) => SetToolPluginChecked(sender, true);
+
+    private void PluginLoader_PluginStopped(object sender, EventArgs e) => SetToolPluginChecked(sender, false);
+
+    private void SetToolPluginChecked(object plugin, bool started) => OnWindowThread(() =>
+    {
+        foreach (var item in ToolPluginItems.Where(i => ((ZipPluginInfo<QuickSqlPluginBase>)i.Tag).Plugin == plugin))
+            item.Checked = started;
+    });
+
+    #endregion
+
     /// <summary>
     /// Shows the connection and its state in the status line.
     /// </summary>
@@ -234,5 +302,7 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.DatabaseChanged -= ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged -= ConnectionManager_ConnectionStateChanged;
         helper.ConnectionManager.ConnectionException -= ConnectionManager_ConnectionException;
+        pluginLoader.PluginStarted -= PluginLoader_PluginStarted;
+        pluginLoader.PluginStopped -= PluginLoader_PluginStopped;
     }
 }
