@@ -21,6 +21,8 @@ partial class FrmLauncher
         btnMainWindow = new Button();
         btnOpenQueryFile = new Button();
         btnOpenDataFile = new Button();
+        btnCheckUpdate = new Button();
+        pbDownload = new ProgressBar();
         btnExit = new Button();
         SuspendLayout();
         // 
@@ -100,13 +102,34 @@ partial class FrmLauncher
         btnOpenDataFile.UseVisualStyleBackColor = true;
         btnOpenDataFile.Click += BtnOpenDataFile_Click;
         // 
+        // btnCheckUpdate
+        // 
+        btnCheckUpdate.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+        btnCheckUpdate.Location = new Point(24, 244);
+        btnCheckUpdate.Name = "btnCheckUpdate";
+        btnCheckUpdate.Size = new Size(272, 34);
+        btnCheckUpdate.TabIndex = 4;
+        btnCheckUpdate.TextAlign = ContentAlignment.MiddleLeft;
+        btnCheckUpdate.TextImageRelation = TextImageRelation.ImageBeforeText;
+        btnCheckUpdate.UseVisualStyleBackColor = true;
+        btnCheckUpdate.Click += BtnCheckUpdate_Click;
+        // 
+        // pbDownload
+        // 
+        pbDownload.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+        pbDownload.Location = new Point(24, 282);
+        pbDownload.Name = "pbDownload";
+        pbDownload.Size = new Size(272, 10);
+        pbDownload.TabIndex = 12;
+        pbDownload.Visible = false;
+        // 
         // btnExit
         // 
         btnExit.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-        btnExit.Location = new Point(24, 244);
+        btnExit.Location = new Point(24, 296);
         btnExit.Name = "btnExit";
         btnExit.Size = new Size(272, 34);
-        btnExit.TabIndex = 4;
+        btnExit.TabIndex = 5;
         btnExit.TextAlign = ContentAlignment.MiddleLeft;
         btnExit.TextImageRelation = TextImageRelation.ImageBeforeText;
         btnExit.UseVisualStyleBackColor = true;
@@ -117,8 +140,10 @@ partial class FrmLauncher
         AutoScaleDimensions = new SizeF(7F, 15F);
         AutoScaleMode = AutoScaleMode.Font;
         CancelButton = btnExit;
-        ClientSize = new Size(320, 294);
+        ClientSize = new Size(320, 346);
         Controls.Add(btnExit);
+        Controls.Add(pbDownload);
+        Controls.Add(btnCheckUpdate);
         Controls.Add(btnOpenDataFile);
         Controls.Add(btnOpenQueryFile);
         Controls.Add(btnMainWindow);
@@ -140,5 +165,7 @@ partial class FrmLauncher
     private Button btnMainWindow;
     private Button btnOpenQueryFile;
     private Button btnOpenDataFile;
+    private Button btnCheckUpdate;
+    private ProgressBar pbDownload;
     private Button btnExit;
 }

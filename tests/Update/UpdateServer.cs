@@ -6,7 +6,7 @@ namespace BeldeRex.QuickSQL.Tests.Update;
 
 /// <summary>
 /// Runs the stand-in update server (stubs/UpdateServer/update_server.py) on 127.0.0.1:443 over a
-/// temporary folder of installer files, for the tests of the collection "UpdateServer".
+/// temporary folder of installer files, for the tests of a class.
 /// Needs stubs/UpdateServer/setup run first (hosts entry and certificate).
 /// </summary>
 public sealed class UpdateServer : IDisposable
@@ -54,6 +54,3 @@ public sealed class UpdateServer : IDisposable
         Directory.Delete(Root, true);
     }
 }
-
-[CollectionDefinition("UpdateServer")]
-public class UpdateServerCollection : ICollectionFixture<UpdateServer> { }
