@@ -109,13 +109,19 @@ public class DCMySQL : DatabaseConnectBase
 		// Without a selected database, SHOW TABLES would fail, so an empty result is returned.
 		if (!string.IsNullOrWhiteSpace(Database))
 		{
+			// SHOW TABLES lists views too; the views of the current database are read first to tell them apart.
+			HashSet<string> views;
+			using (var r = ExecuteReader("SELECT TABLE_NAME FROM information_schema.VIEWS WHERE TABLE_SCHEMA = DATABASE()"))
+			{
+				views = new(r.Cast<IDataRecord>().Select(i => i.GetString(0)));
+			}
 			using (var r = ExecuteReader(sql))
 			{
-				foreach (var a in r.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = TableType.BaseTable }))
+				foreach (var a in r.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = views.Contains(i.GetString(0)) ? TableType.View : TableType.BaseTable }))
 				{
-					// All tables are reported as Normal, and the all and type arguments are not
-					// used for filtering.
-					result.Add(a.Name, a.Type);
+					// With all set, or no type given, tables and views are listed together.
+					if (all || type is null || a.Type == type)
+						result.Add(a.Name, a.Type);
 				}
 			}
 		}
@@ -125,6 +131,10 @@ public class DCMySQL : DatabaseConnectBase
 	public override string GetSelectFromTableSql(string table) => "SELECT * FROM `" + table?.Replace("`", "``") + "`";
 
 	public override string GetDeleteFromTableSql(string table) => "DELETE FROM `" + table?.Replace("`", "``") + "` WHERE";
+
+	public override string GetUpdateTableSql(string table) => "UPDATE `" + table?.Replace("`", "``") + "` SET ";
+
+	public override string GetInsertIntoTableSql(string table) => "INSERT INTO `" + table?.Replace("`", "``") + "` ";
 
 	public override string ToString() => $"[MySQL] {DataSource} - {Database}";
 
