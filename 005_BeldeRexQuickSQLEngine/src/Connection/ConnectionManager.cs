@@ -56,9 +56,11 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
     public event EventHandler? FinishedConnectingToServer;
     private void OnFinishedConnectingToServer(object? sender, EventArgs e)
     {
-        FinishedConnectingToServer?.Invoke(sender, e);
+        // Saved first: recording reads the database on the connecting thread, which must be done
+        // before subscribers hand the connection to a window's thread.
         this.SavedConnectionManager.Add((DatabaseConnectBase)sender!);
         this.SavedConnectionManager.Save();
+        FinishedConnectingToServer?.Invoke(sender, e);
     }
 
     public event EventHandler? HistoryUpdated;
