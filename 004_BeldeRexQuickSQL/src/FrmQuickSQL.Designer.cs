@@ -26,6 +26,15 @@ partial class FrmQuickSQL
         statusStrip = new StatusStrip();
         lblConnection = new ToolStripStatusLabel();
         lblState = new ToolStripStatusLabel();
+        // Server explorer
+        mnuServerExplorer = new ToolStripMenuItem();
+        cBDatabases = new ToolStripComboBox();
+        btnDisconnect = new ToolStripButton();
+        tableContainer = new BeldeRex.QuickSQL.Engine.UI.ClosableContainer();
+        tvTables = new BeldeRex.Controls.DoubleBufferedTreeView();
+        splitter = new Splitter();
+        tableContainer.PanelContainer.SuspendLayout();
+        tableContainer.SuspendLayout();
         menuStrip.SuspendLayout();
         statusStrip.SuspendLayout();
         SuspendLayout();
@@ -102,6 +111,60 @@ partial class FrmQuickSQL
         lblState.Name = "lblState";
         lblState.Size = new Size(100, 17);
         // 
+        // mnuServerExplorer
+        // 
+        mnuView.DropDownItems.Add(mnuServerExplorer);
+        mnuServerExplorer.CheckOnClick = true;
+        mnuServerExplorer.Name = "mnuServerExplorer";
+        mnuServerExplorer.Size = new Size(180, 22);
+        mnuServerExplorer.CheckedChanged += MnuServerExplorer_CheckedChanged;
+        // 
+        // cBDatabases
+        // 
+        toolStrip.Items.AddRange(new ToolStripItem[] { cBDatabases, btnDisconnect });
+        cBDatabases.DropDownStyle = ComboBoxStyle.DropDownList;
+        cBDatabases.Name = "cBDatabases";
+        cBDatabases.Size = new Size(180, 25);
+        cBDatabases.SelectedIndexChanged += CBDatabases_SelectedIndexChanged;
+        // 
+        // btnDisconnect
+        // 
+        btnDisconnect.Image = Properties.Resources.disconnected_db;
+        btnDisconnect.Name = "btnDisconnect";
+        btnDisconnect.Size = new Size(86, 22);
+        btnDisconnect.Click += BtnDisconnect_Click;
+        // 
+        // tableContainer
+        // 
+        tableContainer.Dock = DockStyle.Left;
+        tableContainer.IconImage = Properties.Resources.database;
+        tableContainer.Location = new Point(0, 49);
+        tableContainer.Name = "tableContainer";
+        tableContainer.PanelContainer.Controls.Add(tvTables);
+        tableContainer.Size = new Size(220, 490);
+        tableContainer.TabIndex = 5;
+        tableContainer.TitleValue = "srvexp";
+        tableContainer.Closing += TableContainer_Closing;
+        // 
+        // tvTables
+        // 
+        tvTables.BorderStyle = BorderStyle.None;
+        tvTables.Dock = DockStyle.Fill;
+        tvTables.HideSelection = false;
+        tvTables.Name = "tvTables";
+        tvTables.TabIndex = 0;
+        tvTables.BeforeExpand += TvTables_BeforeExpand;
+        tvTables.NodeMouseClick += TvTables_NodeMouseClick;
+        tvTables.NodeMouseDoubleClick += TvTables_NodeMouseDoubleClick;
+        // 
+        // splitter
+        // 
+        splitter.Location = new Point(220, 49);
+        splitter.Name = "splitter";
+        splitter.Size = new Size(3, 490);
+        splitter.TabIndex = 6;
+        splitter.SplitterMoved += Splitter_SplitterMoved;
+        // 
         // FrmQuickSQL
         // 
         AutoScaleDimensions = new SizeF(7F, 15F);
@@ -109,6 +172,8 @@ partial class FrmQuickSQL
         ClientSize = new Size(884, 561);
         Controls.Add(pnlDocuments);
         Controls.Add(documentControl);
+        Controls.Add(splitter);
+        Controls.Add(tableContainer);
         Controls.Add(statusStrip);
         Controls.Add(toolStrip);
         Controls.Add(menuStrip);
@@ -120,6 +185,8 @@ partial class FrmQuickSQL
         menuStrip.PerformLayout();
         statusStrip.ResumeLayout(false);
         statusStrip.PerformLayout();
+        tableContainer.PanelContainer.ResumeLayout(false);
+        tableContainer.ResumeLayout(false);
         ResumeLayout(false);
         PerformLayout();
     }
@@ -135,4 +202,11 @@ partial class FrmQuickSQL
     private StatusStrip statusStrip;
     private ToolStripStatusLabel lblConnection;
     private ToolStripStatusLabel lblState;
+    // Server explorer
+    private ToolStripMenuItem mnuServerExplorer;
+    private ToolStripComboBox cBDatabases;
+    private ToolStripButton btnDisconnect;
+    private BeldeRex.QuickSQL.Engine.UI.ClosableContainer tableContainer;
+    private BeldeRex.Controls.DoubleBufferedTreeView tvTables;
+    private Splitter splitter;
 }

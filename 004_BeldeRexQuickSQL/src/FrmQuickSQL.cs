@@ -1,4 +1,5 @@
 using System.Data;
+using System.Data.Common;
 using BeldeRex.Events;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
@@ -41,6 +42,7 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.DatabaseChanged += ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged += ConnectionManager_ConnectionStateChanged;
         helper.ConnectionManager.ConnectionException += ConnectionManager_ConnectionException;
+        InitializeServerExplorer();
         lng.AddNewFileMethod(SetLanguage, true);
         messageFilter = new();
     }
@@ -56,7 +58,11 @@ internal sealed partial class FrmQuickSQL : Form
         mnuView.Text = lng["view", false];
         mnuTools.Text = lng["tools", false];
         mnuHelp.Text = lng["help", false];
+        mnuServerExplorer.Text = lng["srvexp", false];
+        cBDatabases.ToolTipText = lng["db", false];
+        btnDisconnect.Text = lng["discon", false];
         UpdateStatus();
+        FillServerExplorer();
     }
 
     /// <summary>
@@ -151,7 +157,10 @@ internal sealed partial class FrmQuickSQL : Form
             BeginInvoke(new Action(() => InvokeDatabaseChanged(connection)));
             return;
         }
+        if (readingTables)
+            return;
         lblConnection.Text = connection.ToString();
+        FillServerExplorer();
     }
 
     /// <summary>
@@ -166,6 +175,7 @@ internal sealed partial class FrmQuickSQL : Form
         }
         lblConnection.Text = connection.ToString();
         lblState.Text = lng.GetEnumString(connection.State);
+        FillServerExplorer();
     }
 
     private void ConnectionManager_FinishedConnectingToServer(object sender, EventArgs e)
@@ -209,6 +219,7 @@ internal sealed partial class FrmQuickSQL : Form
     {
         DatabaseConnect = null;
         UpdateStatus();
+        FillServerExplorer();
     }
 
     private void OnWindowThread(Action action)
@@ -216,6 +227,170 @@ internal sealed partial class FrmQuickSQL : Form
         if (!IsDisposed && IsHandleCreated)
             BeginInvoke(action);
     }
+
+    #endregion
+
+    #region Server explorer
+
+    /// <summary>
+    /// Set while the explorer reads the tables of a database: a connection may change to that
+    /// database and back for it, which must not rebuild the explorer.
+    /// </summary>
+    private bool readingTables;
+
+    /// <summary>
+    /// The explorer's icons, and its width and visibility from the settings.
+    /// </summary>
+    private void InitializeServerExplorer()
+    {
+        tableContainer.LanguagesObject = lng;
+        tvTables.ImageList = new ImageList();
+        ImageListHelper.AddImage(tvTables.ImageList, "database", Properties.Resources.database);
+        ImageListHelper.AddImage(tvTables.ImageList, "folder", Properties.Resources.folderclosed);
+        ImageListHelper.AddImage(tvTables.ImageList, "table", Properties.Resources.table);
+        // A width of 0 has never been set: the designer's width stays.
+        if (helper.Settings.TableContainerWidth > 0)
+            tableContainer.Width = helper.Settings.TableContainerWidth;
+        mnuServerExplorer.Checked = helper.Settings.TableContainerVisible;
+        MnuServerExplorer_CheckedChanged(mnuServerExplorer, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Lists the databases of the open connection in the explorer and the tool bar, the current
+    /// one chosen and opened; both are empty without an open connection.
+    /// </summary>
+    private void FillServerExplorer()
+    {
+        var connection = DatabaseConnect?.State == ConnectionState.Open ? DatabaseConnect : null;
+        string[] databases = connection?.Databases ?? [];
+        string database = connection?.Database ?? string.Empty;
+
+        tvTables.BeginUpdate();
+        tvTables.Nodes.Clear();
+        foreach (string name in databases)
+        {
+            // The empty child makes the node openable; its tables are read when it is opened.
+            tvTables.Nodes.Add(name, name, "database", "database").Nodes.Add(string.Empty);
+        }
+        tvTables.SelectedNode = tvTables.Nodes[database];
+        tvTables.SelectedNode?.Expand();
+        tvTables.EndUpdate();
+
+        cBDatabases.Items.Clear();
+        cBDatabases.Items.AddRange(databases);
+        cBDatabases.SelectedItem = database;
+        cBDatabases.Enabled = connection?.CanChangeDatabase ?? false;
+        btnDisconnect.Enabled = DatabaseConnect is not null;
+    }
+
+    /// <summary>
+    /// Reads the tables and the views of a database node that is opened.
+    /// </summary>
+    private void TvTables_BeforeExpand(object sender, TreeViewCancelEventArgs e)
+    {
+        if (e.Node.Level != 0 || DatabaseConnect is null)
+            return;
+        Dictionary<string, TableType> tables;
+        readingTables = true;
+        try
+        {
+            tables = DatabaseConnect.GetTablesInDatabase(e.Node.Text, true);
+        }
+        finally
+        {
+            readingTables = false;
+        }
+        e.Node.Nodes.Clear();
+        AddTablesNode(e.Node, lng["tbls", false], null, tables, TableType.BaseTable);
+        // ShowTablesContextMenu knows the views by this tag of their parent.
+        AddTablesNode(e.Node, lng["vws", false], "VWTAG", tables, TableType.View);
+    }
+
+    private static void AddTablesNode(TreeNode databaseNode, string text, string? tag, Dictionary<string, TableType> tables, TableType type)
+    {
+        TreeNode node = databaseNode.Nodes.Add(text, text, "folder", "folder");
+        node.Tag = tag;
+        foreach (var table in tables.Where(t => t.Value == type))
+            node.Nodes.Add(table.Key, table.Key, "table", "table");
+    }
+
+    private void TvTables_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+    {
+        if (e.Button != MouseButtons.Right || e.Node.Level != 2 || DatabaseConnect is null)
+            return;
+        TreeNode node = e.Node;
+        node.ShowTablesContextMenu(e.Location, Properties.Resources.sql, Properties.Resources.sqlexc, DatabaseConnect,
+            sql => SetTableQuery(node, sql),
+            (sql, fileName) => ExecuteTableQuery(node, sql, fileName));
+    }
+
+    private void TvTables_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+    {
+        if (e.Button == MouseButtons.Left && e.Node.Level == 2 && DatabaseConnect is not null)
+            SetTableQuery(e.Node, DatabaseConnect.GetSelectFromTableSql(e.Node.Text));
+    }
+
+    /// <summary>
+    /// A table's statements name no database, so the connection changes to the table's own
+    /// database first.
+    /// </summary>
+    private void UseDatabaseOf(TreeNode tableNode)
+    {
+        string database = tableNode.Parent.Parent.Text;
+        if (DatabaseConnect!.CanChangeDatabase && database != DatabaseConnect.Database)
+            DatabaseConnect.ConnectToDatabase(database);
+    }
+
+    /// <summary>
+    /// Puts a statement of a table into a new document, or into the active one when
+    /// <see cref="QuickSQLSettings.OpenTableQueryInNewTab"/> is off.
+    /// </summary>
+    private void SetTableQuery(TreeNode tableNode, string sql)
+    {
+        UseDatabaseOf(tableNode);
+        var editor = pnlDocuments.Controls.OfType<UCSqlDocument>().FirstOrDefault(d => ReferenceEquals(d.Query, documentControl.ActiveDocument));
+        if (helper.Settings.OpenTableQueryInNewTab || editor is null)
+            AddDocument(new SqlQueryResult(sql, Path.Combine(helper.Settings.DocumentsFolder, Extentions.GetSafeFilename(tableNode.Text) + ".sql")));
+        else
+            editor.SetQuery(sql);
+    }
+
+    /// <summary>
+    /// Runs a statement of a table (DESCRIBE) and shows its result in a result window.
+    /// </summary>
+    private async void ExecuteTableQuery(TreeNode tableNode, string sql, string fileName)
+    {
+        UseDatabaseOf(tableNode);
+        var connection = DatabaseConnect!;
+        try
+        {
+            var result = await connection.ExecuteSqlAsync<SqlQueryResult>(sql, fileName);
+            new FrmSQLResult(result, connection, lng, helper.Settings, pluginLoader, this).Show();
+        }
+        catch (DbException ex)
+        {
+            MessageBox.Show(this, ex.Message, ApplicationInformation.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+    }
+
+    private void CBDatabases_SelectedIndexChanged(object sender, EventArgs e)
+    {
+        if (cBDatabases.SelectedItem is string database && DatabaseConnect is not null && database != DatabaseConnect.Database)
+            DatabaseConnect.ConnectToDatabase(database);
+    }
+
+    /// <summary>
+    /// The window shows itself disconnected when the closed connection reports its state.
+    /// </summary>
+    private void BtnDisconnect_Click(object sender, EventArgs e) => DatabaseConnect?.Disconnect();
+
+    private void TableContainer_Closing(object sender, EventArgs e) => mnuServerExplorer.Checked = false;
+
+    private void MnuServerExplorer_CheckedChanged(object sender, EventArgs e)
+        => tableContainer.Visible = splitter.Visible = helper.Settings.TableContainerVisible = mnuServerExplorer.Checked;
+
+    private void Splitter_SplitterMoved(object sender, SplitterEventArgs e)
+        => helper.Settings.TableContainerWidth = tableContainer.Width;
 
     #endregion
 

@@ -37,9 +37,13 @@ public sealed class MySqlPluginFixture : IAsyncLifetime
         Contract = PluginZipLoader.GetContract(languages, Folder, plugins, loader.PluginExtractFolder(Plugin.ZipPluginInfo), true);
     }
 
+    /// <summary>
+    /// The folder goes when the tests end (their domain unloads): the plugin stays loaded from it, and a later
+    /// load of the zip from another folder gets this same assembly, which looks here for MySqlConnector.
+    /// </summary>
     public Task DisposeAsync()
     {
-        try { Directory.Delete(Folder, true); } catch (IOException) { }
+        AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { Directory.Delete(Folder, true); } catch (IOException) { } };
         return Task.CompletedTask;
     }
 
