@@ -20,6 +20,14 @@ partial class FrmQuickSQL
         mnuView = new ToolStripMenuItem();
         mnuTools = new ToolStripMenuItem();
         mnuHelp = new ToolStripMenuItem();
+        mnuNew = new ToolStripMenuItem();
+        mnuOpen = new ToolStripMenuItem();
+        mnuDocuments = new ToolStripMenuItem();
+        sepDocuments = new ToolStripSeparator();
+        mnuSave = new ToolStripMenuItem();
+        mnuSaveAs = new ToolStripMenuItem();
+        sepSave = new ToolStripSeparator();
+        mnuClose = new ToolStripMenuItem();
         toolStrip = new ToolStrip();
         documentControl = new BeldeRex.Controls.DocumentControl();
         pnlDocuments = new Panel();
@@ -57,6 +65,63 @@ partial class FrmQuickSQL
         // 
         mnuHelp.Name = "mnuHelp";
         mnuHelp.Size = new Size(44, 20);
+        // 
+        // mnuFile: the documents
+        // 
+        mnuFile.DropDownItems.AddRange(new ToolStripItem[] { mnuNew, mnuOpen, mnuDocuments, sepDocuments, mnuSave, mnuSaveAs, sepSave, mnuClose });
+        // 
+        // mnuNew
+        // 
+        mnuNew.Image = Properties.Resources.newIcon;
+        mnuNew.Name = "mnuNew";
+        mnuNew.ShortcutKeys = Keys.Control | Keys.N;
+        mnuNew.Size = new Size(180, 22);
+        mnuNew.Click += MnuNew_Click;
+        // 
+        // mnuOpen
+        // 
+        mnuOpen.Image = Properties.Resources.openknop;
+        mnuOpen.Name = "mnuOpen";
+        mnuOpen.ShortcutKeys = Keys.Control | Keys.O;
+        mnuOpen.Size = new Size(180, 22);
+        mnuOpen.Click += MnuOpen_Click;
+        // 
+        // mnuDocuments
+        // 
+        mnuDocuments.Enabled = false;
+        mnuDocuments.Name = "mnuDocuments";
+        mnuDocuments.Size = new Size(180, 22);
+        // 
+        // sepDocuments
+        // 
+        sepDocuments.Name = "sepDocuments";
+        sepDocuments.Size = new Size(177, 6);
+        // 
+        // mnuSave
+        // 
+        mnuSave.Image = Properties.Resources.opslaan;
+        mnuSave.Name = "mnuSave";
+        mnuSave.ShortcutKeys = Keys.Control | Keys.S;
+        mnuSave.Size = new Size(180, 22);
+        mnuSave.Click += MnuSave_Click;
+        // 
+        // mnuSaveAs
+        // 
+        mnuSaveAs.Name = "mnuSaveAs";
+        mnuSaveAs.Size = new Size(180, 22);
+        mnuSaveAs.Click += MnuSaveAs_Click;
+        // 
+        // sepSave
+        // 
+        sepSave.Name = "sepSave";
+        sepSave.Size = new Size(177, 6);
+        // 
+        // mnuClose
+        // 
+        mnuClose.Name = "mnuClose";
+        mnuClose.ShortcutKeys = Keys.Control | Keys.W;
+        mnuClose.Size = new Size(180, 22);
+        mnuClose.Click += MnuClose_Click;
         // 
         // toolStrip
         // 
@@ -129,6 +194,14 @@ partial class FrmQuickSQL
     private ToolStripMenuItem mnuView;
     private ToolStripMenuItem mnuTools;
     private ToolStripMenuItem mnuHelp;
+    private ToolStripMenuItem mnuNew;
+    private ToolStripMenuItem mnuOpen;
+    private ToolStripMenuItem mnuDocuments;
+    private ToolStripSeparator sepDocuments;
+    private ToolStripMenuItem mnuSave;
+    private ToolStripMenuItem mnuSaveAs;
+    private ToolStripSeparator sepSave;
+    private ToolStripMenuItem mnuClose;
     private ToolStrip toolStrip;
     private BeldeRex.Controls.DocumentControl documentControl;
     private Panel pnlDocuments;

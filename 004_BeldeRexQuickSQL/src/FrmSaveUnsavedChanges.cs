@@ -75,6 +75,7 @@ public partial class FrmSaveUnsavedChanges : Form
             {
                 using var sw = new StreamWriter(saveFileDialog.FileName);
                 sw.Write(sql);
+                result.FileName = saveFileDialog.FileName;
                 result.SetSaved(true);
             }
         }

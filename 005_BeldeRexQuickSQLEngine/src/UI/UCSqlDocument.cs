@@ -101,6 +101,16 @@ public partial class UCSqlDocument : UserControl
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private static ISqlTextBox CreateEditor(Control editor) => new FastSyntaxHighlight(editor);
     /// <summary>
+    /// The document's menu is given to the text box, which otherwise shows a menu of its own; under
+    /// mono a text box's built-in menu comes before its ContextMenuStrip, so it is dropped.
+    /// </summary>
+    protected override void OnContextMenuStripChanged(EventArgs e)
+    {
+        base.OnContextMenuStripChanged(e);
+        Controls[0].ContextMenu = null;
+        sqlTextBox.ContextMenuStrip = ContextMenuStrip;
+    }
+    /// <summary>
     /// Activates the control of a query result.
     /// </summary>
     private void Query_ActivateSqlQueryResult(object sender, EventArgs e)
