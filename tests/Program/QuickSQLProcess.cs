@@ -29,11 +29,16 @@ internal sealed class QuickSQLProcess : IDisposable
 
     public string SettingsFile => Path.Combine(Home, "cfg", "BeldeRex", "QuickSQL", "quicksql.set");
 
+    /// <summary>
+    /// The folder of the exe that is started.
+    /// </summary>
+    public string ProgramFolder { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
+
     public bool HasExited => process!.HasExited;
 
     public void Start(params string[] args)
     {
-        string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "BeldeRex.QuickSQL.exe");
+        string exe = Path.Combine(ProgramFolder, "BeldeRex.QuickSQL.exe");
         ProcessStartInfo info = new("mono", string.Join(" ", new[] { exe }.Concat(args).Select(a => $"\"{a}\"")))
         {
             UseShellExecute = false,
@@ -85,6 +90,11 @@ internal sealed class QuickSQLProcess : IDisposable
     public void Key(string window, params string[] keys) => Xdotool(new[] { "key", "--window", window }.Concat(keys).ToArray());
 
     public void Type(string window, string text) => Xdotool("type", "--window", window, text);
+
+    /// <summary>
+    /// Clicks a point of a window, as a user gives it the focus.
+    /// </summary>
+    public void Click(string window, int x, int y) => Xdotool("mousemove", "--window", window, x.ToString(), y.ToString(), "click", "1");
 
     private string Output { get { lock (output) return Environment.NewLine + output; } }
 
