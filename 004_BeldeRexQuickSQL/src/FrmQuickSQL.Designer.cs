@@ -102,6 +102,45 @@ partial class FrmQuickSQL
         lblState.Name = "lblState";
         lblState.Size = new Size(100, 17);
         // 
+        // Queries: the Query menu with Execute and the History menu before Tools, the Execute button
+        // 
+        mnuQuery = new ToolStripMenuItem();
+        mnuExecute = new ToolStripMenuItem();
+        mnuHistory = new ToolStripMenuItem();
+        tsbExecute = new ToolStripButton();
+        menuStrip.Items.Insert(menuStrip.Items.IndexOf(mnuTools), mnuQuery);
+        menuStrip.Items.Insert(menuStrip.Items.IndexOf(mnuTools), mnuHistory);
+        toolStrip.Items.Add(tsbExecute);
+        // 
+        // mnuQuery
+        // 
+        mnuQuery.DropDownItems.AddRange(new ToolStripItem[] { mnuExecute });
+        mnuQuery.Name = "mnuQuery";
+        mnuQuery.Size = new Size(51, 20);
+        // 
+        // mnuExecute
+        // 
+        mnuExecute.Enabled = false;
+        mnuExecute.Image = Properties.Resources.play;
+        mnuExecute.Name = "mnuExecute";
+        mnuExecute.ShortcutKeyDisplayString = "F5";
+        mnuExecute.Size = new Size(180, 22);
+        mnuExecute.Click += MnuExecute_Click;
+        // 
+        // mnuHistory
+        // 
+        mnuHistory.Enabled = false;
+        mnuHistory.Name = "mnuHistory";
+        mnuHistory.Size = new Size(57, 20);
+        // 
+        // tsbExecute
+        // 
+        tsbExecute.Enabled = false;
+        tsbExecute.Image = Properties.Resources.play;
+        tsbExecute.Name = "tsbExecute";
+        tsbExecute.Size = new Size(67, 22);
+        tsbExecute.Click += MnuExecute_Click;
+        // 
         // FrmQuickSQL
         // 
         AutoScaleDimensions = new SizeF(7F, 15F);
@@ -135,4 +174,8 @@ partial class FrmQuickSQL
     private StatusStrip statusStrip;
     private ToolStripStatusLabel lblConnection;
     private ToolStripStatusLabel lblState;
+    private ToolStripMenuItem mnuQuery;
+    private ToolStripMenuItem mnuExecute;
+    private ToolStripMenuItem mnuHistory;
+    private ToolStripButton tsbExecute;
 }

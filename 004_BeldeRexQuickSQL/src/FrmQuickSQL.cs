@@ -1,11 +1,14 @@
 using System.Data;
+using System.Data.Common;
 using BeldeRex.Events;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.Result;
 using BeldeRex.QuickSQL.Engine.UI;
+using BeldeRex.QuickSQL.Shared;
 using BeldeRex.QuickSQL.Shared.Connection;
+using BeldeRex.QuickSQL.Shared.Result;
 
 namespace BeldeRex.QuickSQL;
 
@@ -41,8 +44,12 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.DatabaseChanged += ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged += ConnectionManager_ConnectionStateChanged;
         helper.ConnectionManager.ConnectionException += ConnectionManager_ConnectionException;
+        helper.ConnectionManager.QueryExcecuted += ConnectionManager_QueryExcecuted;
+        helper.ConnectionManager.QueryException += ConnectionManager_QueryException;
+        helper.ConnectionManager.HistoryUpdated += ConnectionManager_HistoryUpdated;
         lng.AddNewFileMethod(SetLanguage, true);
         messageFilter = new();
+        messageFilter.Append(ApplicationMessageOptions.Run, mnuExecute);
     }
 
     /// <summary>
@@ -56,6 +63,9 @@ internal sealed partial class FrmQuickSQL : Form
         mnuView.Text = lng["view", false];
         mnuTools.Text = lng["tools", false];
         mnuHelp.Text = lng["help", false];
+        mnuQuery.Text = lng["qrym", false];
+        mnuExecute.Text = tsbExecute.Text = lng["exec", false];
+        mnuHistory.Text = lng["hist", false];
         UpdateStatus();
     }
 
@@ -166,6 +176,7 @@ internal sealed partial class FrmQuickSQL : Form
         }
         lblConnection.Text = connection.ToString();
         lblState.Text = lng.GetEnumString(connection.State);
+        UpdateQueries();
     }
 
     private void ConnectionManager_FinishedConnectingToServer(object sender, EventArgs e)
@@ -219,6 +230,77 @@ internal sealed partial class FrmQuickSQL : Form
 
     #endregion
 
+    #region Queries
+
+    /// <summary>
+    /// Runs the active document's SQL, or its selection, on the connection; the result opens in a
+    /// window of its own (<see cref="ConnectionManager_QueryExcecuted"/>).
+    /// </summary>
+    private async void MnuExecute_Click(object sender, EventArgs e)
+    {
+        var document = documentControl.ActiveDocument as ISqlQueryResult;
+        string? sql = pnlDocuments.Controls.OfType<UCSqlDocument>().FirstOrDefault(d => d.Query == document)?.GetQuery();
+        if (DatabaseConnect is null || document is null || string.IsNullOrWhiteSpace(sql))
+            return;
+
+        mnuExecute.Enabled = tsbExecute.Enabled = false;
+        lblState.Text = lng.GetEnumString(ConnectionState.Executing);
+        try
+        {
+            await DatabaseConnect.ExecuteSqlAsync<SqlQueryResult>(sql!, document.FileName);
+        }
+        catch (DbException)
+        {
+            // The connection's QueryException has shown the server's message.
+        }
+        finally
+        {
+            UpdateStatus();
+        }
+    }
+
+    private void ConnectionManager_QueryExcecuted(object sender, QueryEventArgs e)
+    {
+        if (sender == DatabaseConnect && e.NewWindow)
+            OnWindowThread(() => ShowResult(e.Result, (DatabaseConnectBase)sender));
+    }
+
+    private void ConnectionManager_QueryException(object sender, ExceptionEventArgs e)
+    {
+        if (sender == DatabaseConnect)
+            OnWindowThread(() => MessageBox.Show(this, e.Exception.Message, lng["qryerr", false], MessageBoxButtons.OK, MessageBoxIcon.Error));
+    }
+
+    private void ConnectionManager_HistoryUpdated(object sender, EventArgs e)
+    {
+        if (sender == DatabaseConnect)
+            OnWindowThread(UpdateQueries);
+    }
+
+    private void ShowResult(ISqlQueryResult result, DatabaseConnectBase connection)
+        => new FrmSQLResult(result, connection, lng, helper.Settings, pluginLoader, this).Show();
+
+    /// <summary>
+    /// Execute is available with an open connection; the History menu lists the connection's
+    /// results, each opening its result window again.
+    /// </summary>
+    private void UpdateQueries()
+    {
+        var connection = DatabaseConnect;
+        mnuExecute.Enabled = tsbExecute.Enabled = connection?.State == ConnectionState.Open;
+
+        mnuHistory.DropDownItems.Clear();
+        foreach (var result in connection?.Results ?? [])
+        {
+            string sql = string.Join(" ", result.Sql.Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries));
+            string text = $"{Path.GetFileName(result.FileName)}: {(sql.Length > 60 ? sql.Substring(0, 60) + "…" : sql)}";
+            mnuHistory.DropDownItems.Add(text, result.IconImage, (s, e) => ShowResult(result, connection!));
+        }
+        mnuHistory.Enabled = mnuHistory.HasDropDownItems;
+    }
+
+    #endregion
+
     /// <summary>
     /// Shows the connection and its state in the status line.
     /// </summary>
@@ -226,6 +308,7 @@ internal sealed partial class FrmQuickSQL : Form
     {
         lblConnection.Text = DatabaseConnect?.ToString() ?? string.Empty;
         lblState.Text = lng.GetEnumString(DatabaseConnect?.State ?? ConnectionState.Closed);
+        UpdateQueries();
     }
 
     private void FrmQuickSQL_FormClosed(object sender, FormClosedEventArgs e)
@@ -234,5 +317,8 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.DatabaseChanged -= ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged -= ConnectionManager_ConnectionStateChanged;
         helper.ConnectionManager.ConnectionException -= ConnectionManager_ConnectionException;
+        helper.ConnectionManager.QueryExcecuted -= ConnectionManager_QueryExcecuted;
+        helper.ConnectionManager.QueryException -= ConnectionManager_QueryException;
+        helper.ConnectionManager.HistoryUpdated -= ConnectionManager_HistoryUpdated;
     }
 }

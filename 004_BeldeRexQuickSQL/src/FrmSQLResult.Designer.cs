@@ -20,14 +20,20 @@ partial class FrmSQLResult
         pnlTables = new Panel();
         statusStrip = new StatusStrip();
         lblMessage = new ToolStripStatusLabel();
+        toolStrip = new ToolStrip();
+        tsbRun = new ToolStripButton();
+        tsbSave = new ToolStripDropDownButton();
+        mnuSaveAll = new ToolStripMenuItem();
+        mnuSaveTable = new ToolStripMenuItem();
         statusStrip.SuspendLayout();
+        toolStrip.SuspendLayout();
         SuspendLayout();
         // 
         // txtSql
         // 
         txtSql.Dock = DockStyle.Top;
         txtSql.Font = new Font("Consolas", 9.75F, FontStyle.Regular, GraphicsUnit.Point);
-        txtSql.Location = new Point(0, 0);
+        txtSql.Location = new Point(0, 25);
         txtSql.Multiline = true;
         txtSql.Name = "txtSql";
         txtSql.ReadOnly = true;
@@ -39,7 +45,7 @@ partial class FrmSQLResult
         // documentControl
         // 
         documentControl.Dock = DockStyle.Top;
-        documentControl.Location = new Point(0, 80);
+        documentControl.Location = new Point(0, 105);
         documentControl.Name = "documentControl";
         documentControl.Size = new Size(784, 28);
         documentControl.TabIndex = 1;
@@ -47,9 +53,9 @@ partial class FrmSQLResult
         // pnlTables
         // 
         pnlTables.Dock = DockStyle.Fill;
-        pnlTables.Location = new Point(0, 108);
+        pnlTables.Location = new Point(0, 133);
         pnlTables.Name = "pnlTables";
-        pnlTables.Size = new Size(784, 331);
+        pnlTables.Size = new Size(784, 306);
         pnlTables.TabIndex = 2;
         // 
         // statusStrip
@@ -68,6 +74,40 @@ partial class FrmSQLResult
         lblMessage.Spring = true;
         lblMessage.TextAlign = ContentAlignment.MiddleLeft;
         // 
+        // toolStrip
+        // 
+        toolStrip.Items.AddRange(new ToolStripItem[] { tsbRun, tsbSave });
+        toolStrip.Location = new Point(0, 0);
+        toolStrip.Name = "toolStrip";
+        toolStrip.Size = new Size(784, 25);
+        toolStrip.TabIndex = 4;
+        // 
+        // tsbRun
+        // 
+        tsbRun.Image = Properties.Resources.play;
+        tsbRun.Name = "tsbRun";
+        tsbRun.Size = new Size(67, 22);
+        tsbRun.Click += TsbRun_Click;
+        // 
+        // tsbSave
+        // 
+        tsbSave.DropDownItems.AddRange(new ToolStripItem[] { mnuSaveAll, mnuSaveTable });
+        tsbSave.Image = Properties.Resources.opslaan;
+        tsbSave.Name = "tsbSave";
+        tsbSave.Size = new Size(96, 22);
+        // 
+        // mnuSaveAll
+        // 
+        mnuSaveAll.Name = "mnuSaveAll";
+        mnuSaveAll.Size = new Size(160, 22);
+        mnuSaveAll.Click += MnuSaveAll_Click;
+        // 
+        // mnuSaveTable
+        // 
+        mnuSaveTable.Name = "mnuSaveTable";
+        mnuSaveTable.Size = new Size(160, 22);
+        mnuSaveTable.Click += MnuSaveTable_Click;
+        // 
         // FrmSQLResult
         // 
         AutoScaleDimensions = new SizeF(7F, 15F);
@@ -76,11 +116,14 @@ partial class FrmSQLResult
         Controls.Add(pnlTables);
         Controls.Add(documentControl);
         Controls.Add(txtSql);
+        Controls.Add(toolStrip);
         Controls.Add(statusStrip);
         Name = "FrmSQLResult";
         Text = "FrmSQLResult";
         statusStrip.ResumeLayout(false);
         statusStrip.PerformLayout();
+        toolStrip.ResumeLayout(false);
+        toolStrip.PerformLayout();
         ResumeLayout(false);
         PerformLayout();
     }
@@ -90,4 +133,9 @@ partial class FrmSQLResult
     private Panel pnlTables;
     private StatusStrip statusStrip;
     private ToolStripStatusLabel lblMessage;
+    private ToolStrip toolStrip;
+    private ToolStripButton tsbRun;
+    private ToolStripDropDownButton tsbSave;
+    private ToolStripMenuItem mnuSaveAll;
+    private ToolStripMenuItem mnuSaveTable;
 }

@@ -52,6 +52,7 @@ internal sealed class QuickSQLHelper : ILanguagesObject
             connection = ((IDatabaseConnectPlugin)info.Plugin).ConnectToServer(contract, source, user, password);
         }
 
+        connection.EnableHistory = Settings.EnableHistory;
         ConnectionManager.AddConnection(connection);
         return connection;
     }

@@ -62,7 +62,8 @@ public class DCMySQL : DatabaseConnectBase
 				{ "server", DataSource },
 				{ "User Id", User },
 				{ "password", Password },
-				{ "Allow Zero Datetime", "true" }
+				// Zero dates read as DateTime.MinValue, so date columns come back as DateTime.
+				{ "Convert Zero Datetime", "true" }
 			};
 
 			// Blank or whitespace names are left out so the connection opens with no default

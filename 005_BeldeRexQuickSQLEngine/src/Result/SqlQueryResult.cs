@@ -199,7 +199,9 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
         {
             // Saves as BeldeRex SQLQueryResult Xml.
             case ".xml":
-                await Task.Run(() => new BeldeRex.Data.Xml.XmlProcessor(ToXmlDocument()).SaveToFile(fileName));
+                // One table is saved on its own, without the query.
+                SqlQueryResult saved = tableIndex == -1 ? this : new([ResultTables[tableIndex]], FileName, recordsAffected: RecordsAffected) { Database = Database };
+                await Task.Run(() => new BeldeRex.Data.Xml.XmlProcessor(saved.ToXmlDocument()).SaveToFile(fileName));
                 break;
             // Saves as Comma Separated Value (CSV).
             case ".csv":

@@ -476,9 +476,14 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
     /// </param>
     protected void AddResult<TResult>(TResult result, ISqlResultTarget resultTarget) where TResult : class, ISqlQueryResult, new()
     {
+        // Without history no result is kept; a target still shows its new result.
+        if (!EnableHistory)
+        {
+            resultTarget?.SwitchResult(result);
+        }
         // Top-level results are unique by FileName: a second query of the same file updates the
         // existing entry in place instead of adding a duplicate.
-        if (resultTarget == null)
+        else if (resultTarget == null)
         {
             var existing = Results.Find((r) => r.FileName == result.FileName);
             if (existing == null)
@@ -504,8 +509,7 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
             }
             resultTarget.SwitchResult(result);
         }
-        // Raised for every add or replace, even when history is disabled, because this method does
-        // not check EnableHistory.
+        // Raised for every add or replace, and when history is disabled too.
         PerformHistoryUpdated();
     }
     #endregion
