@@ -14,7 +14,8 @@ namespace BeldeRex.QuickSQL.Tests.MySQL;
 
 /// <summary>
 /// Copies the MySQL.zip that the plugin's build packs into a temporary Plugins folder and loads it
-/// through the program's PluginZipLoader, once for all tests. Needs the MariaDB that .ci/mariadb starts.
+/// through the program's PluginZipLoader, once for the test run (<see cref="Loader"/>). Needs the
+/// MariaDB that .ci/mariadb starts.
 /// </summary>
 public sealed class MySqlPluginFixture : IAsyncLifetime
 {
@@ -25,16 +26,27 @@ public sealed class MySqlPluginFixture : IAsyncLifetime
     public DatabaseConnectPlugin Plugin { get; private set; }
     public PluginContract Contract { get; private set; }
 
+    /// <summary>
+    /// The one loader of the run: the plugin stays loaded from the folder it was first unpacked to
+    /// and finds its connector there, so that folder is kept until the run ends.
+    /// </summary>
+    public static readonly Lazy<PluginZipLoader> Loader = new(() =>
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "quicksql-plugins-" + Guid.NewGuid().ToString("N"));
+        string plugins = Directory.CreateDirectory(Path.Combine(folder, "Plugins")).FullName;
+        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MySQL.zip"), Path.Combine(plugins, "MySQL.zip"));
+        return new PluginZipLoader(new DirectoryInfo(Path.Combine(folder, "Temp")), plugins);
+    });
+
     public async Task InitializeAsync()
     {
-        string plugins = Directory.CreateDirectory(Path.Combine(Folder, "Plugins")).FullName;
-        File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MySQL.zip"), Path.Combine(plugins, "MySQL.zip"));
-        var loader = new PluginZipLoader(new DirectoryInfo(Path.Combine(Folder, "Temp")), plugins);
+        Directory.CreateDirectory(Folder);
+        var loader = Loader.Value;
         Plugin = await loader.GetConnectPluginAsync("MySql Server");
         Assert.True(Plugin != null, string.Join("\n", loader.LoadExceptions.Values));
         var languages = new Languages(Folder);
         languages.FromLanguageResource(";;mselang;langc;en-US\n;;lng\nok;OK", "English");
-        Contract = PluginZipLoader.GetContract(languages, Folder, plugins, loader.PluginExtractFolder(Plugin.ZipPluginInfo), true);
+        Contract = PluginZipLoader.GetContract(languages, Folder, Plugin.ZipPluginInfo.File.DirectoryName, loader.PluginExtractFolder(Plugin.ZipPluginInfo), true);
     }
 
     public Task DisposeAsync()

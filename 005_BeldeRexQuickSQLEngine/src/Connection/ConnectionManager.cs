@@ -56,9 +56,11 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
     public event EventHandler? FinishedConnectingToServer;
     private void OnFinishedConnectingToServer(object? sender, EventArgs e)
     {
-        FinishedConnectingToServer?.Invoke(sender, e);
+        // Saved first: this runs on the connecting thread, and saving reads the database from the
+        // server, which must not overlap with what subscribers start on other threads.
         this.SavedConnectionManager.Add((DatabaseConnectBase)sender!);
         this.SavedConnectionManager.Save();
+        FinishedConnectingToServer?.Invoke(sender, e);
     }
 
     public event EventHandler? HistoryUpdated;
