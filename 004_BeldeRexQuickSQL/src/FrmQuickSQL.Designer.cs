@@ -82,7 +82,6 @@ partial class FrmQuickSQL
         // 
         // Settings, language, about and shortcut items
         // 
-        mnuFile.DropDownItems.Add(mnuCreateShortcut);
         mnuTools.DropDownItems.AddRange(new ToolStripItem[] { mnuLanguage, mnuSettings });
         mnuHelp.DropDownItems.Add(mnuAbout);
         mnuCreateShortcut.Image = Properties.Resources.quicksql_shortcut;
@@ -99,6 +98,7 @@ partial class FrmQuickSQL
         // mnuFile: the documents
         // 
         mnuFile.DropDownItems.AddRange(new ToolStripItem[] { mnuNew, mnuOpen, mnuDocuments, sepDocuments, mnuSave, mnuSaveAs, sepSave, mnuClose });
+        mnuFile.DropDownItems.Add(mnuCreateShortcut);
         // 
         // mnuNew
         // 
@@ -250,6 +250,44 @@ partial class FrmQuickSQL
         splitter.Size = new Size(3, 490);
         splitter.TabIndex = 6;
         splitter.SplitterMoved += Splitter_SplitterMoved;
+        // Queries: the Query menu with Execute and the History menu before Tools, the Execute button
+        // 
+        mnuQuery = new ToolStripMenuItem();
+        mnuExecute = new ToolStripMenuItem();
+        mnuHistory = new ToolStripMenuItem();
+        tsbExecute = new ToolStripButton();
+        menuStrip.Items.Insert(menuStrip.Items.IndexOf(mnuTools), mnuQuery);
+        menuStrip.Items.Insert(menuStrip.Items.IndexOf(mnuTools), mnuHistory);
+        toolStrip.Items.Add(tsbExecute);
+        // 
+        // mnuQuery
+        // 
+        mnuQuery.DropDownItems.AddRange(new ToolStripItem[] { mnuExecute });
+        mnuQuery.Name = "mnuQuery";
+        mnuQuery.Size = new Size(51, 20);
+        // 
+        // mnuExecute
+        // 
+        mnuExecute.Enabled = false;
+        mnuExecute.Image = Properties.Resources.play;
+        mnuExecute.Name = "mnuExecute";
+        mnuExecute.ShortcutKeyDisplayString = "F5";
+        mnuExecute.Size = new Size(180, 22);
+        mnuExecute.Click += MnuExecute_Click;
+        // 
+        // mnuHistory
+        // 
+        mnuHistory.Enabled = false;
+        mnuHistory.Name = "mnuHistory";
+        mnuHistory.Size = new Size(57, 20);
+        // 
+        // tsbExecute
+        // 
+        tsbExecute.Enabled = false;
+        tsbExecute.Image = Properties.Resources.play;
+        tsbExecute.Name = "tsbExecute";
+        tsbExecute.Size = new Size(67, 22);
+        tsbExecute.Click += MnuExecute_Click;
         // 
         // FrmQuickSQL
         // 
@@ -308,4 +346,8 @@ partial class FrmQuickSQL
     private BeldeRex.QuickSQL.Engine.UI.ClosableContainer tableContainer;
     private BeldeRex.Controls.DoubleBufferedTreeView tvTables;
     private Splitter splitter;
+    private ToolStripMenuItem mnuQuery;
+    private ToolStripMenuItem mnuExecute;
+    private ToolStripMenuItem mnuHistory;
+    private ToolStripButton tsbExecute;
 }
