@@ -721,20 +721,18 @@ internal sealed partial class FrmQuickSQL : Form
     }
 
     /// <summary>
-    /// Runs a statement of a table (DESCRIBE) and shows its result in a result window.
+    /// Runs a statement of a table (DESCRIBE); its result window opens as any query's does
+    /// (<see cref="ConnectionManager_QueryExcecuted"/>), and so is its error shown.
     /// </summary>
     private async void ExecuteTableQuery(TreeNode tableNode, string sql, string fileName)
     {
         UseDatabaseOf(tableNode);
-        var connection = DatabaseConnect!;
         try
         {
-            var result = await connection.ExecuteSqlAsync<SqlQueryResult>(sql, fileName);
-            new FrmSQLResult(result, connection, lng, helper.Settings, pluginLoader, this).Show();
+            await DatabaseConnect!.ExecuteSqlAsync<SqlQueryResult>(sql, fileName);
         }
-        catch (DbException ex)
+        catch (DbException)
         {
-            MessageBox.Show(this, ex.Message, ApplicationInformation.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
     }
 

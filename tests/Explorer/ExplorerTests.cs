@@ -183,7 +183,7 @@ public class ExplorerTests(ExplorerFixture fixture) : IClassFixture<ExplorerFixt
                 form.InvokeDatabaseChanged(form.DatabaseConnect);
             }
             await act(form);
-            form.Close();
+            Windows.CloseDiscarding(form);
         }
     });
 

@@ -172,7 +172,7 @@ public class QueryWindowTests
         {
             foreach (var window in ResultWindows())
                 window.Close();
-            form.Close();
+            Windows.CloseDiscarding(form);
             helper.Dispose();
             Directory.Delete(folder, true);
         }

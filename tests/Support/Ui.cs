@@ -78,6 +78,20 @@ public static class Ui
 }
 
 /// <summary>
+/// Closes the window as a user who keeps none of its documents' changes: they are marked saved
+/// first, so no question about them holds the window thread.
+/// </summary>
+public static class Windows
+{
+    public static void CloseDiscarding(Form form)
+    {
+        foreach (var document in form.Controls.OfType<BeldeRex.Controls.DocumentControl>().SelectMany(c => c.Documents).OfType<BeldeRex.QuickSQL.Engine.Result.SqlQueryResult>())
+            document.SetSaved(true);
+        form.Close();
+    }
+}
+
+/// <summary>
 /// The tests that show windows, in-process or as the program's own process, run one at a time.
 /// </summary>
 [CollectionDefinition(Name, DisableParallelization = true)]
