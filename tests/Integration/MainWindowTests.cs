@@ -28,12 +28,25 @@ public class MainWindowTests(MySqlPluginFixture mySql) : IClassFixture<MySqlPlug
             "-p", MySqlPluginFixture.Password, "-d", MySqlPluginFixture.Database);
 
         program.WaitForWindow(" - BeldeRex QuickSQL$");
-        for (int i = 0; i < 100 && !File.Exists(saved); i++)
-            Thread.Sleep(200);
         XmlDocument doc = new();
-        doc.Load(saved);
+        // The file may be read while the program is still writing it.
+        for (int i = 0; i < 100 && !TryLoad(doc, saved); i++)
+            Thread.Sleep(200);
         Assert.Equal(MySqlPluginFixture.Database, doc.SelectSingleNode("savedConnections/connection/database")?.InnerText);
         Assert.Equal("MySql Server", doc.SelectSingleNode("savedConnections/connection/profile")?.InnerText);
+    }
+
+    private static bool TryLoad(XmlDocument doc, string file)
+    {
+        try
+        {
+            doc.Load(file);
+            return doc.SelectSingleNode("savedConnections/connection") is not null;
+        }
+        catch (Exception ex) when (ex is IOException or XmlException)
+        {
+            return false;
+        }
     }
 
     [Fact]
