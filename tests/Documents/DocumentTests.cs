@@ -1,10 +1,8 @@
 using System.Reflection;
 using BeldeRex.Controls;
-using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.UI;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Documents;
@@ -183,18 +181,10 @@ public sealed class DocumentTests : IDisposable
     /// </summary>
     private FrmQuickSQL Window(bool allowClosingLast = false, string culture = "en-US", string file = "")
     {
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        QuickSQLSettings settings = new(Path.Combine(folder, "quicksql.set"))
-        {
-            UseSystemCulture = false,
-            CultureName = culture,
-            DocumentsFolder = folder,
-            AllowClosingLastDocument = allowClosingLast
-        };
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
-        return new FrmQuickSQL(helper, new PluginZipLoader(new DirectoryInfo(Path.Combine(folder, "extract")), Path.Combine(folder, "Plugins")), null, file);
+        QuickSQLSettings settings = TestProgram.Settings(folder);
+        settings.CultureName = culture;
+        settings.AllowClosingLastDocument = allowClosingLast;
+        return new FrmQuickSQL(TestProgram.Helper(settings), new PluginZipLoader(new DirectoryInfo(Path.Combine(folder, "extract")), Path.Combine(folder, "Plugins")), null, file);
     }
 
     /// <summary>

@@ -2,12 +2,10 @@ using System.Data;
 using System.Diagnostics;
 using System.Reflection;
 using BeldeRex.Controls;
-using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.UI;
 using BeldeRex.QuickSQL.Tests.MySQL;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Explorer;
@@ -166,10 +164,7 @@ public class ExplorerTests(ExplorerFixture fixture) : IClassFixture<ExplorerFixt
     /// </summary>
     private void Run(QuickSQLSettings settings, Func<FrmQuickSQL, Task> act, bool connect = true) => Ui.Run(async () =>
     {
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
+        QuickSQLHelper helper = TestProgram.Helper(settings);
         CommandLineConnectInfo? info = connect ? new("MySQL.zip", MySqlPluginFixture.Server, MySqlPluginFixture.User, MySqlPluginFixture.Password, MySqlPluginFixture.Database) : null;
         using (helper)
         using (FrmQuickSQL form = new(helper, fixture.Loader, info, string.Empty))

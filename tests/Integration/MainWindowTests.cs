@@ -1,10 +1,8 @@
 using System.Xml;
-using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Tests.MySQL;
 using BeldeRex.QuickSQL.Tests.ProgramTests;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Integration;
@@ -53,11 +51,7 @@ public class MainWindowTests(MySqlPluginFixture mySql) : IClassFixture<MySqlPlug
     public void ToolsMenuRefusesTheSqlServerBackupOnAMySqlConnection()
     {
         string folder = Path.Combine(Path.GetTempPath(), "quicksql-test-" + Guid.NewGuid().ToString("N"));
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        QuickSQLSettings settings = new(Path.Combine(folder, "quicksql.set")) { UseSystemCulture = false, DocumentsFolder = folder };
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
+        QuickSQLHelper helper = TestProgram.Helper(TestProgram.Settings(folder));
         PluginZipLoader loader = new(new DirectoryInfo(Path.Combine(folder, "extract")), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins"));
 
         Ui.Run(async () =>

@@ -1,11 +1,9 @@
 using System.Data;
 using BeldeRex.Controls;
-using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.Result;
 using BeldeRex.QuickSQL.Engine.UI;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.ProgramTests;
@@ -78,12 +76,7 @@ public class WindowTests
     private static (QuickSQLHelper, PluginZipLoader) Setup()
     {
         string folder = Path.Combine(Path.GetTempPath(), "quicksql-test-" + Guid.NewGuid().ToString("N"));
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        QuickSQLSettings settings = new(Path.Combine(folder, "quicksql.set")) { UseSystemCulture = false, DocumentsFolder = folder };
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
-        return (helper, new PluginZipLoader(new DirectoryInfo(Path.Combine(folder, "extract")), Path.Combine(folder, "Plugins")));
+        return (TestProgram.Helper(TestProgram.Settings(folder)), new PluginZipLoader(new DirectoryInfo(Path.Combine(folder, "extract")), Path.Combine(folder, "Plugins")));
     }
 
     /// <summary>

@@ -1,10 +1,8 @@
 using System.Reflection;
-using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Result;
 using BeldeRex.QuickSQL.Engine.UI;
 using BeldeRex.QuickSQL.Tests.MySQL;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Queries;
@@ -151,12 +149,9 @@ public class QueryWindowTests
         string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quicksql-queries-" + Guid.NewGuid().ToString("N"))).FullName;
         // The connection manager saves the connection there.
         Directory.CreateDirectory(ApplicationInformation.SettingsFolder);
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        QuickSQLSettings settings = new(Path.Combine(folder, "quicksql.set")) { UseSystemCulture = false, DocumentsFolder = folder };
+        QuickSQLSettings settings = TestProgram.Settings(folder);
         configure(settings);
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
+        QuickSQLHelper helper = TestProgram.Helper(settings);
         var info = new CommandLineConnectInfo("MySQL.zip", MySqlPluginFixture.Server, MySqlPluginFixture.User, MySqlPluginFixture.Password, MySqlPluginFixture.Database);
 
         using FrmQuickSQL form = new(helper, MySqlPluginFixture.Loader.Value, info, string.Empty);

@@ -1,7 +1,6 @@
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
-using BeldeRex.Tools;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Update;
@@ -87,11 +86,7 @@ public class LauncherUpdateTests : IClassFixture<UpdateServer>
     /// </summary>
     void Check(Func<FrmLauncher, Languages, Task> act)
     {
-        Languages languages = new(AppDomain.CurrentDomain.BaseDirectory);
-        QuickSQLSettings settings = new(Path.Combine(server.Root, "quicksql.set")) { UseSystemCulture = false };
-        Reflection.LoadLanguageFromSetting(languages, settings);
-        QuickSQLHelper helper = new(settings);
-        languages.AddLanguagesObject(helper);
+        QuickSQLHelper helper = TestProgram.Helper(new(Path.Combine(server.Root, "quicksql.set")) { UseSystemCulture = false });
 
         Ui.Run(async () =>
         {
@@ -99,7 +94,7 @@ public class LauncherUpdateTests : IClassFixture<UpdateServer>
             launcher.Show();
             // Posted, so the test goes on while a message box is shown.
             launcher.BeginInvoke(new Action(launcher.Controls.OfType<Button>().Single(b => b.Name == "btnCheckUpdate").PerformClick));
-            await act(launcher, languages);
+            await act(launcher, helper.LanguagesObject);
             launcher.Close();
         });
     }
