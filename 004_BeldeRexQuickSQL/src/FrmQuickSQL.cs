@@ -82,7 +82,7 @@ internal sealed partial class FrmQuickSQL : Form
             { mnuSaveAs, "savedocas" },
             { mnuClose, "closedoc" },
         });
-        messageFilter.Append(ApplicationMessageOptions.Run, mnuExecute);
+        AppendKey(ApplicationMessageOptions.Run, mnuExecute);
     }
 
     /// <summary>

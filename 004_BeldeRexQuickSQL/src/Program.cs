@@ -272,9 +272,9 @@ namespace BeldeRex.QuickSQL
             try
             {
                 var task = SqlQueryResult.FromFileAsync(fileName);
-                // Blocks the UI thread until loading finishes; a failure inside the task surfaces
-                // as AggregateException, which the IOException handler below does not catch.
-                task.Wait();
+                // Blocks the UI thread until loading finishes; a failure inside the task is thrown
+                // as it is, so the IOException handler below shows it.
+                task.GetAwaiter().GetResult();
 
                 SqlQueryResult? sqlResult = task.Result;
                 // A separate loader from the one in Main, built from the same folders, because

@@ -110,6 +110,19 @@ public class CommandLineTests
     }
 
     [Fact]
+    public void UnreadableDataFileIsToldAndEndsTheStart()
+    {
+        using QuickSQLProcess program = new();
+        program.Start(Path.Combine(program.Home, "missing.csv"));
+
+        string message = program.WaitForWindow(StartScreen);
+        // The message box takes its keys once it has set its button up.
+        Thread.Sleep(1000);
+        program.Key(message, "Return");
+        Assert.Equal(0, program.WaitForExit());
+    }
+
+    [Fact]
     public void StartScreenOpensADataFileInTheResultWindow()
     {
         using QuickSQLProcess program = new();
