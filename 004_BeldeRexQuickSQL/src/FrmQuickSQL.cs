@@ -51,7 +51,6 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.FinishedConnectingToServer += ConnectionManager_FinishedConnectingToServer;
         helper.ConnectionManager.DatabaseChanged += ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged += ConnectionManager_ConnectionStateChanged;
-        helper.ConnectionManager.ConnectionException += ConnectionManager_ConnectionException;
         helper.ConnectionManager.QueryExcecuted += ConnectionManager_QueryExcecuted;
         helper.ConnectionManager.QueryException += ConnectionManager_QueryException;
         helper.ConnectionManager.HistoryUpdated += ConnectionManager_HistoryUpdated;
@@ -350,6 +349,9 @@ internal sealed partial class FrmQuickSQL : Form
         }
 
         var connection = helper.CreateConnection(plugin, pluginLoader, info.Source, info.UserName, info.UserPassword);
+        // Heard on the connection itself, as the login does: a connection that reports Closed
+        // before its error has already left the connection manager.
+        connection.ConnectionException += Connection_ConnectionException;
         helper.SetCurrentConnectBase(this, connection);
         lblState.Text = lng.GetEnumString(ConnectionState.Connecting);
         helper.ConnectionManager.StartConnecting(connection, info.Database);
@@ -412,17 +414,12 @@ internal sealed partial class FrmQuickSQL : Form
     /// <summary>
     /// The connection error is shown, and the failed connection dropped.
     /// </summary>
-    private void ConnectionManager_ConnectionException(object sender, ExceptionEventArgs e)
+    private void Connection_ConnectionException(object sender, ExceptionEventArgs e) => OnWindowThread(() =>
     {
-        if (sender != DatabaseConnect)
-            return;
-        OnWindowThread(() =>
-        {
-            helper.ConnectionManager.RemoveConnection((DatabaseConnectBase)sender);
-            SetDisconnected();
-            MessageBox.Show(this, e.Exception.Message, lng["conerr"], MessageBoxButtons.OK, MessageBoxIcon.Error);
-        });
-    }
+        helper.ConnectionManager.RemoveConnection((DatabaseConnectBase)sender);
+        SetDisconnected();
+        MessageBox.Show(this, e.Exception.Message, lng["conerr"], MessageBoxButtons.OK, MessageBoxIcon.Error);
+    });
 
     private void SetDisconnected()
     {
@@ -844,7 +841,6 @@ internal sealed partial class FrmQuickSQL : Form
         helper.ConnectionManager.FinishedConnectingToServer -= ConnectionManager_FinishedConnectingToServer;
         helper.ConnectionManager.DatabaseChanged -= ConnectionManager_DatabaseChanged;
         helper.ConnectionManager.ConnectionStateChanged -= ConnectionManager_ConnectionStateChanged;
-        helper.ConnectionManager.ConnectionException -= ConnectionManager_ConnectionException;
         pluginLoader.PluginStarted -= PluginLoader_PluginStarted;
         pluginLoader.PluginStopped -= PluginLoader_PluginStopped;
         helper.ConnectionManager.QueryExcecuted -= ConnectionManager_QueryExcecuted;

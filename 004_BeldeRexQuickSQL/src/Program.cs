@@ -271,9 +271,11 @@ namespace BeldeRex.QuickSQL
         {
             try
             {
-                var task = SqlQueryResult.FromFileAsync(fileName);
-                // Blocks the UI thread until loading finishes; a failure inside the task is thrown
-                // as it is, so the IOException handler below shows it.
+                // Loaded on a pool thread: a dialog shown before may have left this thread a
+                // synchronization context, which the load would wait for while this thread waits for
+                // the load. A failure inside the task is thrown as it is, so the IOException handler
+                // below shows it.
+                var task = Task.Run(() => SqlQueryResult.FromFileAsync(fileName));
                 task.GetAwaiter().GetResult();
 
                 SqlQueryResult? sqlResult = task.Result;

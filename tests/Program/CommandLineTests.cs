@@ -95,6 +95,16 @@ public class CommandLineTests
         program.WaitForWindow(MainWindow);
     }
 
+    [Fact]
+    public void WrongPasswordAtStartIsToldInTheMainWindow()
+    {
+        using QuickSQLProcess program = QuickSQLProcess.WithMySqlPlugin();
+        program.Start("-t", "MySQL.zip", "-s", "127.0.0.1", "-u", "quicksql", "-p", "wrong-pw", "-d", "quicksql_test");
+
+        program.WaitForWindow(MainWindow);
+        program.WaitForWindow("^Connection error$");
+    }
+
     [Theory]
     [InlineData("q.sql", "^q.sql" + MainWindow)]
     [InlineData("x.csv", "^x.csv" + MainWindow)]
@@ -107,6 +117,19 @@ public class CommandLineTests
         program.Start(file);
 
         program.WaitForWindow(window);
+    }
+
+    [Fact]
+    public void FirstStartOpensADataFileAfterTheDocumentsFolderIsChosen()
+    {
+        using QuickSQLProcess program = new(withDocumentsFolder: false);
+        string file = Path.Combine(program.Home, "d.csv");
+        File.WriteAllText(file, "id;name\n1;alpha\n");
+
+        program.Start(file);
+        program.Key(program.WaitForWindow("^Documents folder$"), "Return");
+
+        program.WaitForWindow("^d.csv" + MainWindow);
     }
 
     [Fact]

@@ -23,6 +23,17 @@ internal sealed class QuickSQLProcess : IDisposable
             Directory.CreateDirectory(DocumentsFolder);
     }
 
+    /// <summary>
+    /// The program with the MySQL plugin in the user's plugin folder (Plugins in the documents folder).
+    /// </summary>
+    public static QuickSQLProcess WithMySqlPlugin()
+    {
+        QuickSQLProcess program = new();
+        string plugins = Directory.CreateDirectory(Path.Combine(program.DocumentsFolder, "Plugins")).FullName;
+        File.Copy(Path.Combine(program.ProgramFolder, "MySQL.zip"), Path.Combine(plugins, "MySQL.zip"));
+        return program;
+    }
+
     public string Home { get; }
 
     public string DocumentsFolder => Path.Combine(Home, "BeldeRex QuickSQL");

@@ -117,7 +117,7 @@ public sealed class SettingsWindowTests : IDisposable
     public void CreateShortcutWritesTheConnectionOfTheMainWindow()
     {
         using TestDatabase database = new();
-        using QuickSQLProcess program = WithMySqlPlugin();
+        using QuickSQLProcess program = QuickSQLProcess.WithMySqlPlugin();
         string shortcut = Path.Combine(program.Home, "shortcut.lnk");
         program.Start("-t", "MySQL.zip", "-s", "127.0.0.1", "-u", "quicksql", "-p", "quicksql-pw", "-d", database.Name);
         string main = program.WaitForWindow(" - BeldeRex QuickSQL$");
@@ -142,7 +142,7 @@ public sealed class SettingsWindowTests : IDisposable
     public void StartingWithAShortcutConnectsWithItsArguments()
     {
         using TestDatabase database = new();
-        using QuickSQLProcess program = WithMySqlPlugin();
+        using QuickSQLProcess program = QuickSQLProcess.WithMySqlPlugin();
         string shortcut = Path.Combine(program.Home, "shortcut.lnk");
         CommandLineConnectInfo info = new("MySQL.zip", "127.0.0.1", "quicksql", "quicksql-pw", database.Name);
         ShortcutFile.CreateShortcut(new FileInfo(shortcut), new FileInfo(Path.Combine(ProgramFolder, "BeldeRex.QuickSQL.exe")), string.Join(" ", info.GetArguments()))?.Dispose();
@@ -167,17 +167,6 @@ public sealed class SettingsWindowTests : IDisposable
     {
         await Ui.Until(() => Application.OpenForms.OfType<T>().Any(f => f.Visible));
         return Application.OpenForms.OfType<T>().First(f => f.Visible);
-    }
-
-    /// <summary>
-    /// The program with the MySQL plugin in the user's plugin folder (Plugins in the documents folder).
-    /// </summary>
-    private static QuickSQLProcess WithMySqlPlugin()
-    {
-        QuickSQLProcess program = new();
-        string plugins = Directory.CreateDirectory(Path.Combine(program.DocumentsFolder, "Plugins")).FullName;
-        File.Copy(Path.Combine(ProgramFolder, "MySQL.zip"), Path.Combine(plugins, "MySQL.zip"));
-        return program;
     }
 
     private static void Until(Func<bool> condition)
