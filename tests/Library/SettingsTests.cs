@@ -60,6 +60,27 @@ public sealed class SettingsTests : IDisposable
         Assert.Null(loaded.Empty);
     }
 
+    [Fact]
+    public void DateComesBackAndABlankNumberLoadsAsItsDefault()
+    {
+        string file = Path.Combine(dir, "dates.set");
+        DateTime when = new(2024, 12, 24, 13, 45, 0, 250);
+        new CsvSettings(file) { When = when }.Save();
+        // A value left blank in the file.
+        File.WriteAllLines(file, File.ReadAllLines(file).Select(l => l.StartsWith("Count;") ? "Count;System.Int32;" : l));
+
+        var loaded = new CsvSettings(file);
+        loaded.Load();
+        Assert.Equal(when, loaded.When);
+        Assert.Equal(0, loaded.Count);
+    }
+
+    public sealed class CsvSettings(string fileName) : SettingContainerBase<CsvSettings>(fileName, new CsvSettingSerialiser())
+    {
+        public DateTime When { get; set; }
+        public int Count { get; set; } = 5;
+    }
+
     public sealed class XmlSettings(string fileName) : SettingContainerBase<XmlSettings>(fileName,
         new XmlSettingSerialiser(new AssemblyInfo(typeof(XmlSettings).Assembly)), false,
         typeof(StartUpMode), typeof(ListTypeConverter<string>), typeof(PointTypeConverter), typeof(GuidTypeConverter))

@@ -297,11 +297,11 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
             }
             else
             {
-				// Two quotes in a row inside quotes: before the delimiter they close the field,
-				// before a third quote they end quoting.
+				// Two quotes in a row inside quotes: before the delimiter or at the line's end they
+				// close the field, before a third quote they end quoting.
 				if (current == '"' && currentChar == '"')
 				{
-					if (next == Dilimiter)
+					if (next == Dilimiter || !next.HasValue)
 					{
 						inQuote = false;
 						i++;
@@ -312,6 +312,8 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 					{
 						i++;
 						inQuote = false;
+						// The skipped quote may be the line's last character.
+						next = (i >= (line.Length - 1)) ? null : next;
 					}
 					else
 						continue;

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 
 namespace BeldeRex.Tools.TypeConverters;
 
@@ -10,8 +11,7 @@ internal static class DefaultConverter
 {
     internal static bool CanConvert<T>()
     {
-        // Must stay in step with the type checks in both FromString and ToString. A type listed
-        // here but not handled there converts to null.
+        // Must stay in step with the type checks in both FromString and ToString.
         var t = Reflection.GetOriginalType<T>();
         return (t == typeof(string)
                   || t == typeof(bool)
@@ -24,13 +24,13 @@ internal static class DefaultConverter
             );
     }
 
-    internal static T? FromString<T>(string value) => (T?)FromString(typeof(T), value);
+    internal static T? FromString<T>(string value) => FromString(typeof(T), value) is T result ? result : default;
 
     internal static string? ToString<T>(T value) => ToString(typeof(T), value);
 
     /// <summary>
-    /// Blank input becomes null, and for value types the cast in FromString&lt;T&gt; then yields
-    /// the default value.
+    /// Blank input becomes null, and for value types FromString&lt;T&gt; then yields the default
+    /// value.
     /// </summary>
     private static object? FromString(Type toType, string value)
     {
@@ -68,6 +68,11 @@ internal static class DefaultConverter
                 // Eat errors in the guess that they won't matter for a value conversion
                 toValue = false;
             }
+        }
+        if (toType == typeof(DateTime))
+        {
+            // Written in the round-trip form, whatever the culture.
+            toValue = DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
         if (toType == typeof(double))
         {
@@ -122,6 +127,10 @@ internal static class DefaultConverter
             // ToString() on a boxed primitive does not return null, so these fallbacks are
             // defaults only in form.
             return value.ToString() ?? "false";
+        }
+        else if (fromType == typeof(DateTime))
+        {
+            return ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
         }
         else if (fromType == typeof(double))
         {
