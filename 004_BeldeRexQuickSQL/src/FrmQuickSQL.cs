@@ -135,16 +135,21 @@ internal sealed partial class FrmQuickSQL : Form
     /// Adds an empty document, named with the first number that neither a file in the documents
     /// folder nor an open document has.
     /// </summary>
-    private void NewDocument()
+    private void NewDocument() => AddDocument(new SqlQueryResult(string.Empty, FreeDocumentName(lng["qry", false], 1)));
+
+    /// <summary>
+    /// The first file name <paramref name="baseName"/> with a number from <paramref name="first"/>
+    /// on (none for 0) in the documents folder that neither a file there nor an open document has.
+    /// </summary>
+    private string FreeDocumentName(string baseName, int first)
     {
         string name;
-        for (int i = 1; ; i++)
+        for (int i = first; ; i++)
         {
-            name = lng["qry", false] + i + ".sql";
+            name = baseName + (i == 0 ? string.Empty : i.ToString()) + ".sql";
             if (!queryFolder.DoesFileExist(name) && !Queries.Any(q => Path.GetFileName(q.FileName) == name))
-                break;
+                return Path.Combine(helper.Settings.DocumentsFolder, name);
         }
-        AddDocument(new SqlQueryResult(string.Empty, Path.Combine(helper.Settings.DocumentsFolder, name)));
     }
 
     /// <summary>
@@ -186,12 +191,15 @@ internal sealed partial class FrmQuickSQL : Form
     private IEnumerable<SqlQueryResult> Queries => documentControl.Documents.OfType<SqlQueryResult>();
 
     /// <summary>
-    /// A closed document's editor goes with it.
+    /// A closed document's editor goes with it. Without documents the window itself keeps the
+    /// focus, so its keys still work.
     /// </summary>
     private void RemoveClosedEditors()
     {
         foreach (var editor in pnlDocuments.Controls.OfType<UCSqlDocument>().Where(d => !documentControl.Documents.Contains(d.Query)).ToArray())
             editor.Dispose();
+        if (!Queries.Any())
+            Focus();
     }
 
     /// <summary>
@@ -712,7 +720,7 @@ internal sealed partial class FrmQuickSQL : Form
         UseDatabaseOf(tableNode);
         var editor = pnlDocuments.Controls.OfType<UCSqlDocument>().FirstOrDefault(d => ReferenceEquals(d.Query, documentControl.ActiveDocument));
         if (helper.Settings.OpenTableQueryInNewTab || editor is null)
-            AddDocument(new SqlQueryResult(sql, Path.Combine(helper.Settings.DocumentsFolder, Extentions.GetSafeFilename(tableNode.Text) + ".sql")));
+            AddDocument(new SqlQueryResult(sql, FreeDocumentName(Extentions.GetSafeFilename(tableNode.Text), 0)));
         else
             editor.SetQuery(sql);
     }

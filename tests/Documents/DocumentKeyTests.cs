@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Tests.ProgramTests;
 using Xunit;
 
@@ -53,6 +54,25 @@ public class DocumentKeyTests
         program.Type(dialog, other);
         program.Key(dialog, "Return");
         program.WaitForWindow("^other.sql" + MainWindow);
+    }
+
+    [Fact]
+    public void NewKeyWorksAfterTheLastDocumentCloses()
+    {
+        using QuickSQLProcess program = new();
+        QuickSQLSettings settings = new(program.SettingsFile);
+        settings.Load();
+        settings.DocumentsFolder = program.DocumentsFolder;
+        settings.AllowClosingLastDocument = true;
+        settings.Save();
+        program.Start("-m", "main");
+        string window = program.WaitForWindow("^Query1.sql" + MainWindow);
+
+        program.Key(window, "ctrl+w");
+        program.WaitForWindow("^BeldeRex QuickSQL$");
+        program.Key(window, "ctrl+n");
+
+        program.WaitForWindow("^Query1.sql" + MainWindow);
     }
 
     /// <summary>

@@ -80,6 +80,23 @@ public class ExplorerTests(ExplorerFixture fixture) : IClassFixture<ExplorerFixt
     });
 
     [Fact]
+    public void TableDocumentsTakeANameThatNoFileOrOpenDocumentHas()
+    {
+        string folder = Directory.CreateDirectory(Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N"))).FullName;
+        File.WriteAllText(Path.Combine(folder, "explorer_items.sql"), "-- my notes");
+        Run(NewSettings(s => s.DocumentsFolder = folder), async form =>
+        {
+            TreeNode table = Get<TreeView>(form, "tvTables").Nodes[MySqlPluginFixture.Database].Nodes[0].Nodes["explorer_items"];
+            await Click(table, "1", 2);
+            await Ui.Until(() => Documents(form).Documents.Count == 2);
+            await Click(table, "1", 2);
+            await Ui.Until(() => Documents(form).Documents.Count == 3);
+
+            Assert.Equal(["explorer_items1.sql", "explorer_items2.sql"], Documents(form).Documents.Skip(1).Select(d => d.Title));
+        });
+    }
+
+    [Fact]
     public void DoubleClickPutsSelectInTheActiveDocumentInTheTablesDatabase() => Run(NewSettings(s => s.OpenTableQueryInNewTab = false), async form =>
     {
         var tree = Get<TreeView>(form, "tvTables");
