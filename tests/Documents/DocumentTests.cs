@@ -2,6 +2,7 @@ using System.Reflection;
 using BeldeRex.Controls;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
+using BeldeRex.QuickSQL.Engine.Result;
 using BeldeRex.QuickSQL.Engine.UI;
 using Xunit;
 
@@ -93,6 +94,26 @@ public sealed class DocumentTests : IDisposable
         });
         Assert.Equal(["a2", "b2"], new[] { a, b }.Select(File.ReadAllText));
     }
+
+    [Fact]
+    public void UnsavedFilesListDrawsBeforeItHasFiles() => Ui.Run(() =>
+    {
+        using var list = new FileListControl { Width = 200 };
+        using var bitmap = new Bitmap(200, 32);
+        list.DrawToBitmap(bitmap, new Rectangle(0, 0, 200, 32));
+    });
+
+    [Fact]
+    public void UnsavedFilesListTakesAReleaseBelowItsRowsOrWithoutFiles() => Ui.Run(() =>
+    {
+        MouseEventArgs below = new(MouseButtons.Left, 1, 190, 40, 0);
+        using var empty = new FileListControl { Width = 200 };
+        Raise(empty, "OnMouseUp", below);
+
+        using var list = new FileListControl { Width = 200, ResultFiles = [new SqlQueryResult("select 1", "a.sql")] };
+        Raise(list, "OnMouseMove", below);
+        Raise(list, "OnMouseUp", below);
+    });
 
     [Fact]
     public void DroppedSqlFileOpens()

@@ -158,9 +158,9 @@ public partial class FileListControl : ScrollableControl
     protected override void OnMouseUp(MouseEventArgs e)
     {
         base.OnMouseUp(e);
-        // Throws when the pointer is past the last row or no row is hovered, because the index is
-        // then out of range.
-        if (HoveredFile.Unsaved)
+        // Nothing is hovered when the pointer is past the last row, off the control or there is no
+        // list.
+        if (HoveredFile?.Unsaved == true)
         {
             var saveButtonRect = GetSaveButtonRectangle();
             // Only the primary mouse button on the icon of an unsaved file raises the save event.
@@ -182,9 +182,10 @@ public partial class FileListControl : ScrollableControl
             eventHandler?.Invoke(this, new QueryEventArgs(null));
     }
     /// <summary>
-    /// Returns the hovered item based on where the mouse moved too last in the control.
+    /// Returns the hovered item based on where the mouse moved too last in the control, or null
+    /// when no item is there.
     /// </summary>
-    public ISqlQueryResult HoveredFile => ResultFiles.OrderByDescending(x => x.Unsaved).ToArray()[mouseIndex];
+    public ISqlQueryResult HoveredFile => ResultFiles?.OrderByDescending(x => x.Unsaved).ElementAtOrDefault(mouseIndex);
     /// <summary>
     /// Returns a rectangle of the save button constructed from the image width and
     /// the current index. <see href="SaveImage"/>
@@ -216,7 +217,7 @@ public partial class FileListControl : ScrollableControl
             return;
         }
         // Unsaved files come first; this order must match HoveredFile.
-        var sortedArray = ResultFiles.OrderByDescending(x => x.Unsaved).ToArray();
+        var sortedArray = ResultFiles?.OrderByDescending(x => x.Unsaved).ToArray() ?? [];
         DrawFileLines(e, sortedArray.Length, sortedArray);
     }
 
