@@ -116,6 +116,15 @@ public sealed class DocumentTests : IDisposable
     });
 
     [Fact]
+    public void TabControlDisposesItsOldBufferWhenResized() => Ui.Run(() =>
+    {
+        using var tabs = new DoubleBufferedTabControl { Size = new(100, 50) };
+        var old = (Bitmap)typeof(DoubleBufferedTabControl).GetField("buffer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tabs);
+        tabs.Size = new(120, 60);
+        Assert.Throws<ArgumentException>(() => old.Width);
+    });
+
+    [Fact]
     public void DroppedSqlFileOpens()
     {
         string sql = Path.Combine(folder, "c.sql"), csv = Path.Combine(folder, "c.csv");

@@ -23,7 +23,7 @@ public class DoubleBufferedTabControl : TabControl
         // is minimized to nothing.
         if (Width > 0 && Height > 0)
         {
-            // The old buffer is replaced without being disposed.
+            buffer?.Dispose();
             buffer = new System.Drawing.Bitmap(Width, Height);
         }
     }
