@@ -165,6 +165,20 @@ public class MySqlPluginTests(MySqlPluginFixture fixture) : IClassFixture<MySqlP
     }
 
     [Fact]
+    public async Task ClearClosesTheListedConnections()
+    {
+        using var manager = new ConnectionManager(Path.Combine(fixture.Folder, "cleared.xml"));
+        var connection = fixture.NewConnection();
+        manager.AddConnection(connection);
+        Assert.Null(await MySqlPluginFixture.ConnectAsync(connection, Database));
+
+        manager.Clear();
+
+        Assert.Empty(manager);
+        Assert.Equal(ConnectionState.Closed, connection.State);
+    }
+
+    [Fact]
     public async Task PluginStateFollowsConnection()
     {
         var connection = fixture.NewConnection();

@@ -185,7 +185,7 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
         }
     }
 
-    public void Clear() => connections.Clear();
+    public void Clear() => connections.ToList().ForEach(RemoveConnection);
 
     /// <summary>
     /// OfType filters by runtime type and keeps list order. It is evaluated lazily, so it reflects
