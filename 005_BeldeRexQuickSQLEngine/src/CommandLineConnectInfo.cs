@@ -64,8 +64,7 @@ internal class CommandLineConnectInfo
     public string Database { get; set; }
 
     /// <summary>
-    /// Each element holds switch and value joined by a space, so values that contain spaces are
-    /// split differently once the arguments are joined and parsed again.
+    /// Each switch and each value is an element of its own, as the parsing constructor takes them.
     /// </summary>
     public string[]? GetArguments()
     {
@@ -73,29 +72,29 @@ internal class CommandLineConnectInfo
 
         if (!string.IsNullOrWhiteSpace(ServerType))
         {
-            args.Add($"{ServerTypeArg} {ServerType}");
+            args.AddRange([ServerTypeArg, ServerType]);
         }
 
         if (!string.IsNullOrWhiteSpace(Source))
         {
-            args.Add($"{SourceArg} {Source}");
+            args.AddRange([SourceArg, Source]);
         }
 
         if (!string.IsNullOrWhiteSpace(UserName))
         {
-            args.Add($"{UserNameArg} {UserName}");
+            args.AddRange([UserNameArg, UserName]);
         }
 
         if (!string.IsNullOrWhiteSpace(UserPassword))
         {
             // The password is encrypted with this class's key, matching the Decrypt call in the
             // parsing constructor.
-            args.Add($"{PasswordArg} {Password.Encrypt(key, UserPassword)}");
+            args.AddRange([PasswordArg, Password.Encrypt(key, UserPassword)]);
         }
 
         if (!string.IsNullOrWhiteSpace(Database))
         {
-            args.Add($"{DatabaseArg} {Database}");
+            args.AddRange([DatabaseArg, Database]);
         }
         return args.ToArray();
     }

@@ -36,4 +36,15 @@ public sealed class ConnectInfoTests : IDisposable
         Assert.Equal(("MySQL", "127.0.0.1", "sa", "p@ss word", "shop"),
             (parsed.ServerType, parsed.Source, parsed.UserName, parsed.UserPassword, parsed.Database));
     }
+
+    [Fact]
+    public void ArgumentsParseAgainWithASourcePathContainingSpaces()
+    {
+        var info = new CommandLineConnectInfo("SQLite", "/home/me/My Data/shop.db", "sa", "geheim", "main");
+
+        var parsed = new CommandLineConnectInfo(info.GetArguments());
+
+        Assert.Equal(("SQLite", "/home/me/My Data/shop.db", "sa", "geheim", "main"),
+            (parsed.ServerType, parsed.Source, parsed.UserName, parsed.UserPassword, parsed.Database));
+    }
 }
