@@ -33,6 +33,18 @@ public sealed class SavedConnectionTests : IDisposable
         Assert.Null(loaded[0].Database);
     }
 
+    [Fact]
+    public void ConnectionsThatDifferOnlyInPasswordAreOneInAHashSet()
+    {
+        var connections = new HashSet<SavedConnection>
+        {
+            new(new TestConnection("server", "sa", "first", "shop")),
+            new(new TestConnection("server", "sa", "second", "shop"))
+        };
+
+        Assert.Single(connections);
+    }
+
     [ServerProfile(Name = "Test")]
     private sealed class TestConnection : DatabaseConnectBase
     {

@@ -106,14 +106,13 @@ public class SavedConnection : IXmlObject, IEqualityComparer<SavedConnection>
     /// <inheritdoc/>
     public int GetHashCode(SavedConnection obj)
     {
-        // This delegates to the override, which hashes Password and leaves out ProfileName and
-        // Database, unlike Equals.
         return obj.GetHashCode();
     }
     /// <inheritdoc/>
     public override int GetHashCode()
     {
-        return (DataSource + Password + User + AssemblyFileName).GetHashCode();
+        // Hashes what Equals compares, the password left out; a blank user hashes as none.
+        return (DataSource + User?.Trim() + AssemblyFileName + ProfileName + Database).GetHashCode();
     }
     /// <inheritdoc/>
     public override string ToString()
