@@ -26,6 +26,7 @@ namespace BeldeRex.QuickSQL.Engine.Files
             folderWatcher.Changed += FolderWatcher_Changed;
             folderWatcher.Deleted += FolderWatcher_Deleted;
             folderWatcher.Created += FolderWatcher_Created;
+            folderWatcher.Renamed += FolderWatcher_Renamed;
 
             ReadFolder();
         }
@@ -46,7 +47,7 @@ namespace BeldeRex.QuickSQL.Engine.Files
 
         public ConcurrentBag<FileInfo> Files { get; private set; }
 
-        public bool DoesFileExist(string fileName) => Files.Any(file => file.Name.Contains(fileName));
+        public bool DoesFileExist(string fileName) => Files.Any(file => file.Name == fileName);
 
         public event EventHandler<EventArgs> FolderChanged;
 
@@ -65,6 +66,8 @@ namespace BeldeRex.QuickSQL.Engine.Files
         private void FolderWatcher_Deleted(object sender, FileSystemEventArgs e) => ReadFolder();
 
         private void FolderWatcher_Changed(object sender, FileSystemEventArgs e) => ReadFolder();
+
+        private void FolderWatcher_Renamed(object sender, RenamedEventArgs e) => ReadFolder();
 
         #region IDisposable Support
 
