@@ -132,7 +132,7 @@ public class ClosableContainer : UserControl, ILanguagesObject
         var actValue = string.IsNullOrWhiteSpace(TitleValue) ? "---" : LanguagesObject is null ? $"%{TitleValue}" : LanguagesObject[TitleValue];
         TextRenderer.DrawText(g, actValue, Font, bounds, foreColor, backColor, TextFormatFlags.VerticalCenter);
         //Draw the X
-        var closeFont = new Font(Font.FontFamily, 14, GraphicsUnit.Point);
+        using var closeFont = new Font(Font.FontFamily, 14, GraphicsUnit.Point);
         var fontColor = Color.Gray;
         if (CloseButtonHitTest())
         {
@@ -224,13 +224,9 @@ public class ClosableContainer : UserControl, ILanguagesObject
 
     private void PerformClose()
     {
-        // The Closing event fires only when HideWhenClosed is false; otherwise the control just
-        // hides, and handlers are not called.
-        if (!HideWhenClosed)
-        {
-            Closing?.Invoke(this, EventArgs.Empty);
-        }
-        else
+        // The Closing event fires either way; with HideWhenClosed the control then hides.
+        Closing?.Invoke(this, EventArgs.Empty);
+        if (HideWhenClosed)
         {
             Hide();
         }
