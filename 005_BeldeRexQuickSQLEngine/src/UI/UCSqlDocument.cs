@@ -24,8 +24,11 @@ public partial class UCSqlDocument : UserControl
         set
         {
             // The field is set before the text, because loading the text raises TextChanged and
-            // IsUnsaved reads this field.
+            // IsUnsaved reads this field. Activating the new query, not the old, shows this document.
+            if (query is not null)
+                query.ActivateSqlQueryResult -= Query_ActivateSqlQueryResult;
             query = value;
+            query.ActivateSqlQueryResult += Query_ActivateSqlQueryResult;
             sqlTextBox.SetQuery(value);
         }
     }
@@ -90,8 +93,6 @@ public partial class UCSqlDocument : UserControl
         // Assigning the query loads its text, which fires the handler above, so the handler must
         // already be attached.
         Query = query;
-        // A null query passes the setter but throws here.
-        query.ActivateSqlQueryResult += Query_ActivateSqlQueryResult;
         Dock = DockStyle.Fill;
     }
     /// <summary>
