@@ -26,7 +26,7 @@ public class TablePage : IControlDocument, IDisposable, ILanguagesObject
     public string Title => $"{LanguagesObject["res", false]} {TableIndex+1}";
     public string FileName { get; }
     public Languages LanguagesObject { get; set; }
-    public bool IsDisposed { get; }
+    public bool IsDisposed { get; private set; }
     public int TableIndex { get; }
     public DataTable Table { get; }
     public DataGridView Control { get; }
@@ -56,6 +56,7 @@ public class TablePage : IControlDocument, IDisposable, ILanguagesObject
     {
         Control.Dispose();
         Table.Dispose();
+        IsDisposed = true;
     }
     #endregion
 }
