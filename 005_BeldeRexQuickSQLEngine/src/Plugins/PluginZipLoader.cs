@@ -295,6 +295,11 @@ namespace BeldeRex.QuickSQL.Engine.Plugins
             if (zipPluginInfo.SupportsInterface<IOutputPlugin>())
             {
                 await LoadPluginAsync(zipPluginInfo);
+                if (!zipPluginInfo.IsLoaded)
+                {
+                    throw new PluginLoadException(zipPluginInfo, LoadExceptions[zipPluginInfo.File.FullName]);
+                }
+
                 return await ((IOutputPlugin)zipPluginInfo.Plugin).SaveOutputAsync(contract, result, fileName, resultTableIndex);
             }
             return null;
