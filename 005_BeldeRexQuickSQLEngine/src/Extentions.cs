@@ -99,6 +99,8 @@ internal static class Extentions
             // The second argument names the result document, e.g. describe_Orders.sql.
             excecuteQuery(string.Format(connection.DescribeSql, node.Text), "describe_" + node.Text + ".sql");
         });
+        // The menu goes once it has closed and a clicked item's handler has run.
+        menu.Closed += (s, e) => node.TreeView.BeginInvoke(new Action(menu.Dispose));
         menu.Show(node.TreeView, location);
     }
 
