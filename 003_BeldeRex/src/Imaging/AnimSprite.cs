@@ -36,9 +36,12 @@ public class AnimSprite : Sprite, IDisposable {
             frameTimer = new System.Timers.Timer() {
                 Interval = interval
             };
-            // Elapsed fires on a thread-pool thread, so Repaint handlers run off the UI thread.
+            // Elapsed fires on a thread-pool thread, so Repaint handlers run off the UI thread;
+            // the lock keeps a tick from overlapping an earlier one or a Reset.
             frameTimer.Elapsed += (s, e) => {
-                NextFrame();
+                lock (frameTimer) {
+                    NextFrame();
+                }
             };
         } else {
             frameTimer.Interval = interval;
@@ -59,8 +62,10 @@ public class AnimSprite : Sprite, IDisposable {
     /// Requires Start to have been called, since the timer is assumed to exist.
     /// </summary>
     public void Reset() {
-        frameTimer!.Stop();
-        ActiveFrameIndex = 0;
+        lock (frameTimer!) {
+            frameTimer.Stop();
+            ActiveFrameIndex = 0;
+        }
 
         InvokeRepaint();
     }

@@ -75,8 +75,8 @@ public class Sprite {
     };
 
     public int CountFrames() => Style switch {
-        SpriteStyle.Horizontal or SpriteStyle.SingleHorizontal or SpriteStyle.BackAndForth => CountFrameColumns(),
-        SpriteStyle.Vertical or SpriteStyle.SingleVertical => CountFrameRows(),
+        SpriteStyle.Horizontal or SpriteStyle.SingleHorizontal or SpriteStyle.BackAndForth => CountFrameRows(),
+        SpriteStyle.Vertical or SpriteStyle.SingleVertical => CountFrameColumns(),
         _ => -1
     };
 
@@ -100,7 +100,7 @@ public class Sprite {
         }
 
         // Uses integer division, so partial frames at the edge are not counted.
-        return BaseImage.Width / FrameSize.Width;
+        return BaseImage.Height / FrameSize.Height;
     }
 
     public int CountFrameColumns() {
@@ -108,7 +108,7 @@ public class Sprite {
             throw new NullReferenceException();
         }
 
-        return BaseImage.Height / FrameSize.Height;
+        return BaseImage.Width / FrameSize.Width;
     }
 
     public Image this[int xIndex, int yIndex] {
