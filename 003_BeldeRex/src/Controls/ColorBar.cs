@@ -86,7 +86,8 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 		base.OnPaint(e);
 
 		if (Mode != ColorBarMode.None)
-			e.Graphics.DrawImageUnscaled(PrepareImage(), System.Drawing.Point.Empty);
+			using (var image = PrepareImage())
+				e.Graphics.DrawImageUnscaled(image, System.Drawing.Point.Empty);
 	}
 
 	protected override void OnTextChanged(EventArgs e)
@@ -270,13 +271,14 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 			s.Height -= 14;
 
 		var _bmp = new Bitmap(ClientSize.Width, ClientSize.Height);
-		var g = Graphics.FromImage(_bmp);
+		using var g = Graphics.FromImage(_bmp);
 
 		g.Clear(BackColor);
 
 		for (int i = 0; i < 256; i++)
 		{
-			g.DrawLine(new Pen(GetColor(i)), new Point(i, 0), new Point(i, s.Height));
+			using var pen = new Pen(GetColor(i));
+			g.DrawLine(pen, new Point(i, 0), new Point(i, s.Height));
 		}
 
 		if (showCursor && Enabled)
@@ -285,9 +287,10 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 
 			var n = GetColor();
 
-			g.DrawLine(new Pen(AutoCursorColor ? n : Color.Black), new Point(v, s.Height + 1), new Point(v, Height));
+			using (var pen = new Pen(AutoCursorColor ? n : Color.Black))
+				g.DrawLine(pen, new Point(v, s.Height + 1), new Point(v, Height));
 
-			var f = new Font(Font.FontFamily, 7, FontStyle.Regular);
+			using var f = new Font(Font.FontFamily, 7, FontStyle.Regular);
 			// "%cv" is replaced by the current value, either in Text or through the language
 			// format when a language key and object are both present.
 			string text = string.IsNullOrWhiteSpace(LanguageValue) || LanguagesObject == null ? this.Text.Replace("%cv", Value.ToString()) :
@@ -301,7 +304,8 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 			Point point = new(_p, s.Height + 1);
 
 			if (Focused)
-				g.FillRectangle(new SolidBrush(Color.FromArgb(40, n)), new Rectangle(point, Size.Round(g.MeasureString(text, f))));
+				using (var brush = new SolidBrush(Color.FromArgb(40, n)))
+					g.FillRectangle(brush, new Rectangle(point, Size.Round(g.MeasureString(text, f))));
 
 			g.DrawString(text, f, Brushes.Black, point);
 		}
