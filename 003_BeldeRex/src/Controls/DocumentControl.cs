@@ -432,7 +432,7 @@ public sealed class DocumentControl : Control
 
                     activeButtonIndex = value;
 
-                    if (!hasMoved && Documents.Count > 0 && Documents.Count <= lastIndex && lastIndex > 0)
+                    if (!hasMoved && Documents.Count > 0 && Documents.Count > lastIndex && lastIndex > -1)
                         Documents[lastIndex].Deactivated();
 
                     if (movingDocument == null || movingDocument != currentDocument)
@@ -718,7 +718,7 @@ public sealed class DocumentControl : Control
             ActiveButtonHeight)));
 
         Bitmap bitmap = new(size.Width, size.Height);
-        var g = Graphics.FromImage(bitmap);
+        using var g = Graphics.FromImage(bitmap);
         Color buttonColor = active ? ActiveTabColor : (hover ? HoverTabColor : InactiveTabColor);
         RectangleF textRect;
 
@@ -726,7 +726,7 @@ public sealed class DocumentControl : Control
         {
             textRect = new(0, 0, size.Width, size.Height);
 
-            buttonColor = DesignMode || ParentForm.ContainsFocus ? ActiveTabColor : InactiveParentColor;
+            buttonColor = DesignMode || ParentForm?.ContainsFocus == true ? ActiveTabColor : InactiveParentColor;
 
             g.Clear(buttonColor);
         }
@@ -745,11 +745,12 @@ public sealed class DocumentControl : Control
         if (showClose)
         {
             var closeButtonRect = new RectangleF(CalculateByDpi(DocumentButtonSize - 20), 0, Height - 4, Height - 4);
-            var closeFont = new Font(Font.FontFamily, 12, FontStyle.Regular);
+            using var closeFont = new Font(Font.FontFamily, 12, FontStyle.Regular);
             var closeColor = Color.FromArgb(255, textColor);
             var secondColor = Color.FromArgb(150, textColor);
 
-            g.DrawString(Times.ToString(), closeFont, new SolidBrush(hoverClose ? closeColor : secondColor), closeButtonRect);
+            using var closeBrush = new SolidBrush(hoverClose ? closeColor : secondColor);
+            g.DrawString(Times.ToString(), closeFont, closeBrush, closeButtonRect);
 
             textRect.Width -= closeButtonRect.Width - 4;
         }
@@ -815,7 +816,7 @@ public sealed class DocumentControl : Control
 
         g.Clear(BackColor);
 
-        using var pen = new Pen(ParentForm.ContainsFocus || DesignMode ? ActiveTabColor : InactiveParentColor, MathF.Ceiling(CalculateByDpi(3)));
+        using var pen = new Pen(ParentForm?.ContainsFocus == true || DesignMode ? ActiveTabColor : InactiveParentColor, MathF.Ceiling(CalculateByDpi(3)));
 
         if (Dock == DockStyle.Top)
         {
@@ -836,9 +837,12 @@ public sealed class DocumentControl : Control
             float buttonTopDrawingPoint;
             buttonTopDrawingPoint = Dock == DockStyle.Top ? ClientSize.Height - CalculateByDpi(ActiveButtonHeight - 2) : CalculateByDpi(2);
 
-            g.DrawImage(DrawButton("Design active", true, false, true, false), 0, buttonTopDrawingPoint);
-            g.DrawImage(DrawButton("Design inactive", false, false, alwaysShowCloseButton, false), CalculateByDpi(DocumentButtonSize), buttonTopDrawingPoint);
-            g.DrawImage(DrawButton("Design hover", false, true, true, false), CalculateByDpi(DocumentButtonSize * 2), buttonTopDrawingPoint);
+            using (var button = DrawButton("Design active", true, false, true, false))
+                g.DrawImage(button, 0, buttonTopDrawingPoint);
+            using (var button = DrawButton("Design inactive", false, false, alwaysShowCloseButton, false))
+                g.DrawImage(button, CalculateByDpi(DocumentButtonSize), buttonTopDrawingPoint);
+            using (var button = DrawButton("Design hover", false, true, true, false))
+                g.DrawImage(button, CalculateByDpi(DocumentButtonSize * 2), buttonTopDrawingPoint);
 
             if (this.OverflowMode == OverflowMode.OverflowArrows)
                 RenderOverflowControls(g);
@@ -859,7 +863,8 @@ public sealed class DocumentControl : Control
                 bool isHoverred = GetDocumentIndex(mouseLoc) == index && !OverflowControlsHitTest(mouseLoc, OverflowControl.All);
                 bool isCloseHoverred = PointToDocument(mouseLoc, true) == doc && !hasMoved;
                 bool showClose = (Documents.Count > 1 || AllowClosingLastDocument) && ((isActive || isHoverred) || alwaysShowCloseButton) && doc.AllowClosing;
-                g.DrawImage(DrawButton(doc.Title, isActive, isHoverred, showClose, isCloseHoverred, doc.IconImage), buttonPosition);
+                using var button = DrawButton(doc.Title, isActive, isHoverred, showClose, isCloseHoverred, doc.IconImage);
+                g.DrawImage(button, buttonPosition);
             }
 
             if (this.OverflowMode == OverflowMode.OverflowArrows && GetHasOverflow())
