@@ -370,8 +370,8 @@ namespace BeldeRex.Controls
 
             var newType = typeof(T);
 
-            // Ensure it's not type KeyValuePair<object, string>, because a KeyValuePair can contain objects that doesn't fit to the same model
-            if (ItemType == typeof(KeyValuePair<object, string>))
+            // Ensure it's not type KeyValuePair<string, object>, because a KeyValuePair can contain objects that doesn't fit to the same model
+            if (ItemType == typeof(KeyValuePair<string, object>))
             {
                 throw new InvalidOperationException($"Cannot change the {nameof(ItemType)} to " +
                     $"{newType.FullName} because it's already a {nameof(KeyValuePair<object, string>)}");
@@ -679,13 +679,9 @@ namespace BeldeRex.Controls
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            // This is the primary button, which is the right button when the system has the mouse
-            // buttons swapped.
+            // This is the primary button: the system reports it as the left one, also when the
+            // mouse buttons are swapped.
             var mouseButton = MouseButtons.Left;
-            if (SystemInformation.MouseButtonsSwapped)
-            {
-                mouseButton = MouseButtons.Right;
-            }
 
             if (e.Button != mouseButton)
             {
@@ -848,8 +844,8 @@ namespace BeldeRex.Controls
         {
             base.OnPaint(e);
 
-            SolidBrush buttonColorBrush = new SolidBrush(this.buttonColor);
-            SolidBrush highLightColorBrush = new SolidBrush(this.highlightColor);
+            using SolidBrush buttonColorBrush = new SolidBrush(this.buttonColor);
+            using SolidBrush highLightColorBrush = new SolidBrush(this.highlightColor);
 
             // Less declaration
             Graphics graphics = e.Graphics;

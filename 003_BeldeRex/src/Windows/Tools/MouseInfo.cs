@@ -6,10 +6,10 @@ namespace BeldeRex.Windows.Tools
     public static class MouseInfo
     {
         /// <summary>
-        /// The primary mouse button: the left one, or the right one when the system has the
-        /// mouse buttons swapped.
+        /// The primary mouse button as mouse events report it: the left one, also when the system
+        /// has the mouse buttons swapped (it then swaps the buttons' messages itself).
         /// </summary>
         public static MouseButtons DefaultButton
-            => SystemInformation.MouseButtonsSwapped ? MouseButtons.Right : MouseButtons.Left;
+            => MouseButtons.Left;
     }
 }
