@@ -1,4 +1,5 @@
 using BeldeRex.Imaging;
+using BeldeRex.Windows.Imaging;
 using Xunit;
 
 namespace BeldeRex.QuickSQL.Tests.Library;
@@ -54,5 +55,18 @@ public class ImagingTests
 
         Assert.Equal([1, 2, 0], frames);
         Assert.Equal([1, 0], images);
+    }
+
+    [Fact]
+    public void MonochromeConversionTakesTheWholeMarshalledImage()
+    {
+        using var image = new Bitmap(4, 4);
+        image.SetPixel(3, 0, Color.Red);
+        byte[] bytes = ImageTools.MarshalImageToByteArray(image);
+
+        byte[] monochrome = ImageTools.ConvertMarshalToMonochrome(bytes);
+
+        Assert.Equal(bytes.Length, monochrome.Length);
+        Assert.Equal(255, monochrome[60]);
     }
 }

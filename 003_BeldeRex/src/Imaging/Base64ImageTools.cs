@@ -18,8 +18,9 @@ namespace BeldeRex.Imaging
             }
 
             using MemoryStream ms = new MemoryStream();
-            // Without a format the image's own raw format is used.
-            img.Save(ms, format ?? img.RawFormat);
+            // Without a format the image's own raw format is used, or PNG for a bitmap made in
+            // memory, whose raw format has no encoder.
+            img.Save(ms, format ?? (img.RawFormat.Equals(ImageFormat.MemoryBmp) ? ImageFormat.Png : img.RawFormat));
             
             return Convert.ToBase64String(ms.ToArray());
         }

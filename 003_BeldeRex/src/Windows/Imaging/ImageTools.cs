@@ -26,7 +26,8 @@ public static class ImageTools {
     /// </summary>
     public static Image ToDisabledImage(this Image image) {
         var bitmap = new Bitmap(image.Width, image.Height);
-        ControlPaint.DrawImageDisabled(Graphics.FromImage(bitmap), image, 0, 0, Color.Transparent);
+        using var g = Graphics.FromImage(bitmap);
+        ControlPaint.DrawImageDisabled(g, image, 0, 0, Color.Transparent);
         return bitmap;
     }
 
@@ -231,20 +232,20 @@ public static class ImageTools {
         if (image == null) {
             throw new ArgumentNullException(nameof(image), "Specified image is null");
         }
-        Bitmap? tImage = new(image);
+        using Bitmap tImage = new(image);
         const PixelFormat tPixelFormat = PixelFormat.Format32bppArgb;
         // Four bytes per pixel, matching the 32bpp ARGB lock format below.
         byte[] tBytes = new byte[image.Width * image.Height * 4];
         BitmapData tBitmapData = tImage.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadOnly, tPixelFormat);
         System.Runtime.InteropServices.Marshal.Copy(tBitmapData.Scan0, tBytes, 0, tBytes.Length);
+        tImage.UnlockBits(tBitmapData);
         return tBytes;
     }
 
     public static byte[] ConvertMarshalToMonochrome(byte[] bitmap) {
         var monochrome = new byte[bitmap.LongLength];
-        // Writes the source bytes into every fourth slot of the result, for a fixed number of
-        // bytes rather than the array length.
-        for (int i = 0; i < 27520; i += 4) {
+        // Writes the source bytes into every fourth slot of the result, over the array's length.
+        for (int i = 0; i < bitmap.Length; i += 4) {
             monochrome[i] = bitmap[i / 4];
         }
         return monochrome;
