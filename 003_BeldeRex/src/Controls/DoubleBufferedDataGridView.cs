@@ -162,6 +162,12 @@ namespace BeldeRex.Controls
 				else if (e.KeyCode == Keys.Left || e.KeyCode == Keys.Right)
 				{
 					offset = e.KeyCode == Keys.Left ? -1 : 1;
+					// Hidden and frozen columns cannot be the first displayed one, so they are
+					// stepped over; without another column the view stays.
+					int index = FirstDisplayedScrollingColumnIndex + offset;
+					while (index >= 0 && index < ColumnCount && (!Columns[index].Visible || Columns[index].Frozen))
+						index += offset;
+					offset = index >= 0 && index < ColumnCount ? index - FirstDisplayedScrollingColumnIndex : 0;
 					maxValue = ColumnCount;
 					directionFunc = g => g.FirstDisplayedScrollingColumnIndex;
 				}
