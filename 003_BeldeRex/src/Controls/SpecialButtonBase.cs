@@ -301,9 +301,11 @@ Description("The value to be used in combination with a BeldeRex.MLI.Languages o
             }
         }
         protected override bool ProcessMnemonic(char charCode) {
-            // Clicks on a matching mnemonic but still hands the character to the base handler.
+            // Clicks on a matching mnemonic and reports it handled; other characters go to the base
+            // handler.
             if (CanSelect && IsMnemonic(charCode, Text)) {
                 PerformClick();
+                return true;
             }
             return base.ProcessMnemonic(charCode);
         }
@@ -312,18 +314,28 @@ Description("The value to be used in combination with a BeldeRex.MLI.Languages o
         [DefaultValue(null), Browsable(false)]
         public Languages? LanguagesObject {
             get => _lng; set {
-                // A null value throws on the NewFile subscription and is swallowed, so the field
-                // is still set to null. Setting the same object twice subscribes its handler
-                // twice.
-                try {
-                    _lng = value;
+                // The old object's handler goes, so it neither keeps this button nor fires twice; a
+                // null value only clears the field.
+                if (_lng != null) {
+                    _lng.NewFile -= _lng_NewFile;
+                }
+                _lng = value;
+                if (_lng != null) {
                     _lng.NewFile += _lng_NewFile;
                     OnLanguageChanged();
                     if (newLanguage != null) {
                         newLanguage(_lng, new NewLanguageEventArgs(_lng.CurrentFile));
                     }
-                } catch { }
+                }
             }
+        }
+
+        protected override void Dispose(bool disposing) {
+            // The languages object may outlive the button, so its handler is removed.
+            if (disposing) {
+                LanguagesObject = null;
+            }
+            base.Dispose(disposing);
         }
 
         bool ILanguagesObject.IsDisposed => IsDisposed;

@@ -39,7 +39,7 @@ namespace BeldeRex.Controls {
             get { return drawDropDownOnCount; }
             set {
                 drawDropDownOnCount = value;
-                base.RedrawControl();
+                RedrawControl();
             }
         }
 
