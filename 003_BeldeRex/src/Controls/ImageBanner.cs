@@ -66,11 +66,12 @@ namespace BeldeRex.Controls
 					Color backcolor = BackColor;
 					Color bordercolor = BorderColor;
 
-					// The brush and pen are created on every paint and not disposed.
-					g.FillRectangle(new SolidBrush(backcolor), ClientRectangle); // Background
+					using (var brush = new SolidBrush(backcolor))
+						g.FillRectangle(brush, ClientRectangle); // Background
 					// The border is drawn on the last pixel row, height - 1, so it stays inside
 					// the client area.
-					g.DrawLine(new Pen(bordercolor, 1), new Point(0, height - 1), new Point(ClientSize.Width, height - 1)); // Bottom Border
+					using (var pen = new Pen(bordercolor, 1))
+						g.DrawLine(pen, new Point(0, height - 1), new Point(ClientSize.Width, height - 1)); // Bottom Border
 					break;
 				case ImageBannerBackgroundStyle.ImageBackground:
 					// With no background image, this style leaves only the base back color fill.

@@ -109,6 +109,8 @@ namespace BeldeRex.Controls
                 return;
 
             Image image = GetImage();
+            // The disabled image is made for this paint alone.
+            using var disabledImage = state == ButtonState.Disabled && !base.DesignMode ? image : null;
             // The image is drawn at its natural size from the top left, without scaling to the
             // control.
             g.DrawImage(image, new Point(0, 0));

@@ -92,11 +92,11 @@ namespace BeldeRex.Controls
             get => languages;
             set
             {
+                // The handler is registered once, on the object assigned last.
+                languages?.RemoveNewFileMethod(SetLanguage);
                 if (value != null)
                 {
                     languages = value;
-                    // The handler is registered on each assignment, and a replaced Languages
-                    // object keeps the old registration.
                     languages.AddNewFileMethod(SetLanguage, true);
                 }
                 else

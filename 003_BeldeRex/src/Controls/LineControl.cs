@@ -226,10 +226,10 @@ namespace BeldeRex.Controls
         /// </summary>
         private void DrawLine(Graphics g, PointF startpoint, float length)
         {
-            Pen lineColor = new Pen(LineColor, 1.0f);
-            Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
-            Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
-            Pen drawPen = new Pen(System.Drawing.SystemColors.ActiveBorder, 1.0f);
+            using Pen lineColor = new Pen(LineColor, 1.0f);
+            using Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
+            using Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
+            using Pen drawPen = new Pen(System.Drawing.SystemColors.ActiveBorder, 1.0f);
 
             var sizeF = GetTextSize(g);
 
@@ -280,9 +280,9 @@ namespace BeldeRex.Controls
         /// </summary>
         private void DrawLine(Graphics g, PointF beginPunt, PointF eindPunt)
         {
-            Pen lineColor = new Pen(LineColor, 1.0f);
-            Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
-            Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
+            using Pen lineColor = new Pen(LineColor, 1.0f);
+            using Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
+            using Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
 
             beginPunt.Y += WhiteSpace;
 
@@ -320,7 +320,8 @@ namespace BeldeRex.Controls
                     var sizeF = GetTextSize(g);
                     // The caption is vertically centred and starts WhiteSpace pixels from the left
                     // edge.
-                    g.DrawString(Text, Font, new SolidBrush(this.ForeColor), (float)WhiteSpace, (float)(base.Height / 2 - sizeF.Height / 2));
+                    using SolidBrush textBrush = new SolidBrush(this.ForeColor);
+                    g.DrawString(Text, Font, textBrush, (float)WhiteSpace, (float)(base.Height / 2 - sizeF.Height / 2));
                 }
                 // The line sits one pixel below the vertical centre. Height / 2 is integer
                 // division before the conversion.
@@ -348,6 +349,9 @@ namespace BeldeRex.Controls
             {
                 try
                 {
+                    // The old object's handler goes, so it neither keeps this control nor fires twice.
+                    if (_lang != null)
+                        _lang.NewFile -= new EventHandler<Events.NewLanguageEventArgs>(_lang_NewFile);
                     _lang = value;
                     // The handler keeps the caption in step when the Languages object loads a new
                     // file. Any exception from this setter is swallowed.
