@@ -2,6 +2,7 @@ using BeldeRex.Events;
 using BeldeRex.Imaging;
 using BeldeRex.MLI;
 using BeldeRex.QuickSQL.Shared.Connection;
+using System.Data.Common;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using SIO = System.IO;
@@ -13,6 +14,7 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
         readonly DatabaseConnectBase connection;
         readonly Languages lng;
         readonly AnimSprite animSprite;
+        int backupSet = 1;
 
         /// <summary>
         /// NOINIT appends to an existing file instead of overwriting it. STATS = 10 reports
@@ -22,9 +24,10 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
         const string RestoreHeaderQuery = "RESTORE HEADERONLY FROM DISK = N'{0}'";
         /// <summary>
         /// USE [master] keeps the session off the target database so it can be restored. REPLACE
-        /// overwrites an existing database of that name.
+        /// overwrites an existing database of that name. FILE is the position of the backup set in
+        /// the file.
         /// </summary>
-        const string RestoreQuery = "USE [master] RESTORE DATABASE [{0}] FROM  DISK = N'{1}' WITH  FILE = 1,  NOUNLOAD, REPLACE,  STATS = 5";
+        const string RestoreQuery = "USE [master] RESTORE DATABASE [{0}] FROM  DISK = N'{1}' WITH  FILE = {2},  NOUNLOAD, REPLACE,  STATS = 5";
 
         /// <summary>
         /// Initialize the database export form
@@ -113,9 +116,19 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
             // The folder comes from the server browser, so the path refers to the server's disk.
             string filePath = string.Join("\\", txtFolder.Text, txtFilename.Text);
             string database = cmbDatabases.Text;
-            // Brackets are doubled for the [name] identifier and quotes for the N'...' literals,
-            // so "a]b" becomes [a]]b] and "O'Neil" becomes N'O''Neil'.
-            await connection.CreateCommand(string.Format(BackupQuery, database.Replace("]", "]]"), filePath.Replace("'", "''"), database.Replace("'", "''"))).ExecuteNonQueryAsync();
+            bool backedUp = false;
+            try
+            {
+                // Brackets are doubled for the [name] identifier and quotes for the N'...' literals,
+                // so "a]b" becomes [a]]b] and "O'Neil" becomes N'O''Neil'.
+                await connection.CreateCommand(string.Format(BackupQuery, database.Replace("]", "]]"), filePath.Replace("'", "''"), database.Replace("'", "''"))).ExecuteNonQueryAsync();
+                backedUp = true;
+            }
+            catch (DbException ex)
+            {
+                // The command's own failure is not raised on the connection, so it is shown here.
+                Connection_QueryException(connection, new ExceptionEventArgs(ex));
+            }
             connection.QueryException -= Connection_QueryException;
             tabControl1.Enabled = true;
             btnBackup.Enabled = true;
@@ -124,7 +137,10 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
             cmbDatabases.Enabled = true;
             animSprite.Stop();
             animSprite.Reset();
-            MessageBox.Show(this, lng["backupcompl"], Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (backedUp)
+            {
+                MessageBox.Show(this, lng["backupcompl"], Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
         void AnimSprite_Repaint(object sender, System.EventArgs e)
         {
@@ -140,16 +156,27 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
             if(browser.ShowDialog(this) == DialogResult.OK)
             {
                 txtBackupFile.Text = browser.SelectedPath;
-                // The reader runs on a worker thread so the dialog stays responsive while the
-                // header is read.
-                using var reader = await Task.Run(()=> connection.ExecuteReader(string.Format(RestoreHeaderQuery, txtBackupFile.Text.Replace("'", "''"))));
-                // Only the first backup set proposes the target name. The combo stays editable, so
-                // the user can change it.
-                if(reader.HasRows && await reader.ReadAsync())
+                backupSet = 1;
+                try
                 {
-                    cmbDBRestore.Text = reader["DatabaseName"].ToString();
+                    // The reader runs on a worker thread so the dialog stays responsive while the
+                    // header is read; the path is taken from the browser, not from the text box.
+                    using var reader = await Task.Run(()=> connection.ExecuteReader(string.Format(RestoreHeaderQuery, browser.SelectedPath.Replace("'", "''"))));
+                    // Backups appended to the file follow each other, so the last set, the newest, is
+                    // restored and proposes the target name. The combo stays editable, so the user can
+                    // change it.
+                    while(reader.HasRows && await reader.ReadAsync())
+                    {
+                        cmbDBRestore.Text = reader["DatabaseName"].ToString();
+                        backupSet = System.Convert.ToInt32(reader["Position"]);
+                    }
+                    reader.Close();
                 }
-                reader.Close();
+                catch (DbException ex)
+                {
+                    // A file that is not a backup fails here; its error is shown as a backup's is.
+                    Connection_QueryException(connection, new ExceptionEventArgs(ex));
+                }
             }
         }
         async void btnRestore_Click(object sender, System.EventArgs e)
@@ -171,13 +198,25 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
             btnRestore.Enabled = false;
             animSprite.Start(80);
             connection.QueryException += Connection_QueryException;
-            await connection.CreateCommand(string.Format(RestoreQuery, database.Replace("]", "]]"), file.Replace("'", "''"))).ExecuteNonQueryAsync();
+            bool restored = false;
+            try
+            {
+                await connection.CreateCommand(string.Format(RestoreQuery, database.Replace("]", "]]"), file.Replace("'", "''"), backupSet)).ExecuteNonQueryAsync();
+                restored = true;
+            }
+            catch (DbException ex)
+            {
+                Connection_QueryException(connection, new ExceptionEventArgs(ex));
+            }
             btnRestore.Enabled = true;
             tabControl1.Enabled = true;
             animSprite.Stop();
             animSprite.Reset();
             connection.QueryException -= Connection_QueryException;
-            MessageBox.Show(this, lng["restorecompl"], Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            if (restored)
+            {
+                MessageBox.Show(this, lng["restorecompl"], Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
     }
 }

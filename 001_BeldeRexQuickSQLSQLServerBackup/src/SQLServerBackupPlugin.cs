@@ -51,11 +51,11 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
 
 		public override void Stop()
 		{
-			// Close raises FormClosed, so PerformPluginStopped runs twice when the form is still
-			// open.
+			// Close raises FormClosed, which stops the plugin, so the host hears of the stop once.
 			if (form != null && !form.IsDisposed && form.Visible)
 			{
 				form.Close();
+				return;
 			}
 
 			isActive=false;
