@@ -99,10 +99,11 @@ public sealed class DCSqlServer : DatabaseConnectBase
         accessCommand.Parameters.Add(databaseParameter);
         using (DbDataReader accessResult = await accessCommand.ExecuteReaderAsync())
         {
-            // A result of 0 from HAS_DBACCESS means no access, so the switch is skipped silently.
+            // A result of 0 from HAS_DBACCESS means no access, and NULL a database that does not
+            // exist, so the switch is skipped silently.
             if (accessResult.HasRows && await accessResult.ReadAsync())
             {
-                if (accessResult.GetInt32(accessResult.GetOrdinal("Access")) == 0) { return; }
+                if (accessResult.IsDBNull(accessResult.GetOrdinal("Access")) || accessResult.GetInt32(accessResult.GetOrdinal("Access")) == 0) { return; }
             }
         }
         // Closing brackets are doubled so a name like a]b becomes [a]]b] and stays one identifier.
@@ -149,8 +150,9 @@ public sealed class DCSqlServer : DatabaseConnectBase
         // Only type code "U" maps to Table; every other code is treated as a view.
         foreach (var r in reader.Cast<IDataRecord>().Select(i => new { Name = i.GetString(0), Type = i.GetString(1).Trim() == "U" ? TableType.BaseTable : TableType.View }))
         {
-            // Add throws on a duplicate name, such as a view and a table sharing one name.
-            tables.Add(r.Name, r.Type);
+            // A name listed twice, such as a table and a view of that name in two schemas, is
+            // kept once.
+            tables[r.Name] = r.Type;
         }
         return tables;
     }

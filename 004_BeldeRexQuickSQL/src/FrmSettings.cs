@@ -220,7 +220,7 @@ namespace BeldeRex.QuickSQL
                     {
                         Exception ex = pluginZipLoader.LoadExceptions[pluginInfo.File.FullName];
                         lblPluginException.Text = ex.Message;
-                        pcbErrorIcon.Image = SystemIcons.Error.ToBitmap();
+                        pcbErrorIcon.Image ??= SystemIcons.Error.ToBitmap();
                         pnlPluginExc.Show();
                     }
                 }

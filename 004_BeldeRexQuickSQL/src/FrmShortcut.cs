@@ -139,7 +139,7 @@ namespace BeldeRex.QuickSQL
             get
             {
                 var bmp = new Bitmap(32, 32);
-                var graphics = Graphics.FromImage(bmp);
+                using var graphics = Graphics.FromImage(bmp);
 
                 graphics.DrawIcon(IconTools.GetIconsFromFile(ApplicationFile, IconSize.Large).First(), 0, 0);
                 graphics.DrawImageUnscaled(Properties.Resources.shortcuticon, 0, 19);

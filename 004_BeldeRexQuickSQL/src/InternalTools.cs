@@ -192,8 +192,8 @@ namespace BeldeRex.QuickSQL
             if (!string.IsNullOrWhiteSpace(serverName) && serverName != "Microsoft SQL Server")
             {
                 DatabaseConnectPlugin? pluginToSet = plugins.FirstOrDefault(p => p.Name == serverName);
-                // If no plugin has that name, IndexOf(null) gives -1 and the selection is cleared.
-                cBServerType.SelectedIndex = cBServerType.Items.IndexOf(pluginToSet);
+                // If no plugin has that name, the selection is cleared.
+                cBServerType.SelectedIndex = pluginToSet is null ? -1 : cBServerType.Items.IndexOf(pluginToSet);
             }
             else
             {

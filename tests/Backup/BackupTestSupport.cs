@@ -59,13 +59,13 @@ sealed class AnsweringConnection : DatabaseConnectBase
             public override bool DesignTimeVisible { get; set; }
             public override UpdateRowSource UpdatedRowSource { get; set; }
             protected override DbConnection DbConnection { get => owner; set { } }
-            protected override DbParameterCollection DbParameterCollection => throw new NotSupportedException();
+            protected override DbParameterCollection DbParameterCollection { get; } = new Microsoft.Data.SqlClient.SqlCommand().Parameters;
             protected override DbTransaction DbTransaction { get; set; }
             public override void Cancel() { }
             public override int ExecuteNonQuery() => send(CommandText).Rows.Count;
             public override object ExecuteScalar() => throw new NotSupportedException();
             public override void Prepare() { }
-            protected override DbParameter CreateDbParameter() => throw new NotSupportedException();
+            protected override DbParameter CreateDbParameter() => new Microsoft.Data.SqlClient.SqlParameter();
             protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new DataTableReader(send(CommandText));
         }
     }

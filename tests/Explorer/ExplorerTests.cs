@@ -5,6 +5,8 @@ using BeldeRex.Controls;
 using BeldeRex.QuickSQL.Engine;
 using BeldeRex.QuickSQL.Engine.Plugins;
 using BeldeRex.QuickSQL.Engine.UI;
+using BeldeRex.QuickSQL.Shared.Connection;
+using BeldeRex.QuickSQL.Tests.Backup;
 using BeldeRex.QuickSQL.Tests.MySQL;
 using Xunit;
 
@@ -57,6 +59,52 @@ public class ExplorerTests(ExplorerFixture fixture) : IClassFixture<ExplorerFixt
         Assert.Equal(MySqlPluginFixture.Database, form.DatabaseConnect!.Database);
         await Task.CompletedTask;
     });
+
+    /// <summary>A SQL Server connection whose server answers with the table answer gives.</summary>
+    static DCSqlServer SqlServer(AnsweringConnection server)
+    {
+        DCSqlServer connection = new(() => false, "server");
+        typeof(DatabaseConnectBase).GetProperty(nameof(connection.Connection))!.SetValue(connection, server.Connection);
+        return connection;
+    }
+
+    static DataTable Rows(string[] columns, params object[][] rows)
+    {
+        DataTable table = new();
+        foreach (string column in columns)
+            table.Columns.Add(column);
+        foreach (object[] row in rows)
+            table.Rows.Add(row);
+        return table;
+    }
+
+    [Fact]
+    public void SqlServerListsATableAndAViewOfOneNameInTwoSchemas()
+    {
+        var tables = SqlServer(new(sql => Rows(["name", "type"], ["Orders", "U "], ["Orders", "V "], ["Stock", "U "]))).GetTablesInDatabase("Shop", true);
+
+        Assert.Equal(["Orders", "Stock"], tables.Keys);
+    }
+
+    [Fact]
+    public void SqlServerStaysOnItsDatabaseWhenTheChosenOneDoesNotExist()
+    {
+        AnsweringConnection server = new(sql => Rows(["Access"], [DBNull.Value]));
+        CatchingContext context = new();
+        var previous = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(context);
+        try
+        {
+            SqlServer(server).ConnectToDatabase("Gone");
+        }
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(previous);
+        }
+
+        Assert.Null(context.Thrown);
+        Assert.Equal(["SELECT HAS_DBACCESS(@database) AS Access"], server.Sent);
+    }
 
     [Fact]
     public void TableMenuPutsUpdateInANewDocumentAndDescribeOpensAResultWindow() => Run(NewSettings(), async form =>

@@ -114,6 +114,23 @@ public sealed class SettingsWindowTests : IDisposable
     });
 
     [Fact]
+    public void ShortcutServerTypeOfNoLoadedPluginLeavesTheChoiceEmpty() => Ui.Run(async () =>
+    {
+        using ComboBox serverType = new();
+        var previous = SynchronizationContext.Current;
+        CatchingContext context = new(previous);
+        SynchronizationContext.SetSynchronizationContext(context);
+        InternalTools.ReadConnectionPluginsAsync(MySQL.MySqlPluginFixture.Loader.Value, serverType, "Removed Server");
+        SynchronizationContext.SetSynchronizationContext(previous);
+
+        await Ui.Until(() => serverType.Items.Count == 1);
+        // A failure of the filling is posted after it.
+        await Task.Delay(100);
+        Assert.Null(context.Thrown);
+        Assert.Equal(-1, serverType.SelectedIndex);
+    });
+
+    [Fact]
     public void CreateShortcutWritesTheConnectionOfTheMainWindow()
     {
         using TestDatabase database = new();

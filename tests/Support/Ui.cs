@@ -78,6 +78,28 @@ public static class Ui
 }
 
 /// <summary>
+/// Runs what is posted, at once or through the window thread's context, and keeps what it throws:
+/// an async void method's failure is posted to the context it started on.
+/// </summary>
+public sealed class CatchingContext(SynchronizationContext? next = null) : SynchronizationContext
+{
+    public Exception? Thrown { get; private set; }
+
+    public override void Post(SendOrPostCallback d, object? state)
+    {
+        void Run(object? s)
+        {
+            try { d(s); }
+            catch (Exception ex) { Thrown = ex; }
+        }
+        if (next is null)
+            Run(state);
+        else
+            next.Post(Run, state);
+    }
+}
+
+/// <summary>
 /// Closes the window as a user who keeps none of its documents' changes: they are marked saved
 /// first, so no question about them holds the window thread.
 /// </summary>
