@@ -49,8 +49,7 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
     }
 
     /// <summary>
-    /// The connection is closed and disposed only while Open; a connection in any other state is
-    /// left undisposed.
+    /// An open connection is closed first; the connection is disposed in any state.
     /// </summary>
     protected virtual void Dispose(bool native)
     {
@@ -67,8 +66,8 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
                 if (State == ConnectionState.Open)
                 {
                     Connection.Close();
-                    Connection.Dispose();
                 }
+                Connection.Dispose();
             }
         }
     }
