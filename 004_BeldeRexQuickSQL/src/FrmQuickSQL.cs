@@ -708,7 +708,17 @@ internal sealed partial class FrmQuickSQL : Form
     {
         string database = tableNode.Parent.Parent.Text;
         if (DatabaseConnect!.CanChangeDatabase && database != DatabaseConnect.Database)
-            DatabaseConnect.ConnectToDatabase(database);
+        {
+            try
+            {
+                DatabaseConnect.ConnectToDatabase(database);
+            }
+            catch (DbException ex)
+            {
+                // A database that is gone or may not be used is told as a query's error is.
+                ConnectionManager_QueryException(DatabaseConnect, new ExceptionEventArgs(ex));
+            }
+        }
     }
 
     /// <summary>
@@ -744,7 +754,16 @@ internal sealed partial class FrmQuickSQL : Form
     private void CBDatabases_SelectedIndexChanged(object sender, EventArgs e)
     {
         if (cBDatabases.SelectedItem is string database && DatabaseConnect is not null && database != DatabaseConnect.Database)
-            DatabaseConnect.ConnectToDatabase(database);
+        {
+            try
+            {
+                DatabaseConnect.ConnectToDatabase(database);
+            }
+            catch (DbException ex)
+            {
+                ConnectionManager_QueryException(DatabaseConnect, new ExceptionEventArgs(ex));
+            }
+        }
     }
 
     /// <summary>

@@ -211,6 +211,18 @@ public class ExplorerTests(ExplorerFixture fixture) : IClassFixture<ExplorerFixt
         Assert.False(Get<ToolStripButton>(form, "btnDisconnect").Enabled);
     });
 
+    [Fact]
+    public void DatabaseComboToldOfADatabaseThatIsGoneStaysOnItsDatabase() => Run(NewSettings(), async form =>
+    {
+        var databases = Get<ToolStripComboBox>(form, "cBDatabases");
+        databases.Items.Add("quicksql_gone");
+
+        form.BeginInvoke(new Action(() => databases.SelectedItem = "quicksql_gone"));
+
+        Assert.Contains("quicksql_gone", await Messages.Answer(DialogResult.OK));
+        Assert.Equal(MySqlPluginFixture.Database, form.DatabaseConnect!.Database);
+    });
+
     private QuickSQLSettings NewSettings(Action<QuickSQLSettings>? change = null)
     {
         QuickSQLSettings settings = new(Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N") + ".set"))
