@@ -49,16 +49,17 @@ public sealed class SqlQueryResultTests : IDisposable
     [Fact]
     public async Task CsvFilesHoldOneTableEachAndKeepDelimitersAndQuotes()
     {
-        // The last value ends in a quote, right at the line's end.
-        var result = new SqlQueryResult([Table("a;b", "x\";y", "x;say \"hi\""), Table("plain", "2")], "q.sql");
+        // A value begins with a quote and holds no delimiter; the last value ends in a quote, right
+        // at the line's end.
+        var result = new SqlQueryResult([Table("a;b", "x\";y", "\"hi\" she said", "x;say \"hi\""), Table("plain", "2")], "q.sql");
         string file = Path.Combine(dir, "out.csv");
 
         await result.SaveToFileAsync(file);
         await result.SaveToFileAsync(file, 1);
 
         var first = await SqlQueryResult.FromFileAsync(Path.Combine(dir, "out.0.csv"));
-        Assert.Equal(["c0", "c1", "c2"], first.ResultTables.Single().Columns.Cast<DataColumn>().Select(c => c.ColumnName));
-        Assert.Equal(["a;b", "x\";y", "x;say \"hi\""], first.ResultTables.Single().Rows[0].ItemArray);
+        Assert.Equal(["c0", "c1", "c2", "c3"], first.ResultTables.Single().Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+        Assert.Equal(["a;b", "x\";y", "\"hi\" she said", "x;say \"hi\""], first.ResultTables.Single().Rows[0].ItemArray);
         Assert.Equal(["plain", "2"], (await SqlQueryResult.FromFileAsync(Path.Combine(dir, "out.1.csv"))).ResultTables.Single().Rows[0].ItemArray);
         Assert.Equal(File.ReadAllText(Path.Combine(dir, "out.1.csv")), File.ReadAllText(file));
     }

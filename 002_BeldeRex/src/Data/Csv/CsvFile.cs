@@ -224,12 +224,12 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 			dtring = dtring.Replace("\n\r", " ");
 			dtring = dtring.Replace("\n", " ");
 			dtring = dtring.Replace("\r", " ");
-			if (dtring.Contains(Dilimiter))
+			if (dtring.Contains(Dilimiter) || dtring.Contains(doubleQuote))
 			{
 				if (dtring.Contains(duble))
 					dtring = dtring.Replace(duble, escape + duble);
-				// Only values holding the delimiter are quoted; embedded quotes without a
-				// delimiter are written as is.
+				// Values holding the delimiter or a quote are quoted, since a quote outside quotes
+				// starts quoting when read.
 				finalData.Add($"{doubleQuote}{dtring}{doubleQuote}");
 			}
 			else
@@ -289,6 +289,9 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
                 else if (currentChar == doubleQuote)
                 {
                     inQuote = true;
+                    // The opening quote is not the previous character of the value, so a quote
+                    // right after it is read as the value's first character.
+                    currentChar = default;
                 }
                 else
                 {
