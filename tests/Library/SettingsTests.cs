@@ -41,18 +41,23 @@ public sealed class SettingsTests : IDisposable
     {
         string file = Path.Combine(dir, "settings.xml");
         Guid id = Guid.NewGuid();
-        using (var saved = new XmlSettings(file))
+        // Both containers use one serialiser, each with the same converter types.
+        var serialiser = new XmlSettingSerialiser(new AssemblyInfo(typeof(XmlSettings).Assembly));
+        using (var saved = new XmlSettings(file, serialiser))
         {
             saved.Mode = StartUpMode.MainWindow;
+            // A combination of flags, which is no single member.
+            saved.Attributes = FileAttributes.ReadOnly | FileAttributes.Hidden;
             saved.Names = ["a,b", "ü;c"];
             saved.Location = new Point(-3, 40);
             saved.Id = id;
             saved.Limit = 7;
         } // Dispose saves.
 
-        var loaded = new XmlSettings(file);
+        var loaded = new XmlSettings(file, serialiser);
         loaded.Load();
         Assert.Equal(StartUpMode.MainWindow, loaded.Mode);
+        Assert.Equal(FileAttributes.ReadOnly | FileAttributes.Hidden, loaded.Attributes);
         Assert.Equal(["a,b", "ü;c"], loaded.Names);
         Assert.Equal(new Point(-3, 40), loaded.Location);
         Assert.Equal(id, loaded.Id);
@@ -81,11 +86,12 @@ public sealed class SettingsTests : IDisposable
         public int Count { get; set; } = 5;
     }
 
-    public sealed class XmlSettings(string fileName) : SettingContainerBase<XmlSettings>(fileName,
-        new XmlSettingSerialiser(new AssemblyInfo(typeof(XmlSettings).Assembly)), false,
-        typeof(StartUpMode), typeof(ListTypeConverter<string>), typeof(PointTypeConverter), typeof(GuidTypeConverter))
+    public sealed class XmlSettings(string fileName, XmlSettingSerialiser serialiser) : SettingContainerBase<XmlSettings>(fileName,
+        serialiser, false,
+        typeof(StartUpMode), typeof(FileAttributes), typeof(ListTypeConverter<string>), typeof(PointTypeConverter), typeof(GuidTypeConverter))
     {
         public StartUpMode Mode { get; set; } = StartUpMode.Login;
+        public FileAttributes Attributes { get; set; } = FileAttributes.Normal;
         public IList<string> Names { get; set; } = [];
         public Point Location { get; set; }
         public Guid Id { get; set; }

@@ -69,7 +69,7 @@ namespace BeldeRex.Settings
         }
 
         /// <summary>
-        /// Only one converter per data type may be registered, because the lookup uses
+        /// A converter replaces one registered before for its data type, because the lookup uses
         /// SingleOrDefault and throws on duplicates.
         /// </summary>
         protected Tconverter RegisterConverter<Tconverter>(bool strict = true)
@@ -89,8 +89,9 @@ namespace BeldeRex.Settings
         }
 
         private void RegisterConverter<Tconverter>(Tconverter converter)
-            where Tconverter : ITypeConverter, new()
+            where Tconverter : ITypeConverter
         {
+            settingSerialiser.Converters.Remove(settingSerialiser.Converters.SingleOrDefault(c => c.DataType == converter.DataType));
             settingSerialiser.Converters.Add(converter);
         }
 
@@ -98,7 +99,7 @@ namespace BeldeRex.Settings
         {
             if (typeof(ITypeConverter).IsAssignableFrom(type) && type.IsClass)
             {
-                settingSerialiser.Converters.Add((ITypeConverter)Activator.CreateInstance(type));
+                RegisterConverter((ITypeConverter)Activator.CreateInstance(type));
             }
         }
 

@@ -33,10 +33,10 @@ public sealed class EnumTypeConverter<Tenum> : ITypeConverter<Tenum>
 
 
     /// <summary>
-    /// Enum.GetName returns null for an undefined value, and the null-forgiving operator lets that
-    /// null through.
+    /// Enum.GetName returns null for a combination of flags or an undefined value, which are written
+    /// as Enum.ToString writes them instead; Enum.TryParse reads both back.
     /// </summary>
-    string ITypeConverter<Tenum>.ToString(Tenum value) => EnumTypeConverter<Tenum>.ToString(value)!;
+    string ITypeConverter<Tenum>.ToString(Tenum value) => EnumTypeConverter<Tenum>.ToString(value) ?? value.ToString();
 
     Type ITypeConverter.DataType => typeof(Tenum);
 
