@@ -92,4 +92,20 @@ public sealed class PluginZipLoaderTests : IDisposable
         Assert.Equal("TestDb.Entry", (await loader.GetOrLoadPluginAsync(inMemory)).GetType().FullName);
         Assert.IsType<PluginNotFoundException>(loader.LoadExceptions[Path.Combine(plugins, "Broken.zip")]);
     }
+
+    [Fact]
+    public void ContractRefusesAValueForANameItDoesNotDeclare()
+    {
+        var contract = new DeclaringContract();
+
+        Assert.Throws<ArgumentException>(() => contract.Set("undeclared", 1));
+        Assert.Equal(["declared"], contract.GetKeyDictionary().Keys);
+    }
+
+    private sealed class DeclaringContract : BeldeRex.Plugins.PluginContract
+    {
+        public DeclaringContract() => CreateContractDict(new Dictionary<string, Type> { { "declared", typeof(int) } });
+
+        public void Set<T>(string key, T value) => SetValue(key, value);
+    }
 }

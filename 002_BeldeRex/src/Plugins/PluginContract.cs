@@ -36,10 +36,13 @@ namespace BeldeRex.Plugins
 
         protected void SetValue<T>(string key, T value)
         {
-            // If no key matches the name and T, kvp is the default pair and the indexer adds a new
-            // entry under a null name.
+            // If no key matches the name and T, kvp is the default pair, whose null name is refused.
             KeyValuePair<string, Type> kvp = this.GetKeysByType<T>().FirstOrDefault(x => x.Key == key);
 
+            if (kvp.Key == null)
+            {
+                throw new ArgumentException($"{key} is not declared for {typeof(T).Name}.", nameof(key));
+            }
             this.contractDict[kvp] = value;
         }
 
