@@ -39,9 +39,11 @@ public abstract class DocumentBase
         {
             return;
         }
-        // schemaLocation holds "namespace location" pairs, so only the text after the first space
-        // is used. For example, "urn:a a.xsd" gives "a.xsd". Text with no space is used whole.
-        schemaLocation = schemaLocation[(schemaLocation.IndexOf(" ") + 1)..];
+        // schemaLocation holds whitespace-separated "namespace location" pairs, so the location
+        // after the root's namespace is used, else the second item. For example, "urn:a a.xsd"
+        // gives "a.xsd". Text with no whitespace is used whole.
+        var locations = schemaLocation.Split((char[]?)null, StringSplitOptions.RemoveEmptyEntries);
+        schemaLocation = locations[Math.Min(Math.Max(Array.IndexOf(locations, schemaNamespace), 0) + 1, locations.Length - 1)];
 
         // Adding the schema may fetch and compile the file, so it runs off the calling thread.
         await Task.Run(() => Document.Schemas.Add(schemaNamespace, schemaLocation));

@@ -38,9 +38,14 @@ public sealed class XmlCreator : DocumentBase
                         string? namespaceURI = null,
                         string? xmlSchemaURI = null)
     {
-        // A failure here is reported through ExceptionEvent, but nothing can be subscribed yet
-        // during construction, so the error is lost and the document has no root.
-        CreateRootElement(rootElement, namespaceURI, xmlSchemaURI);
+        // Nothing can be subscribed to ExceptionEvent yet during construction, so a failure is
+        // thrown instead of leaving a document without a root.
+        Exception? error = null;
+        ExceptionEvent += (sender, e) => error = e.Exception;
+        if (CreateRootElement(rootElement, namespaceURI, xmlSchemaURI) is null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error!).Throw();
+        }
     }
 
     /// <summary>
@@ -114,7 +119,7 @@ public sealed class XmlCreator : DocumentBase
     public XmlNode CreateNodeWithInnerText(string type, object innerText)
     {
         var retNode = CreateNode(type);
-        if(innerText is not null || (innerText is string innerString && !string.IsNullOrWhiteSpace(innerString)))
+        if(!string.IsNullOrWhiteSpace(innerText?.ToString()))
         {
             retNode.InnerText = innerText.ToString()!;
         }
