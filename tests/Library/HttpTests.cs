@@ -63,6 +63,39 @@ public sealed class HttpTests : IDisposable
     }
 
     [Fact]
+    public async Task PostLeavesNoConnectionOpen()
+    {
+        var server = new TcpListener(IPAddress.Loopback, 0);
+        server.Start();
+        try
+        {
+            // Answers one request with keep-alive, then waits for the client to close the connection.
+            Task<bool> closed = Task.Run(async () =>
+            {
+                using TcpClient client = await server.AcceptTcpClientAsync();
+                NetworkStream stream = client.GetStream();
+                var buffer = new byte[4096];
+                string request = "";
+                while (!request.EndsWith("a=1"))
+                    request += System.Text.Encoding.ASCII.GetString(buffer, 0, await stream.ReadAsync(buffer, 0, buffer.Length));
+                byte[] answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\n\r\nok");
+                await stream.WriteAsync(answer, 0, answer.Length);
+                Task<int> read = stream.ReadAsync(buffer, 0, buffer.Length);
+                return await Task.WhenAny(read, Task.Delay(5000)) == read && read.Result == 0;
+            });
+
+            string answer = await new HttpManager().PostStringAsStringAsync(new Uri($"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/"), "a=1");
+
+            Assert.Equal("ok", answer);
+            Assert.True(await closed);
+        }
+        finally
+        {
+            server.Stop();
+        }
+    }
+
+    [Fact]
     public async Task DownloadWritesTheFileAndReportsAMissingOne()
     {
         byte[] data = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();

@@ -128,7 +128,8 @@ public sealed class DownloadManager : HttpManager, IDisposable
 				}
 			} while (count != 0);
             abort = false;
-            Busy = false;
+            // Busy stays true while another download is listed.
+            Busy = BusyList.Count > 1;
             await fs.FlushAsync(cancellationToken);
         }
         catch (WebException ex)
@@ -148,7 +149,7 @@ public sealed class DownloadManager : HttpManager, IDisposable
         }
         finally
         {
-            Busy = false;
+            Busy = BusyList.Count > 1;
             // The complete event always fires, success or not, before the entry leaves BusyList.
             PerformDownloadComplete(abort, info);
             BusyList.Remove(info);

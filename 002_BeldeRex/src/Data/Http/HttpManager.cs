@@ -154,12 +154,12 @@ public class HttpManager
             foreach (var cookie in Cookies)
                 cookieContainer.Add(cookieUri, cookie);
         }
-        // A new handler and client per request; neither is disposed here, the response keeps the
-        // connection.
+        // A new handler and client per request, both disposed on return; the response keeps its
+        // connection until it is disposed.
         var handler = new HttpClientHandler() { Proxy = Proxy };
         if (cookieContainer != null )
             handler.CookieContainer = cookieContainer;
-        var client = new HttpClient(handler);
+        using var client = new HttpClient(handler);
         var request = new HttpRequestMessage
         {
             Method = method,
@@ -170,7 +170,9 @@ public class HttpManager
 
         var resp = await client.SendAsync(request, completionOption, cancellationToken);
         // Non-success status throws HttpRequestException, so callers never see an error response
-        // object.
+        // object; it is disposed first.
+        if (!resp.IsSuccessStatusCode)
+            resp.Dispose();
         resp.EnsureSuccessStatusCode();
         // Refreshes Cookies from the container, picking up any cookies set by the response.
         if (cookieContainer != null)
