@@ -150,5 +150,17 @@ public static class FileHelper
     /// <param name="fileInfo"></param>
     /// <returns></returns>
     public static ZipArchive OpenArchiveReadOnly(this FileInfo fileInfo)
-        => new(fileInfo.OpenRead(), ZipArchiveMode.Read, false);
+    {
+        var stream = fileInfo.OpenRead();
+        try
+        {
+            return new(stream, ZipArchiveMode.Read, false);
+        }
+        catch
+        {
+            // The archive owns the stream only once it is made.
+            stream.Dispose();
+            throw;
+        }
+    }
 }

@@ -263,13 +263,12 @@ namespace BeldeRex.MLI
         public IEnumerable<CultureInfo> GetCultures()
         {
             IEnumerable<string> files = GetLanguages();
-            var strs = new List<Stream>();
+            var strs = new List<Func<Stream>>();
             if (assemblyInfo != null)
             {
                 foreach (var file in files)
                 {
-                    KeyValuePair<string, Stream> stream = GetStreamFromAssembly(file);
-                    strs.Add(stream.Value);
+                    strs.Add(() => GetStreamFromAssembly(file).Value);
                 }
             }
             else
@@ -277,14 +276,14 @@ namespace BeldeRex.MLI
                 DirectoryInfo dir = new DirectoryInfo(Folder);
                 foreach (var file in dir.GetFiles("*.msel", SearchOption.TopDirectoryOnly))
                 {
-                    strs.Add(file.Open(FileMode.Open, FileAccess.Read));
+                    strs.Add(() => file.Open(FileMode.Open, FileAccess.Read));
                 }
             }
 
-            // Lazy: the streams are read only when the result is enumerated, and
-            // GetCulturesFromStream closes each one. A file with no culture header returns null,
-            // and SelectMany throws on it.
-            return strs.SelectMany(s => LanguagesTools.GetCulturesFromStream(s),
+            // Lazy: each stream is opened and read only when the result is enumerated that far,
+            // and GetCulturesFromStream closes it. A file with no culture header returns null, and
+            // SelectMany throws on it.
+            return strs.SelectMany(s => LanguagesTools.GetCulturesFromStream(s()),
                                    (s, c) => CultureInfo.CreateSpecificCulture(c));
 
         }
@@ -317,7 +316,8 @@ namespace BeldeRex.MLI
         {
             var pair = GetStreamFromAssembly(language);
             currentFile = pair.Key;
-            LoadStream(pair.Value);
+            using (pair.Value)
+                LoadStream(pair.Value);
             PerformNewLanguage(language);
         }
 
@@ -575,8 +575,8 @@ namespace BeldeRex.MLI
             {
                 var file = GetStreamFromAssembly(language);
 
-                var str = new StreamReader(file.Value);
-                return LanguagesTools.GetFlagImageBytes(str);
+                using (var str = new StreamReader(file.Value))
+                    return LanguagesTools.GetFlagImageBytes(str);
             }
 
             var fi = new FileInfo(Path.Combine(Folder, language + extention));
