@@ -74,7 +74,8 @@ namespace BeldeRex.QuickSQL
         {
             get
             {
-                return string.Join(" ", CommandLineConnectInfo.GetArguments());
+                // A value holding a space is quoted, so it stays one argument when parsed again.
+                return string.Join(" ", CommandLineConnectInfo.GetArguments().Select(a => a.Contains(' ') ? $"\"{a}\"" : a));
             }
         }
 

@@ -254,9 +254,10 @@ namespace BeldeRex.QuickSQL
                 case ".lnk":
                     {
                         ShortcutFile shortcutFile = new(fileName);
-                        // Shortcut arguments are split on single spaces, so quoted values with
-                        // spaces are cut apart; install is not allowed here.
-                        cancelExcute = ReadArgs(shortcutFile.Arguments.Split(' '), false, ref commandLineConnectInfo);
+                        // Shortcut arguments are split on spaces outside quotes, so a quoted value
+                        // with spaces stays one argument; install is not allowed here.
+                        cancelExcute = ReadArgs(System.Text.RegularExpressions.Regex.Matches(shortcutFile.Arguments, "\"([^\"]*)\"|\\S+").Cast<System.Text.RegularExpressions.Match>()
+                            .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray(), false, ref commandLineConnectInfo);
 
                         break;
                     }

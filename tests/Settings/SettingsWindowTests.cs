@@ -150,8 +150,9 @@ public sealed class SettingsWindowTests : IDisposable
         Until(() => File.Exists(shortcut) && new FileInfo(shortcut).Length > 0);
         using ShortcutFile file = new(shortcut);
         CommandLineConnectInfo stored = new(file.Arguments.Split(' '));
-        Assert.Equal(("MySQL.zip", "127.0.0.1", "quicksql", "quicksql-pw", database.Name),
-            (stored.ServerType, stored.Source, stored.UserName, stored.UserPassword, stored.Database));
+        Assert.Equal(("MySQL.zip", "127.0.0.1", "quicksql", "quicksql-pw"),
+            (stored.ServerType, stored.Source, stored.UserName, stored.UserPassword));
+        Assert.EndsWith($"{CommandLineConnectInfo.DatabaseArg} \"{database.Name}\"", file.Arguments);
         Assert.Equal(Path.Combine(ProgramFolder, "BeldeRex.QuickSQL.exe"), file.Path);
     }
 
@@ -161,8 +162,9 @@ public sealed class SettingsWindowTests : IDisposable
         using TestDatabase database = new();
         using QuickSQLProcess program = QuickSQLProcess.WithMySqlPlugin();
         string shortcut = Path.Combine(program.Home, "shortcut.lnk");
-        CommandLineConnectInfo info = new("MySQL.zip", "127.0.0.1", "quicksql", "quicksql-pw", database.Name);
-        ShortcutFile.CreateShortcut(new FileInfo(shortcut), new FileInfo(Path.Combine(ProgramFolder, "BeldeRex.QuickSQL.exe")), string.Join(" ", info.GetArguments()))?.Dispose();
+        CommandLineConnectInfo info = new("MySQL.zip", "127.0.0.1", "quicksql", "quicksql-pw", null);
+        // The database is quoted, as File > Create shortcut writes a value with a space.
+        ShortcutFile.CreateShortcut(new FileInfo(shortcut), new FileInfo(Path.Combine(ProgramFolder, "BeldeRex.QuickSQL.exe")), $"{string.Join(" ", info.GetArguments())} -d \"{database.Name}\"")?.Dispose();
 
         program.Start(shortcut);
 
@@ -199,14 +201,17 @@ public sealed class SettingsWindowTests : IDisposable
     /// </summary>
     private sealed class TestDatabase : IDisposable
     {
-        public string Name { get; } = "quicksql_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+        /// <summary>
+        /// The name holds a space, which a shortcut's arguments must keep in one value.
+        /// </summary>
+        public string Name { get; } = "quicksql " + Guid.NewGuid().ToString("N").Substring(0, 12);
 
-        public TestDatabase() => Mysql($"CREATE DATABASE {Name}");
+        public TestDatabase() => Mysql($"CREATE DATABASE `{Name}`");
 
         public void WaitForConnection()
             => Until(() => Mysql("SELECT DB FROM information_schema.PROCESSLIST").Split('\n').Contains(Name));
 
-        public void Dispose() => Mysql($"DROP DATABASE {Name}");
+        public void Dispose() => Mysql($"DROP DATABASE `{Name}`");
 
         private static string Mysql(string sql)
         {
