@@ -708,16 +708,22 @@ internal sealed partial class FrmQuickSQL : Form
     {
         string database = tableNode.Parent.Parent.Text;
         if (DatabaseConnect!.CanChangeDatabase && database != DatabaseConnect.Database)
+            ChangeDatabase(database);
+    }
+
+    /// <summary>
+    /// A database that is gone or may not be used is told as a query's error is, and the
+    /// connection stays on its database.
+    /// </summary>
+    private void ChangeDatabase(string database)
+    {
+        try
         {
-            try
-            {
-                DatabaseConnect.ConnectToDatabase(database);
-            }
-            catch (DbException ex)
-            {
-                // A database that is gone or may not be used is told as a query's error is.
-                ConnectionManager_QueryException(DatabaseConnect, new ExceptionEventArgs(ex));
-            }
+            DatabaseConnect!.ConnectToDatabase(database);
+        }
+        catch (DbException ex)
+        {
+            ConnectionManager_QueryException(DatabaseConnect, new ExceptionEventArgs(ex));
         }
     }
 
@@ -754,16 +760,7 @@ internal sealed partial class FrmQuickSQL : Form
     private void CBDatabases_SelectedIndexChanged(object sender, EventArgs e)
     {
         if (cBDatabases.SelectedItem is string database && DatabaseConnect is not null && database != DatabaseConnect.Database)
-        {
-            try
-            {
-                DatabaseConnect.ConnectToDatabase(database);
-            }
-            catch (DbException ex)
-            {
-                ConnectionManager_QueryException(DatabaseConnect, new ExceptionEventArgs(ex));
-            }
-        }
+            ChangeDatabase(database);
     }
 
     /// <summary>
