@@ -46,7 +46,8 @@ public sealed class SettingsWindowTests : IDisposable
         DCSqlServer connection = new(() => false, "server") { EnableHistory = true };
         form.DatabaseConnect = connection;
 
-        Item(form, "mnuSettings").PerformClick();
+        // Posted: with the plugins already read the dialog shows at once, in the click.
+        form.BeginInvoke(new Action(Item(form, "mnuSettings").PerformClick));
         FrmSettings dialog = await Shown<FrmSettings>();
         Find<CheckBox>(dialog, "chkMWAlwaysOnTop").Checked = true;
         Find<CheckBox>(dialog, "chkCloseLastDocument").Checked = true;
@@ -100,7 +101,8 @@ public sealed class SettingsWindowTests : IDisposable
         using FrmQuickSQL form = new(helper, loader, null, string.Empty);
         form.Show();
 
-        Item(form, "mnuAbout").PerformClick();
+        // Posted: with the plugins already read the dialog shows at once, in the click.
+        form.BeginInvoke(new Action(Item(form, "mnuAbout").PerformClick));
         FrmAbout about = await Shown<FrmAbout>();
         Assert.Contains(about.Controls.Cast<Control>(), c => c.Text == ApplicationInformation.ApplicationName);
         string texts = string.Join("\n", about.Controls.Cast<Control>().Select(c => c.Text));
