@@ -29,12 +29,12 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
 
 			while (await reader.ReadAsync())
 			{
-				var f = new XpFixedDrives
+				var drive = new XpFixedDrives
 				{
 					Name = reader["drive"].ToString(),
 					MbFree = Convert.ToInt64(reader["MB free"])
 				};
-				list.Add(f);
+				list.Add(drive);
 			}
 
 			reader.Close();
@@ -55,13 +55,13 @@ namespace BeldeRex.QuickSQL.SQLServerBackup
 			{
 				// The constructor registers each entry in the parent's Children, so calling this
 				// twice for one parent appends the listing twice.
-				var f = new XpDirtree(parent)
+				var entry = new XpDirtree(parent)
 				{
 					Name = reader["subdirectory"].ToString(),
 					Depth = (int)reader["depth"],
 					File = (int)reader["file"] == 1
 				};
-				list.Add(f);
+				list.Add(entry);
 			}
 
 			reader.Close();
