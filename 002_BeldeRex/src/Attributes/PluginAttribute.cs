@@ -29,8 +29,8 @@ public sealed class PluginAttribute : Attribute
     /// A type with no full name becomes an empty string, which the chained constructor rejects with
     /// an exception.
     /// </summary>
-    public PluginAttribute(Type enrtryType, params Type[] supportedPluginTypes)
-        : this(enrtryType.FullName ?? string.Empty)
+    public PluginAttribute(Type entryType, params Type[] supportedPluginTypes)
+        : this(entryType.FullName ?? string.Empty)
     {
         List<string> sp = new();
 
