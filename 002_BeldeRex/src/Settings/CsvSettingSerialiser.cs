@@ -13,7 +13,7 @@ namespace BeldeRex.Settings
     /// </summary>
     public sealed class CsvSettingSerialiser : SettingSerialiserBase
     {
-        private const char Dilimeter = ';';
+        private const char Delimiter = ';';
 
         public override void Load<Tcontainer>(Tcontainer container, string name)
         {
@@ -30,7 +30,7 @@ namespace BeldeRex.Settings
                     // Splitting into at most three parts keeps any ';' inside the value, so
                     // "Title;System.String;a;b" still restores "a;b". A line with fewer than three
                     // parts makes vars[2] throw.
-                    string[] vars = fileReader.ReadLine().Split(new[] { Dilimeter }, 3);
+                    string[] vars = fileReader.ReadLine().Split(new[] { Delimiter }, 3);
 
                     PropertyInfo property = PropertyInfos.FirstOrDefault(x => x.Name == vars[0]);
 
@@ -61,7 +61,7 @@ namespace BeldeRex.Settings
 
                     // Values are written as they are, so a value containing a line break splits
                     // across lines and no longer reads back as one entry.
-                    sb.AppendLine(string.Join(Dilimeter.ToString(), new string[] { propertyInfo.Name, propertyTypeName, value }));
+                    sb.AppendLine(string.Join(Delimiter.ToString(), new string[] { propertyInfo.Name, propertyTypeName, value }));
                 }
             }
 

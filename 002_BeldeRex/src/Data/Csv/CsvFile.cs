@@ -12,7 +12,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 	/// <summary>
 	/// The escape character '/' only applies before a quote that is followed by the delimiter.
 	/// </summary>
-	private const char defaultDilimeter = ';', doubleQuote = '\"', escape = '/';
+	private const char defaultDelimiter = ';', doubleQuote = '\"', escape = '/';
 
 	/// <summary>
 	/// Gets or sets the file of the <see cref="CsvFile"/>.
@@ -25,10 +25,10 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 	/// <returns></returns>
 	public DataTable Table { get; set; }
 	/// <summary>
-	/// Gets or sets the dilimiter used in the CSV file.
+	/// Gets or sets the delimiter used in the CSV file.
 	/// </summary>
 	/// <returns></returns>
-	public char Dilimiter { get; set; }
+	public char Delimiter { get; set; }
 	/// <summary>
 	/// Gets or sets a value indicating whether the CsvFile uses a header or not.
 	/// </summary>
@@ -40,44 +40,44 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
     /// <returns></returns>
 	public IList<CsvLineError> InvalidLines { get; set; }
 	/// <summary>
-	/// Initializes a new blank instance of the <see cref="CsvFile"/> class with the specified dilimiter.
+	/// Initializes a new blank instance of the <see cref="CsvFile"/> class with the specified delimiter.
 	/// </summary>
-	/// <param name="dilimeter">The dilimiter used within the CSV file.</param>
-	public CsvFile(char dilimeter = defaultDilimeter)
+	/// <param name="delimiter">The delimiter used within the CSV file.</param>
+	public CsvFile(char delimiter = defaultDelimiter)
 	{
 		Table = new DataTable();
 		// A blank file starts with one generated column so rows can be added without defining
 		// columns.
 		Table.Columns.Add();
-		Dilimiter = dilimeter;
+		Delimiter = delimiter;
 		// Used for reading as a fallback only; detected byte-order marks override it during load.
 		Encoding = Encoding.Default;
 		InvalidLines = new List<CsvLineError>();
 	}
 	/// <summary>
-	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a FileInfo instance and the specified dilimiter.
+	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a FileInfo instance and the specified delimiter.
 	/// </summary>
 	/// <param name="file">Object pointing to a CSV file.</param>
-	/// <param name="dilimeter">The dilimiter used within the CSV file.</param>
+	/// <param name="delimiter">The delimiter used within the CSV file.</param>
 	/// <exception cref="ArgumentNullException"></exception>
-	public CsvFile(FileInfo file, char dilimeter = defaultDilimeter) : this(dilimeter) => File = file ?? throw new ArgumentNullException(nameof(file));
+	public CsvFile(FileInfo file, char delimiter = defaultDelimiter) : this(delimiter) => File = file ?? throw new ArgumentNullException(nameof(file));
 	/// <summary>
-	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a filename or path to a CSV file and the specified dilimiter.
+	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a filename or path to a CSV file and the specified delimiter.
 	/// </summary>
 	/// <param name="fileName">The path or name of the CSV file.</param>
-	/// <param name="dilimeter">The dilimiter used within the CSV file.</param>
-	public CsvFile(string fileName, char dilimeter = defaultDilimeter) : this(new FileInfo(fileName), dilimeter) { }
+	/// <param name="delimiter">The delimiter used within the CSV file.</param>
+	public CsvFile(string fileName, char delimiter = defaultDelimiter) : this(new FileInfo(fileName), delimiter) { }
 	/// <summary>
-	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a filename or path to a CSV file and the specified dilimiter.
+	/// Initializes a new instance of the <see cref="CsvFile"/> class based upon a filename or path to a CSV file and the specified delimiter.
 	/// </summary>
 	/// <param name="fileName">The path or name of the CSV file.</param>
-	/// <param name="dilimeter">The dilimiter used within the CSV file.</param>
-	public CsvFile(string fileName, string dilimeter) : this(new FileInfo(fileName), dilimeter[0])
+	/// <param name="delimiter">The delimiter used within the CSV file.</param>
+	public CsvFile(string fileName, string delimiter) : this(new FileInfo(fileName), delimiter[0])
 	{
-		// dilimeter[0] is read in the chained constructor first, so an empty string throws
+		// delimiter[0] is read in the chained constructor first, so an empty string throws
 		// IndexOutOfRange before this check.
-		if (dilimeter.Length > 1)
-			throw new ArgumentException("dilimeter should be 1 character", nameof(dilimeter));
+		if (delimiter.Length > 1)
+			throw new ArgumentException("dilimeter should be 1 character", nameof(delimiter));
 	}
 
     /// <summary>
@@ -160,13 +160,13 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 	/// <param name="fileName"></param>
 	/// <param name="table"></param>
 	/// <returns></returns>
-	public static async Task<bool> SaveAsync(string fileName, DataTable table, char dilimeter = defaultDilimeter, CancellationToken cancellationToken = default)
+	public static async Task<bool> SaveAsync(string fileName, DataTable table, char delimiter = defaultDelimiter, CancellationToken cancellationToken = default)
 	{
 		if (string.IsNullOrWhiteSpace(fileName))
 			throw new ArgumentNullException(nameof(fileName));
 		// Uses the new instance's default encoding and writes a header; disposing it also disposes
 		// the caller's table.
-		using var tempFile = new CsvFile(dilimeter) { Table = table };
+		using var tempFile = new CsvFile(delimiter) { Table = table };
 		return await tempFile.SaveAsync(fileName, cancellationToken);
 	}
 	/// <summary>
@@ -192,7 +192,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
             var columnNames = new List<string>();
             foreach (DataColumn dc in Table.Columns.OfType<DataColumn>())
                 columnNames.Add(dc.ColumnName);
-            var columns = string.Join(Dilimiter.ToString(), columnNames);
+            var columns = string.Join(Delimiter.ToString(), columnNames);
             await writer.WriteLineAsync(columns);
         }
         foreach (DataRow dr in Table.Rows.OfType<DataRow>())
@@ -218,13 +218,13 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 		{
 			var dtring = d?.ToString();
 			// Quote followed by delimiter, e.g. "\";" with the default delimiter.
-			var duble = doubleQuote + "" + Dilimiter;
+			var duble = doubleQuote + "" + Delimiter;
 
 			// Line breaks become spaces because each row must stay on a single line for ParseLine.
 			dtring = dtring.Replace("\n\r", " ");
 			dtring = dtring.Replace("\n", " ");
 			dtring = dtring.Replace("\r", " ");
-			if (dtring.Contains(Dilimiter) || dtring.Contains(doubleQuote))
+			if (dtring.Contains(Delimiter) || dtring.Contains(doubleQuote))
 			{
 				if (dtring.Contains(duble))
 					dtring = dtring.Replace(duble, escape + duble);
@@ -235,7 +235,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 			else
 				finalData.Add(dtring);
 		}
-		return string.Join(Dilimiter.ToString(), finalData);
+		return string.Join(Delimiter.ToString(), finalData);
 	}
 
     /// <summary>
@@ -282,7 +282,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 
             if (!inQuote)
             {
-                if (currentChar == Dilimiter)
+                if (currentChar == Delimiter)
                 {
                     appendValue(currentValue, maxColumns);
                 }
@@ -304,7 +304,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 				// close the field, before a third quote they end quoting.
 				if (current == '"' && currentChar == '"')
 				{
-					if (next == Dilimiter || !next.HasValue)
+					if (next == Delimiter || !next.HasValue)
 					{
 						inQuote = false;
 						i++;
@@ -325,11 +325,11 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 				{
 					// A lone quote closes the field only before the delimiter or at line end,
 					// unless the escape char precedes it.
-					if ((next == Dilimiter && current != escape) || !next.HasValue)
+					if ((next == Delimiter && current != escape) || !next.HasValue)
 					{
 						inQuote = false;
 					}
-					else if (next == Dilimiter && current == escape)
+					else if (next == Delimiter && current == escape)
 					{
 						// The escape char already appended is removed, leaving a literal quote in
 						// the field.
