@@ -216,24 +216,24 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 		var finalData = new List<string>();
 		foreach(var d in data)
 		{
-			var dtring = d?.ToString();
+			var text = d?.ToString();
 			// Quote followed by delimiter, e.g. "\";" with the default delimiter.
-			var duble = doubleQuote + "" + Delimiter;
+			var quoteAndDelimiter = doubleQuote + "" + Delimiter;
 
 			// Line breaks become spaces because each row must stay on a single line for ParseLine.
-			dtring = dtring.Replace("\n\r", " ");
-			dtring = dtring.Replace("\n", " ");
-			dtring = dtring.Replace("\r", " ");
-			if (dtring.Contains(Delimiter) || dtring.Contains(doubleQuote))
+			text = text.Replace("\n\r", " ");
+			text = text.Replace("\n", " ");
+			text = text.Replace("\r", " ");
+			if (text.Contains(Delimiter) || text.Contains(doubleQuote))
 			{
-				if (dtring.Contains(duble))
-					dtring = dtring.Replace(duble, escape + duble);
+				if (text.Contains(quoteAndDelimiter))
+					text = text.Replace(quoteAndDelimiter, escape + quoteAndDelimiter);
 				// Values holding the delimiter or a quote are quoted, since a quote outside quotes
 				// starts quoting when read.
-				finalData.Add($"{doubleQuote}{dtring}{doubleQuote}");
+				finalData.Add($"{doubleQuote}{text}{doubleQuote}");
 			}
 			else
-				finalData.Add(dtring);
+				finalData.Add(text);
 		}
 		return string.Join(Delimiter.ToString(), finalData);
 	}
@@ -247,7 +247,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
     string[] ParseLine(string line, int? maxColumns = null)
     {
         var currentValue = new StringBuilder();
-        char? current = default;
+        char? previous = default;
         var inQuote = false;
 
         var values = new List<string>();
@@ -302,7 +302,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
             {
 				// Two quotes in a row inside quotes: before the delimiter or at the line's end they
 				// close the field, before a third quote they end quoting.
-				if (current == '"' && currentChar == '"')
+				if (previous == '"' && currentChar == '"')
 				{
 					if (next == Delimiter || !next.HasValue)
 					{
@@ -325,11 +325,11 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 				{
 					// A lone quote closes the field only before the delimiter or at line end,
 					// unless the escape char precedes it.
-					if ((next == Delimiter && current != escape) || !next.HasValue)
+					if ((next == Delimiter && previous != escape) || !next.HasValue)
 					{
 						inQuote = false;
 					}
-					else if (next == Delimiter && current == escape)
+					else if (next == Delimiter && previous == escape)
 					{
 						// The escape char already appended is removed, leaving a literal quote in
 						// the field.
@@ -346,7 +346,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 					appendChar(currentChar);
 				}
 			}
-			current = currentChar;
+			previous = currentChar;
 			// A trailing delimiter adds no empty last field, since the final append happens only
 			// on the last character.
 			if (next == null)
@@ -355,9 +355,9 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
         return [.. values];
     }
 
-    protected void Dispose(bool native)
+    protected void Dispose(bool disposing)
     {
-		if(native)
+		if(disposing)
 		{
 			// Disposing also disposes a table passed in from outside, as in the static SaveAsync.
 			Table?.Dispose();
