@@ -302,7 +302,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
             {
 				// Two quotes in a row inside quotes: before the delimiter or at the line's end they
 				// close the field, before a third quote they end quoting.
-				if (previous == '"' && currentChar == '"')
+				if (previous == doubleQuote && currentChar == doubleQuote)
 				{
 					if (next == Delimiter || !next.HasValue)
 					{
@@ -311,7 +311,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 						appendValue(currentValue, maxColumns);
 						continue;
 					}
-					else if (next == '"')
+					else if (next == doubleQuote)
 					{
 						i++;
 						inQuote = false;
@@ -321,7 +321,7 @@ public class CsvFile : ITable, IDisposable, IEnumerable<string[]>
 					else
 						continue;
 				}
-				else if (currentChar == '\"')
+				else if (currentChar == doubleQuote)
 				{
 					// A lone quote closes the field only before the delimiter or at line end,
 					// unless the escape char precedes it.
