@@ -23,7 +23,7 @@ namespace BeldeRex.MLI
     public sealed class Languages
     {
 
-        private const string extention = ".msel";
+        private const string extension = ".msel";
         private const string slash = "\\";
         private IReadOnlyDictionary<string, string> values;
         private readonly List<ReplaceRule> replaceRules;
@@ -36,7 +36,7 @@ namespace BeldeRex.MLI
         public const char Colon = (char)0x003A;
         public const char Semicolon = (char)0x003B;
         public const char Ampersand = (char)0x0026;
-        public const char Elipsis = (char)0x2026;
+        public const char Ellipsis = (char)0x2026;
 
         readonly List<System.Action> newFileMethods;
 
@@ -253,7 +253,7 @@ namespace BeldeRex.MLI
             else
             {
                 var di = new DirectoryInfo(Folder);
-                return di.GetFiles("*" + extention).Select(f => Path.GetFileNameWithoutExtension(f.Name));
+                return di.GetFiles("*" + extension).Select(f => Path.GetFileNameWithoutExtension(f.Name));
             }
         }
 
@@ -274,7 +274,7 @@ namespace BeldeRex.MLI
             else
             {
                 DirectoryInfo dir = new DirectoryInfo(Folder);
-                foreach (var file in dir.GetFiles("*.msel", SearchOption.TopDirectoryOnly))
+                foreach (var file in dir.GetFiles("*" + extension, SearchOption.TopDirectoryOnly))
                 {
                     strs.Add(() => file.Open(FileMode.Open, FileAccess.Read));
                 }
@@ -293,7 +293,7 @@ namespace BeldeRex.MLI
             if (assemblyInfo != null)
                 FromAssemblyResource(language);
             else
-                CurrentFile = Path.Combine(Folder, language + extention);
+                CurrentFile = Path.Combine(Folder, language + extension);
         }
 
         public void FromLanguageResource(string resource, string language)
@@ -337,7 +337,7 @@ namespace BeldeRex.MLI
 
         private IEnumerable<string> GetAssemblyFiles()
         {
-            return assemblyInfo.ManifestResources.Where(s => s.EndsWith(extention, System.StringComparison.InvariantCultureIgnoreCase));
+            return assemblyInfo.ManifestResources.Where(s => s.EndsWith(extension, System.StringComparison.InvariantCultureIgnoreCase));
         }
 
         private static string GetNameFromAssembly(string s)
@@ -370,7 +370,7 @@ namespace BeldeRex.MLI
             {
                 var di = new DirectoryInfo(Folder);
                 foreach (var fi in di.GetFiles(
-                    "*" + extention))
+                    "*" + extension))
                 {
                     if (LanguagesTools.GetCulturesFromStream(fi.Open(FileMode.Open, FileAccess.Read)).Contains(culture))
                     {
@@ -450,7 +450,7 @@ namespace BeldeRex.MLI
             replaceRules.Remove(rule);
         }
 
-        public void RemoveAlleReplaceRules()
+        public void RemoveAllReplaceRules()
         {
             replaceRules.Clear();
         }
@@ -529,12 +529,12 @@ namespace BeldeRex.MLI
 
         /// <summary>
         /// Puts the language value into the format: "%value" stands for the value, "%colon" for a
-        /// colon and "%elipsis" for an elipsis.
+        /// colon and "%elipsis" for an ellipsis.
         /// </summary>
         public string GetFormattedLanguageValue(string value, string format, params ReplaceRule[] replaceRules)
         {
             return format.Replace("%colon", Colon.ToString())
-                         .Replace("%elipsis", Elipsis.ToString())
+                         .Replace("%elipsis", Ellipsis.ToString())
                          .Replace("%value", this[value, replaceRules]);
         }
 
@@ -579,7 +579,7 @@ namespace BeldeRex.MLI
                     return LanguagesTools.GetFlagImageBytes(str);
             }
 
-            var fi = new FileInfo(Path.Combine(Folder, language + extention));
+            var fi = new FileInfo(Path.Combine(Folder, language + extension));
             byte[] bytes;
             if (fi.Exists)
             {
