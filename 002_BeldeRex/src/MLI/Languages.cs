@@ -216,8 +216,8 @@ namespace BeldeRex.MLI
         {
             // Removes only the first action bound to that target. If none exists, Remove(null)
             // leaves the list unchanged.
-            var m = newFileMethods.FirstOrDefault(m => m.Target == target);
-            newFileMethods.Remove(m);
+            var method = newFileMethods.FirstOrDefault(m => m.Target == target);
+            newFileMethods.Remove(method);
         }
 
         /// <summary>
@@ -263,12 +263,12 @@ namespace BeldeRex.MLI
         public IEnumerable<CultureInfo> GetCultures()
         {
             IEnumerable<string> files = GetLanguages();
-            var strs = new List<Func<Stream>>();
+            var streamOpeners = new List<Func<Stream>>();
             if (assemblyInfo != null)
             {
                 foreach (var file in files)
                 {
-                    strs.Add(() => GetStreamFromAssembly(file).Value);
+                    streamOpeners.Add(() => GetStreamFromAssembly(file).Value);
                 }
             }
             else
@@ -276,14 +276,14 @@ namespace BeldeRex.MLI
                 DirectoryInfo dir = new DirectoryInfo(Folder);
                 foreach (var file in dir.GetFiles("*" + extension, SearchOption.TopDirectoryOnly))
                 {
-                    strs.Add(() => file.Open(FileMode.Open, FileAccess.Read));
+                    streamOpeners.Add(() => file.Open(FileMode.Open, FileAccess.Read));
                 }
             }
 
             // Lazy: each stream is opened and read only when the result is enumerated that far,
             // and GetCulturesFromStream closes it. A file with no culture header returns null, and
             // SelectMany throws on it.
-            return strs.SelectMany(s => LanguagesTools.GetCulturesFromStream(s()),
+            return streamOpeners.SelectMany(s => LanguagesTools.GetCulturesFromStream(s()),
                                    (s, c) => CultureInfo.CreateSpecificCulture(c));
 
         }
@@ -301,10 +301,8 @@ namespace BeldeRex.MLI
             // The marker prefix lets Current recover the name without a file on disk.
             currentFile = "nofile://" + language;
             var res = LanguagesTools.LoadStream(resource.ToStreamReader());
-            var a = res.Values;
-            var c = res.Cultures;
-            CultureNames = c;
-            values = new ReadOnlyDictionary<string, string>(a);
+            CultureNames = res.Cultures;
+            values = new ReadOnlyDictionary<string, string>(res.Values);
             PerformNewLanguage(currentFile);
         }
 
@@ -326,8 +324,7 @@ namespace BeldeRex.MLI
             // Takes the first resource whose name contains the language, so "en" can match a
             // longer name as well. First throws when nothing matches.
             var file = GetAssemblyFiles().First(f => f.Contains(language));
-            var pair = new KeyValuePair<string, Stream>(file, assemblyInfo.GetResource(file));
-            return pair;
+            return new KeyValuePair<string, Stream>(file, assemblyInfo.GetResource(file));
         }
 
         public void FromCultureInfo(CultureInfo culture)
@@ -346,8 +343,7 @@ namespace BeldeRex.MLI
             // "German". A name without a dot throws.
             var fileName = s.Remove(s.LastIndexOf('.'));
             var index = fileName.LastIndexOf('.') + 1;
-            var res = fileName.Substring(index, fileName.Length - index);
-            return res;
+            return fileName.Substring(index, fileName.Length - index);
         }
 
         public void FromCultureName(string culture)
@@ -426,10 +422,8 @@ namespace BeldeRex.MLI
             if (!stream.CanRead)
                 throw new System.ArgumentException("Can't read the stream", nameof(stream));
             var res = LanguagesTools.LoadStream(new StreamReader(stream, Encoding));
-            var a = res.Values;
-            var c = res.Cultures;
-            CultureNames = c;
-            values = new ReadOnlyDictionary<string, string>(a);
+            CultureNames = res.Cultures;
+            values = new ReadOnlyDictionary<string, string>(res.Values);
         }
 
         private void LoadFile()
