@@ -7,19 +7,19 @@ namespace BeldeRex.MLI
 {
     public static class LanguagesTools
     {
-        public static byte[] GetFlagImageBytes(StreamReader stream)
+        public static byte[] GetFlagImageBytes(StreamReader reader)
         {
-            string line = stream.ReadLine();
+            string line = reader.ReadLine();
             // A stream made only of comments reaches null and throws. The header must come first,
             // followed directly by ";;img" and the base64 line.
             while (line.StartsWith("//"))
-                line = stream.ReadLine();
+                line = reader.ReadLine();
             if (!line.StartsWith(";;mselang;"))
                 return null;
-            line = stream.ReadLine();
+            line = reader.ReadLine();
             if (line != ";;img")
                 return null;
-            line = stream.ReadLine();
+            line = reader.ReadLine();
             return Convert.FromBase64String(line);
         }
 
@@ -111,12 +111,12 @@ namespace BeldeRex.MLI
 
                         // Splits at the first ";" only, so values may contain semicolons. A line
                         // with no ";" throws and ends loading.
-                        string[] tmp = line.Split(new[] { ';' }, 2);
-                        string key = tmp[0].ToLower();
+                        string[] keyAndValue = line.Split(new[] { ';' }, 2);
+                        string key = keyAndValue[0].ToLower();
 
                         // The first occurrence of a key wins; later duplicates are ignored.
                         if (!values.ContainsKey(key))
-                            values.Add(key, tmp[1]);
+                            values.Add(key, keyAndValue[1]);
                     }
 
 
@@ -179,11 +179,11 @@ namespace BeldeRex.MLI
                             line = line.Remove(line.IndexOf("//") - 1);
                         }
 
-                        string[] tmp = line.Split(new[] { ';' }, 2);
-                        string key = tmp[0].ToLower();
+                        string[] keyAndValue = line.Split(new[] { ';' }, 2);
+                        string key = keyAndValue[0].ToLower();
 
                         if (!values.ContainsKey(key))
-                            values.Add(key, tmp[1]);
+                            values.Add(key, keyAndValue[1]);
                     }
 
 
