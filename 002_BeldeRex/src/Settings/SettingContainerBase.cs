@@ -57,10 +57,8 @@ namespace BeldeRex.Settings
                 fileInfo.Directory.Create();
             }
 
-            TSelf self = (TSelf)(this);
-
             // The serialiser stores this full path back into FileName.
-            settingSerialiser.Load(self, fileInfo.FullName);
+            settingSerialiser.Load((TSelf)this, fileInfo.FullName);
         }
 
         public void Save()
