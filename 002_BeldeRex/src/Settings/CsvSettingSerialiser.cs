@@ -19,7 +19,7 @@ namespace BeldeRex.Settings
         {
             container.FileName = name;
 
-            PropertyInfo[] PropertyInfos = typeof(Tcontainer).GetProperties();
+            PropertyInfo[] propertyInfos = typeof(Tcontainer).GetProperties();
 
             if (File.Exists(container.FileName))
             {
@@ -29,16 +29,16 @@ namespace BeldeRex.Settings
                 {
                     // Splitting into at most three parts keeps any ';' inside the value, so
                     // "Title;System.String;a;b" still restores "a;b". A line with fewer than three
-                    // parts makes vars[2] throw.
-                    string[] vars = fileReader.ReadLine().Split(new[] { Delimiter }, 3);
+                    // parts makes fields[2] throw.
+                    string[] fields = fileReader.ReadLine().Split(new[] { Delimiter }, 3);
 
-                    PropertyInfo property = PropertyInfos.FirstOrDefault(x => x.Name == vars[0]);
+                    PropertyInfo property = propertyInfos.FirstOrDefault(x => x.Name == fields[0]);
 
                     // Names in the file with no matching public property are skipped, and
                     // properties missing from the file keep their current values.
                     if (property != default)
                     {
-                        SetPropertyValue(container, property, vars[2]);
+                        SetPropertyValue(container, property, fields[2]);
                     }
                 }
             }
@@ -46,12 +46,12 @@ namespace BeldeRex.Settings
 
         public override void Save<Tcontainer>(Tcontainer container, string name)
         {
-            PropertyInfo[] PropertyInfos = typeof(Tcontainer).GetProperties();
+            PropertyInfo[] propertyInfos = typeof(Tcontainer).GetProperties();
             StringBuilder sb = new StringBuilder();
 
             container.FileName = name;
 
-            foreach (PropertyInfo propertyInfo in PropertyInfos)
+            foreach (PropertyInfo propertyInfo in propertyInfos)
             {
                 // Properties marked IgnoreSetting, FileName among them, are never written.
                 if (propertyInfo.GetCustomAttribute<IgnoreSettingAttribute>(true) == null)

@@ -61,7 +61,7 @@ namespace BeldeRex.Settings
             // resets the property.
             if (IParsableHelper.SupportsIParsable<T>() && EnableIParsable)
             {
-                return IParsableHelper.TryParse<T>(value, null, out T value2) ? value2 : default;
+                return IParsableHelper.TryParse<T>(value, null, out T parsedValue) ? parsedValue : default;
             }
 
             if (!DefaultConverter.CanConvert<T>())

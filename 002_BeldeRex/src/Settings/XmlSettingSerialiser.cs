@@ -107,16 +107,16 @@ namespace BeldeRex.Settings
 
                         // For Nullable<T> the underlying type is recorded, together with a
                         // nullable flag; Load reads neither attribute.
-                        Type utype = Reflection.GetOriginalType(propertyInfo.PropertyType, out bool isNullable);
+                        Type underlyingType = Reflection.GetOriginalType(propertyInfo.PropertyType, out bool isNullable);
 
                         if (isNullable)
                         {
-                            creator.AppendAttribute(settingNode, "type", utype.FullName);
+                            creator.AppendAttribute(settingNode, "type", underlyingType.FullName);
                             creator.AppendAttribute(settingNode, "nullable", isNullable.ToString());
                         }
                         else
                         {
-                            creator.AppendAttribute(settingNode, "type", utype.FullName);
+                            creator.AppendAttribute(settingNode, "type", underlyingType.FullName);
                         }
 
                         settingNode.InnerText = value;
