@@ -36,7 +36,7 @@ public static class RegexExtensions
     {
         var sb = new System.Text.StringBuilder();
         var previousCaptureEnd = 0;
-        var replaceIndex = 0;
+        var gapLength = 0;
         // All captures are replaced, not just the last one, so a quantified group such as (x)+ has
         // every repetition rewritten.
         foreach (Capture capture in group.Captures.OfType<Capture>())
@@ -44,8 +44,8 @@ public static class RegexExtensions
             var endCaptureIndex = (capture.Index + capture.Length) - m.Index;
             // This is the length of the gap since the previous capture. Substring takes a length,
             // not an end index.
-            replaceIndex = capture.Index - m.Index - previousCaptureEnd;
-            sb.Append(m.Value.Substring(previousCaptureEnd, replaceIndex));
+            gapLength = capture.Index - m.Index - previousCaptureEnd;
+            sb.Append(m.Value.Substring(previousCaptureEnd, gapLength));
             sb.Append(replacementFunc(capture.Value));
             previousCaptureEnd = endCaptureIndex;
         }
