@@ -35,8 +35,8 @@ public static class ConverterHelper
             var converterType = typeof(EnumTypeConverter<>);
             // T cannot satisfy the struct, Enum constraint at compile time here, so the closed
             // generic type is built at runtime instead.
-            var genericInstance = converterType.MakeGenericType(typeof(T));
-            return (ITypeConverter<T>)Activator.CreateInstance(genericInstance)!;
+            var closedConverterType = converterType.MakeGenericType(typeof(T));
+            return (ITypeConverter<T>)Activator.CreateInstance(closedConverterType)!;
         }
 
         throw new ArgumentException(@"Specfied type TEnum is not an Enum", @"T");
