@@ -76,12 +76,12 @@ public sealed class XmlCreator : DocumentBase
             var docNode = string.IsNullOrWhiteSpace(namespaceURI) ? CreateNode(name) : CreateNode(name, namespaceURI);
             if (!string.IsNullOrWhiteSpace(xmlSchemaURI))
             {
-                var xmlns = Document.CreateAttribute("xsi", "schemaLocation", XMLSchemaInstanceURI);
+                var schemaLocation = Document.CreateAttribute("xsi", "schemaLocation", XMLSchemaInstanceURI);
                 // The attribute value uses the "namespace location" pair form that LoadSchemaAsync
                 // parses back.
-                xmlns.Value = namespaceURI + " " + xmlSchemaURI;
+                schemaLocation.Value = namespaceURI + " " + xmlSchemaURI;
                 Document.Schemas.Add(namespaceURI, xmlSchemaURI);
-                docNode.Attributes!.Append(xmlns);
+                docNode.Attributes!.Append(schemaLocation);
             }
             // XmlDocument allows only one document element, so a second call throws. That error is
             // reported through the event and null is returned.
