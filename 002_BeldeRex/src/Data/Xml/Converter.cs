@@ -13,9 +13,8 @@ internal static class Converter
     public static XmlDocument XmlNodeToDocument(XmlNode node)
     {
         var newDoc = new XmlDocument();
-        string outerXml = node.OuterXml;
         //Ensures any namespace info from the parent document node are retained
-        newDoc.LoadXml(outerXml);
+        newDoc.LoadXml(node.OuterXml);
 
         return newDoc;
     }
