@@ -89,7 +89,7 @@ namespace BeldeRex.Plugins
                         // An absent element leaves its property null. A malformed version or
                         // requiresUnpack value throws from Version or bool.Parse and aborts the
                         // load.
-                        var pi = new ZipPluginInfo<T>(fileName)
+                        var pluginInfo = new ZipPluginInfo<T>(fileName)
                         {
                             Title = infoNode["title"]?.InnerText,
                             Company = infoNode["company"]?.InnerText,
@@ -115,17 +115,17 @@ namespace BeldeRex.Plugins
                             // MenuItemImage stays null even when the package has an image.
                             if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows) && !string.IsNullOrWhiteSpace(menuItemImage))
                             {
-                                pi.MenuItemImage = Convert.FromBase64String(menuItemImage);
+                                pluginInfo.MenuItemImage = Convert.FromBase64String(menuItemImage);
                             }
 
                             // The text is set even when it is null, so HasMenuItem decides whether
                             // a menu item exists.
-                            pi.MenuItemText = menuItemText;
+                            pluginInfo.MenuItemText = menuItemText;
                         }
 
                         entryStream.Close();
 
-                        return pi;
+                        return pluginInfo;
                     }
 
                 }
