@@ -284,7 +284,7 @@ namespace BeldeRex.MLI
             // and GetCulturesFromStream closes it. A file with no culture header returns null, and
             // SelectMany throws on it.
             return streamOpeners.SelectMany(s => LanguagesTools.GetCulturesFromStream(s()),
-                                   (s, c) => CultureInfo.CreateSpecificCulture(c));
+                                           (s, c) => CultureInfo.CreateSpecificCulture(c));
 
         }
 
