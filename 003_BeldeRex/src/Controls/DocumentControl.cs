@@ -99,7 +99,7 @@ public sealed class DocumentControl : Control
                         documents.RemoveAt(movingIndex);
                         documents.Insert(hoverIndex, movingDocument);
                         hasMoved = true;
-                        PerformDocumenMoved(movingIndex, hoverIndex);
+                        PerformDocumentMoved(movingIndex, hoverIndex);
                     }
                 }
             }
@@ -205,11 +205,11 @@ public sealed class DocumentControl : Control
     {
         if (Documents.Any())
         {
-            var _doc = Documents[ActiveButtonIndex];
+            var document = Documents[ActiveButtonIndex];
 
-            DocumentChanged?.Invoke(this, new DocumentEventArgs(_doc, ActiveButtonIndex));
+            DocumentChanged?.Invoke(this, new DocumentEventArgs(document, ActiveButtonIndex));
 
-            _doc.Activated();
+            document.Activated();
         }
         else
         {
@@ -224,7 +224,7 @@ public sealed class DocumentControl : Control
         DocumentsChanged?.Invoke(this, EventArgs.Empty);
     }
 
-    private void PerformDocumenMoved(int index, int newIndex)
+    private void PerformDocumentMoved(int index, int newIndex)
     {
         DocumentMoved?.Invoke(this, new DocumentMovedEventArgs(movingDocument, newIndex, index));
     }
@@ -543,13 +543,13 @@ public sealed class DocumentControl : Control
 
             if (makeVisible != null)
             {
-                var point = (direction: Documents.IndexOf(makeVisible) * buttonSize, width: buttonSize);
-                if (xOffset + point.direction < 0)
-                    xOffset = 0 - point.direction;
+                var point = (x: Documents.IndexOf(makeVisible) * buttonSize, width: buttonSize);
+                if (xOffset + point.x < 0)
+                    xOffset = 0 - point.x;
 
-                if ((xOffset + point.direction) + point.width > Width - OverflowContainerRectangle.Width)
+                if ((xOffset + point.x) + point.width > Width - OverflowContainerRectangle.Width)
                 {
-                    xOffset = (Width - OverflowContainerRectangle.Width) - (point.direction + point.width);
+                    xOffset = (Width - OverflowContainerRectangle.Width) - (point.x + point.width);
                     return;
                 }
             }
@@ -664,7 +664,7 @@ public sealed class DocumentControl : Control
         }
         else
         {
-            if (!(point.X >= size * index + 0x1 && point.X <= size * (index + 1) - 0x1))
+            if (!(point.X >= size * index + 1 && point.X <= size * (index + 1) - 1))
                 return null;
 
             if (pointToCloseButton)
@@ -682,7 +682,7 @@ public sealed class DocumentControl : Control
         if (point == Point.Empty)
             return -1;
 
-        var index = (int)Math.Floor((double)((point.X - xOffset) / CalculateByDpi(DocumentButtonSize)));
+        var index = (int)Math.Floor((point.X - xOffset) / CalculateByDpi(DocumentButtonSize));
         if (index > Documents.Count - 1 || index < 0)
             return -1;
         return index;
@@ -781,15 +781,15 @@ public sealed class DocumentControl : Control
         int y = Dock == DockStyle.Top ? ((Height - 1) / 2) - 8 : 4;
         int x = Width - y - 16;
 
-        Color direction = ColorTools.GetBrightnessColor(BackColor, Color.Black, Color.White);
-        Color directionDisabled = Color.FromArgb(100, direction);
+        Color arrowColor = ColorTools.GetBrightnessColor(BackColor, Color.Black, Color.White);
+        Color disabledArrowColor = Color.FromArgb(100, arrowColor);
 
-        bool isLeftHoverred = ActiveButtonIndex != 0 && OverflowControlsHitTest(mouseLoc, OverflowControl.Left);
-        bool isRightHoverred = ActiveButtonIndex != Documents.Count - 1 && OverflowControlsHitTest(mouseLoc, OverflowControl.Right);
-        g.DrawImage(ImageTools.DropDownImage(isRightHoverred ? direction : directionDisabled, ImageTools.DropDownImageOrientation.Right, 16, 16), x, y);
+        bool isLeftHovered = ActiveButtonIndex != 0 && OverflowControlsHitTest(mouseLoc, OverflowControl.Left);
+        bool isRightHovered = ActiveButtonIndex != Documents.Count - 1 && OverflowControlsHitTest(mouseLoc, OverflowControl.Right);
+        g.DrawImage(ImageTools.DropDownImage(isRightHovered ? arrowColor : disabledArrowColor, ImageTools.DropDownImageOrientation.Right, 16, 16), x, y);
 
         x = Width - 32 - y * 2;
-        g.DrawImage(ImageTools.DropDownImage(isLeftHoverred ? direction : directionDisabled, ImageTools.DropDownImageOrientation.Left, 16, 16), x, y);
+        g.DrawImage(ImageTools.DropDownImage(isLeftHovered ? arrowColor : disabledArrowColor, ImageTools.DropDownImageOrientation.Left, 16, 16), x, y);
     }
 
     [Browsable(false)]
@@ -860,10 +860,10 @@ public sealed class DocumentControl : Control
                     continue;
 
                 bool isActive = activeButtonIndex == index && movingDocument == null || movingDocument == doc;
-                bool isHoverred = GetDocumentIndex(mouseLoc) == index && !OverflowControlsHitTest(mouseLoc, OverflowControl.All);
-                bool isCloseHoverred = PointToDocument(mouseLoc, true) == doc && !hasMoved;
-                bool showClose = (Documents.Count > 1 || AllowClosingLastDocument) && ((isActive || isHoverred) || alwaysShowCloseButton) && doc.AllowClosing;
-                using var button = DrawButton(doc.Title, isActive, isHoverred, showClose, isCloseHoverred, doc.IconImage);
+                bool isHovered = GetDocumentIndex(mouseLoc) == index && !OverflowControlsHitTest(mouseLoc, OverflowControl.All);
+                bool isCloseHovered = PointToDocument(mouseLoc, true) == doc && !hasMoved;
+                bool showClose = (Documents.Count > 1 || AllowClosingLastDocument) && ((isActive || isHovered) || alwaysShowCloseButton) && doc.AllowClosing;
+                using var button = DrawButton(doc.Title, isActive, isHovered, showClose, isCloseHovered, doc.IconImage);
                 g.DrawImage(button, buttonPosition);
             }
 
