@@ -39,7 +39,7 @@ Description("Indicates wheter if the control should respond to non default mouse
         protected Rectangle SpecialArea { get; set; }
 
         #region Drawing and internal state
-        protected virtual void FocusChanged(bool f) {
+        protected virtual void FocusChanged(bool focused) {
             RedrawControl();
         }
 
@@ -51,28 +51,28 @@ Description("Indicates wheter if the control should respond to non default mouse
         /// the mouse state; a disabled control always paints Disabled.
         /// </summary>
         protected sealed override void OnPaint(PaintEventArgs e) {
-            ButtonState cbs = ButtonState.Normal;
+            ButtonState buttonState = ButtonState.Normal;
             if (!Enabled) {
-                cbs = ButtonState.Disabled;
+                buttonState = ButtonState.Disabled;
             } else {
                 switch (_mouse) {
                 case MouseState.MouseUp:
-                    cbs = ButtonState.Normal;
+                    buttonState = ButtonState.Normal;
                     break;
                 case MouseState.MouseOver:
-                    cbs = ButtonState.MouseHover;
+                    buttonState = ButtonState.MouseHover;
                     break;
                 case MouseState.LeftMouseDown:
-                    cbs = ButtonState.MouseDefaultDown;
+                    buttonState = ButtonState.MouseDefaultDown;
                     break;
                 case MouseState.OtherMouseDown:
                     // MouseOtherDown stands for a pressed right button when OtherMouseButton is set.
-                    cbs = ButtonState.MouseOtherDown;
+                    buttonState = ButtonState.MouseOtherDown;
                     break;
                 }
 
             }
-            OnButtonPaint(cbs, e);
+            OnButtonPaint(buttonState, e);
             base.OnPaint(e);
         }
 
@@ -185,16 +185,16 @@ Description("Indicates wheter if the control should respond to non default mouse
                 RedrawControl();
                 return;
             }
-            bool sp = false;
+            bool onSpecialArea = false;
             if (!SpecialArea.IsEmpty) {
                 if (SpecialArea.Contains(p)) {
-                    sp = true;
+                    onSpecialArea = true;
                 }
 
             }
             // A left press released on the SpecialArea opens the special action instead of a
             // click; a right press there is ignored.
-            if (!sp) {
+            if (!onSpecialArea) {
                 if (_mouse == MouseState.LeftMouseDown) {
                     _mouse = MouseState.MouseOver;
                     PerformClick();
@@ -223,14 +223,14 @@ Description("Indicates wheter if the control should respond to non default mouse
         protected override void OnMouseMove(MouseEventArgs e) {
             base.OnMouseMove(e);
             // Redraw only when the pointer crosses the SpecialArea edge, not on every move.
-            bool t = IsMouseOnSpecialArea;
+            bool wasOnSpecialArea = IsMouseOnSpecialArea;
             if (SpecialArea.IsEmpty) {
                 IsMouseOnSpecialArea = false;
             } else {
                 Point p = e.Location;
                 IsMouseOnSpecialArea = SpecialArea.Contains(p);
             }
-            if (t != IsMouseOnSpecialArea) {
+            if (wasOnSpecialArea != IsMouseOnSpecialArea) {
                 RedrawControl();
             }
         }
@@ -258,8 +258,7 @@ Description("Indicates wheter if the control should respond to non default mouse
         #endregion
 
         protected SizeF GetTextSize() {
-            Font font = Font;
-            return TextRenderer.MeasureText(Text, font);
+            return TextRenderer.MeasureText(Text, Font);
         }
 
         #region Language
