@@ -270,8 +270,8 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 		if (showCursor)
 			s.Height -= 14;
 
-		var _bmp = new Bitmap(ClientSize.Width, ClientSize.Height);
-		using var g = Graphics.FromImage(_bmp);
+		var bitmap = new Bitmap(ClientSize.Width, ClientSize.Height);
+		using var g = Graphics.FromImage(bitmap);
 
 		g.Clear(BackColor);
 
@@ -285,9 +285,9 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 		{
 			int v = Value;
 
-			var n = GetColor();
+			var color = GetColor();
 
-			using (var pen = new Pen(AutoCursorColor ? n : Color.Black))
+			using (var pen = new Pen(AutoCursorColor ? color : Color.Black))
 				g.DrawLine(pen, new Point(v, s.Height + 1), new Point(v, Height));
 
 			using var f = new Font(Font.FontFamily, 7, FontStyle.Regular);
@@ -300,16 +300,16 @@ public sealed class ColorBar : System.Windows.Forms.Control, ILanguagesObject
 
 			// When the label would run past the right edge it is placed to the left of the cursor
 			// line instead.
-			int _p = v + size.Width > s.Width ? v - size.Width : v;
-			Point point = new(_p, s.Height + 1);
+			int labelX = v + size.Width > s.Width ? v - size.Width : v;
+			Point point = new(labelX, s.Height + 1);
 
 			if (Focused)
-				using (var brush = new SolidBrush(Color.FromArgb(40, n)))
+				using (var brush = new SolidBrush(Color.FromArgb(40, color)))
 					g.FillRectangle(brush, new Rectangle(point, Size.Round(g.MeasureString(text, f))));
 
 			g.DrawString(text, f, Brushes.Black, point);
 		}
-		return _bmp;
+		return bitmap;
 	}
 	#endregion
 	#region Language
