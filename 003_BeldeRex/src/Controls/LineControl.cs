@@ -216,8 +216,7 @@ namespace BeldeRex.Controls
         /// <returns>Size</returns>
         private SizeF GetTextSize(Graphics g)
         {
-            SizeF size = g.MeasureString(this.Text, Font);
-            return size;
+            return g.MeasureString(this.Text, Font);
         }
 
         /// <summary>
@@ -226,7 +225,7 @@ namespace BeldeRex.Controls
         /// </summary>
         private void DrawLine(Graphics g, PointF startpoint, float length)
         {
-            using Pen lineColor = new Pen(LineColor, 1.0f);
+            using Pen linePen = new Pen(LineColor, 1.0f);
             using Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
             using Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
             using Pen drawPen = new Pen(System.Drawing.SystemColors.ActiveBorder, 1.0f);
@@ -270,7 +269,7 @@ namespace BeldeRex.Controls
             }
             else
             {
-                g.DrawLine(lineColor, startpoint, pointTwo);
+                g.DrawLine(linePen, startpoint, pointTwo);
             }
         }
 
@@ -280,7 +279,7 @@ namespace BeldeRex.Controls
         /// </summary>
         private void DrawLine(Graphics g, PointF beginPunt, PointF eindPunt)
         {
-            using Pen lineColor = new Pen(LineColor, 1.0f);
+            using Pen linePen = new Pen(LineColor, 1.0f);
             using Pen drawPenDown = new Pen(System.Drawing.SystemColors.ControlDark, 1.0f);
             using Pen drawPenUp = new Pen(System.Drawing.SystemColors.ControlLightLight, 1.0f);
 
@@ -299,7 +298,7 @@ namespace BeldeRex.Controls
             }
             else
             {
-                g.DrawLine(lineColor, beginPunt, eindPunt);
+                g.DrawLine(linePen, beginPunt, eindPunt);
             }
         }
 
@@ -321,7 +320,7 @@ namespace BeldeRex.Controls
                     // The caption is vertically centred and starts WhiteSpace pixels from the left
                     // edge.
                     using SolidBrush textBrush = new SolidBrush(this.ForeColor);
-                    g.DrawString(Text, Font, textBrush, (float)WhiteSpace, (float)(base.Height / 2 - sizeF.Height / 2));
+                    g.DrawString(Text, Font, textBrush, WhiteSpace, base.Height / 2 - sizeF.Height / 2);
                 }
                 // The line sits one pixel below the vertical centre. Height / 2 is integer
                 // division before the conversion.
