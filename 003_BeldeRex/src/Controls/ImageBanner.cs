@@ -62,16 +62,12 @@ namespace BeldeRex.Controls
 			switch (BackgroundStyle)
 			{
 				case ImageBannerBackgroundStyle.DefaultBackground:
-					int height = Height;
-					Color backcolor = BackColor;
-					Color bordercolor = BorderColor;
-
-					using (var brush = new SolidBrush(backcolor))
+					using (var brush = new SolidBrush(BackColor))
 						g.FillRectangle(brush, ClientRectangle); // Background
 					// The border is drawn on the last pixel row, height - 1, so it stays inside
 					// the client area.
-					using (var pen = new Pen(bordercolor, 1))
-						g.DrawLine(pen, new Point(0, height - 1), new Point(ClientSize.Width, height - 1)); // Bottom Border
+					using (var pen = new Pen(BorderColor, 1))
+						g.DrawLine(pen, new Point(0, Height - 1), new Point(ClientSize.Width, Height - 1)); // Bottom Border
 					break;
 				case ImageBannerBackgroundStyle.ImageBackground:
 					// With no background image, this style leaves only the base back color fill.
@@ -147,8 +143,7 @@ namespace BeldeRex.Controls
 			{
 				// The height is the tallest image plus 10 pixels; an empty list keeps the current
 				// height.
-				int max = Images.Max(i => i.Height) + 10;
-				Height = max;
+				Height = Images.Max(i => i.Height) + 10;
 			}
 		}
 
