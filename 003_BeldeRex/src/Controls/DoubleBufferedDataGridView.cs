@@ -211,10 +211,7 @@ namespace BeldeRex.Controls
 		/// <param name="name">The name and the column property name of the column.</param>
 		public void AddBoundColumn(string name)
 		{
-			DataGridViewColumnCollection cols = Columns;
-			DataGridViewTextBoxColumn txtColumn;
-
-			cols.Add(txtColumn = new DataGridViewTextBoxColumn
+			Columns.Add(new DataGridViewTextBoxColumn
 			{
 				Name = name,
 				DataPropertyName = name
@@ -243,10 +240,7 @@ namespace BeldeRex.Controls
 			// and read in code.
 			foreach (string name in names)
 			{
-				DataGridViewColumnCollection cols = Columns;
-				DataGridViewTextBoxColumn txtColumn;
-
-				cols.Add(txtColumn = new DataGridViewTextBoxColumn
+				Columns.Add(new DataGridViewTextBoxColumn
 				{
 					Name = name,
 					DataPropertyName = name,
