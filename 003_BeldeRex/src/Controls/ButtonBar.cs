@@ -352,15 +352,14 @@ public sealed class ButtonBar : System.Windows.Forms.Control, ILanguagesObject
 			// Null is ignored; DeactivateButtons is the way to clear every selection.
 			if (value != null)
 			{
-				var activeBtn = value;
-				FocusedButton = activeBtn;
+				FocusedButton = value;
 				// The other buttons are deactivated before this one is activated, so exactly one
 				// stays selected.
-				DeactivateButtons(activeBtn);
-				activeBtn.ActivateButton();
+				DeactivateButtons(value);
+				value.ActivateButton();
 
-				if (BringToFrontActiveButtonControl && activeBtn.ConnectedControl != null)
-					activeBtn.ConnectedControl.BringToFront();
+				if (BringToFrontActiveButtonControl && value.ConnectedControl != null)
+					value.ConnectedControl.BringToFront();
 			}
 		}
 	}
@@ -385,8 +384,7 @@ public sealed class ButtonBar : System.Windows.Forms.Control, ILanguagesObject
 		// height 40, button i sits at y = 5·(i+1) + 40·i, so the third (i = 2) is at y = 95.
 		// Positions are fixed when added and do not follow later changes to ButtonMargin or
 		// BarWidth.
-		var loc = new System.Drawing.Point(ButtonMargin.Left, ButtonMargin.Top * (i + 1) + buttonHeight * i);
-		button.Location = loc;
+		button.Location = new System.Drawing.Point(ButtonMargin.Left, ButtonMargin.Top * (i + 1) + buttonHeight * i);
 
 		// Width runs from the left margin to one pixel past the bar's right edge: 130 − 10 + 1 =
 		// 121 for the defaults.
