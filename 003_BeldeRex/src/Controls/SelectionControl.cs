@@ -106,7 +106,7 @@ namespace BeldeRex.Controls
                 {
                     // The tooltip's Active state wins over the field, so the getter reflects
                     // changes made on the tooltip directly.
-                    this.enableToolTip = enableToolTip = this.toolTip.Active;
+                    this.enableToolTip = this.toolTip.Active;
                 }
                 return this.enableToolTip;
             }
@@ -681,9 +681,7 @@ namespace BeldeRex.Controls
             base.OnMouseUp(e);
             // This is the primary button: the system reports it as the left one, also when the
             // mouse buttons are swapped.
-            var mouseButton = MouseButtons.Left;
-
-            if (e.Button != mouseButton)
+            if (e.Button != MouseButtons.Left)
             {
                 return;
             }
@@ -892,10 +890,10 @@ namespace BeldeRex.Controls
             }
 
             // Result
-            var drawingSize = new Rectangle(drawingPoint.X, drawingPoint.Y, textWidth, this.ClientSize.Height);
+            var textBounds = new Rectangle(drawingPoint.X, drawingPoint.Y, textWidth, this.ClientSize.Height);
 
             // Repair the size of the textbox to prevent it crossing to outside the box.
-            TextRenderer.DrawText(graphics, this.Text, this.Font, drawingSize, this.ForeColor, Color.Transparent, TextFormatFlags.EndEllipsis);
+            TextRenderer.DrawText(graphics, this.Text, this.Font, textBounds, this.ForeColor, Color.Transparent, TextFormatFlags.EndEllipsis);
         }
 
         /// <summary>
