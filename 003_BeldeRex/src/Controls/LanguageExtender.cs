@@ -34,9 +34,9 @@ namespace BeldeRex.Controls
             // Components that translate themselves or are sub-controls are excluded. Anything else
             // needs a public Text property.
             bool languagesObject = extendee is ILanguagesObject;
-            bool extendeeIsWindow = extendee is ISubControl;
+            bool extendeeIsSubControl = extendee is ISubControl;
             bool extendeeHasTextProperty = extendee.GetType().GetProperty("Text") is PropertyInfo prop;
-            return (!languagesObject && !extendeeIsWindow) && extendeeHasTextProperty;
+            return (!languagesObject && !extendeeIsSubControl) && extendeeHasTextProperty;
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace BeldeRex.Controls
             {
                 // Only components with a stored value are refreshed. A format without a value
                 // never changes any text.
-                string languagevalue = GetLanguageFormat(item.Key);
-                UpdateControl(item.Key, item.Value, languagevalue);
+                string format = GetLanguageFormat(item.Key);
+                UpdateControl(item.Key, item.Value, format);
             }
         }
 
@@ -128,8 +128,7 @@ namespace BeldeRex.Controls
                 prop.SetValue(extendee, string.IsNullOrWhiteSpace(languageValue) ? "" : "%" + languageValue);
             else if (!string.IsNullOrWhiteSpace(languageValue))
             {
-                string languageVal = LanguagesObject.GetFormattedLanguageValue(languageValue, format);
-                prop.SetValue(extendee, languageVal);
+                prop.SetValue(extendee, LanguagesObject.GetFormattedLanguageValue(languageValue, format));
             }
         }
 
