@@ -232,14 +232,14 @@ public static class ImageTools {
         if (image == null) {
             throw new ArgumentNullException(nameof(image), "Specified image is null");
         }
-        using Bitmap tImage = new(image);
-        const PixelFormat tPixelFormat = PixelFormat.Format32bppArgb;
+        using Bitmap bitmap = new(image);
+        const PixelFormat pixelFormat = PixelFormat.Format32bppArgb;
         // Four bytes per pixel, matching the 32bpp ARGB lock format below.
-        byte[] tBytes = new byte[image.Width * image.Height * 4];
-        BitmapData tBitmapData = tImage.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadOnly, tPixelFormat);
-        System.Runtime.InteropServices.Marshal.Copy(tBitmapData.Scan0, tBytes, 0, tBytes.Length);
-        tImage.UnlockBits(tBitmapData);
-        return tBytes;
+        byte[] bytes = new byte[image.Width * image.Height * 4];
+        BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadOnly, pixelFormat);
+        System.Runtime.InteropServices.Marshal.Copy(bitmapData.Scan0, bytes, 0, bytes.Length);
+        bitmap.UnlockBits(bitmapData);
+        return bytes;
     }
 
     public static byte[] ConvertMarshalToMonochrome(byte[] bitmap) {
@@ -259,13 +259,13 @@ public static class ImageTools {
         int width = image.Width;
         int height = image.Height;
 
-        Bitmap input_bmp;
+        Bitmap inputBitmap;
         if (width > 200 && height > 200) {
-            input_bmp = new(image, 200, 200);
+            inputBitmap = new(image, 200, 200);
             width = 200;
             height = 200;
         } else {
-            input_bmp = new(image);
+            inputBitmap = new(image);
         }
 
         Dictionary<int, long> dictionary = new();
@@ -273,7 +273,7 @@ public static class ImageTools {
         for (int x = 0; x < width; x++) {
             for (int y = 0; y < height; y++) {
                 // Get color of pixel
-                var key = input_bmp.GetPixel(x, y).ToArgb();
+                var key = inputBitmap.GetPixel(x, y).ToArgb();
 
                 // Add active color to dictionary
                 if (dictionary.ContainsKey(key)) {
@@ -283,7 +283,7 @@ public static class ImageTools {
                 }
             }
         }
-        input_bmp.Dispose();
+        inputBitmap.Dispose();
 
         return dictionary;
     }
