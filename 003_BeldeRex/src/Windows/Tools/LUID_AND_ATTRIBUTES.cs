@@ -8,7 +8,7 @@ namespace BeldeRex.Windows.Tools
     internal struct LUID_AND_ATTRIBUTES
     {
         //the luid
-        public LUID pLuid;
+        public LUID Luid;
         //the attributes
         public int Attributes;
     }
