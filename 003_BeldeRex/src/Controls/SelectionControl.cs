@@ -452,9 +452,9 @@ namespace BeldeRex.Controls
             }
             this.ItemType = typeof(KeyValuePair<string, object>);
 
-            foreach (var group in keyValuePair)
+            foreach (var pair in keyValuePair)
             {
-                this.items.Add(group);
+                this.items.Add(pair);
             }
         }
 
@@ -471,9 +471,9 @@ namespace BeldeRex.Controls
 
             this.ItemType = typeof(KeyValuePair<string, object>);
 
-            foreach (var group in dictionary)
+            foreach (var pair in dictionary)
             {
-                this.items.Add(group);
+                this.items.Add(pair);
             }
         }
 
