@@ -222,7 +222,7 @@ namespace BeldeRex.QuickSQL
         #endregion
 
         #region ParseFile
-        private static string ParseFile(string fileName, ref CommandLineConnectInfo? commandLineConnectInfo, ref bool cancelExcute)
+        private static string ParseFile(string fileName, ref CommandLineConnectInfo? commandLineConnectInfo, ref bool cancelExecute)
         {
             // Extensions are lowercased, so ".CSV" and ".csv" are treated alike; unknown
             // extensions fall through to an empty result.
@@ -243,7 +243,7 @@ namespace BeldeRex.QuickSQL
                         if (File.Exists(fileName))
                         {
                             // The query file opens in the main window, so the start goes on there.
-                            cancelExcute = false;
+                            cancelExecute = false;
                             overrideMode = StartUpMode.MainWindow;
                             return fileName;
                         }
@@ -256,7 +256,7 @@ namespace BeldeRex.QuickSQL
                         ShortcutFile shortcutFile = new(fileName);
                         // Shortcut arguments are split on spaces outside quotes, so a quoted value
                         // with spaces stays one argument; install is not allowed here.
-                        cancelExcute = ReadArgs(System.Text.RegularExpressions.Regex.Matches(shortcutFile.Arguments, "\"([^\"]*)\"|\\S+").Cast<System.Text.RegularExpressions.Match>()
+                        cancelExecute = ReadArgs(System.Text.RegularExpressions.Regex.Matches(shortcutFile.Arguments, "\"([^\"]*)\"|\\S+").Cast<System.Text.RegularExpressions.Match>()
                             .Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray(), false, ref commandLineConnectInfo);
 
                         break;
