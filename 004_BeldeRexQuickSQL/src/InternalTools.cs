@@ -216,8 +216,8 @@ namespace BeldeRex.QuickSQL
                 if (!icons.Any())
                 {
                     RegistryTools registryTools = new();
-                    FileInfo fileInfo1 = new(filePath);
-                    string iconDllData = registryTools.GetIconAndPath(registryTools.GetFileHandle(fileInfo1.Extension));
+                    FileInfo targetFile = new(filePath);
+                    string iconDllData = registryTools.GetIconAndPath(registryTools.GetFileHandle(targetFile.Extension));
                     if (!string.IsNullOrWhiteSpace(iconDllData) && iconDllData.Contains(','))
                     {
                         // Registry value looks like "file,index", e.g. "shell32.dll,4" gives path
@@ -225,10 +225,10 @@ namespace BeldeRex.QuickSQL
                         iconPath = iconDllData[..iconDllData.IndexOf(',')];
                         // int.Parse throws if the part after the first comma is not an integer; a
                         // negative index is clamped to 0 below.
-                        int selectData = int.Parse(iconDllData[(iconDllData.IndexOf(',') + 1)..iconDllData.Length]);
+                        int iconIndex = int.Parse(iconDllData[(iconDllData.IndexOf(',') + 1)..iconDllData.Length]);
                         // The recursive result is ignored, so this branch returns true even when
                         // the registry file yields no icons.
-                        LoadIconListview(lvIcons, filePath, ref iconPath, (selectData < 0 ? 0 : selectData));
+                        LoadIconListview(lvIcons, filePath, ref iconPath, (iconIndex < 0 ? 0 : iconIndex));
                     }
                     else
                     {
@@ -240,12 +240,12 @@ namespace BeldeRex.QuickSQL
                     int i = 0;
 
                     lvIcons.SmallImageList = imageList;
-                    foreach (Icon ICON in icons)
+                    foreach (Icon icon in icons)
                     {
                         // Keys are numbered from 1 with five digits, e.g. "Ico 00001"; the item
                         // text is the same number without padding.
                         string key = string.Format("Ico {0:00000}", ++i);
-                        imageList.Images.Add(key, ICON.ToBitmap());
+                        imageList.Images.Add(key, icon.ToBitmap());
                         lvIcons.Items.Add(i.ToString(), key);
                     }
                     // select must be below the icon count or the indexer throws.
