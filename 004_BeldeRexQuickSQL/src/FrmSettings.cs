@@ -136,9 +136,9 @@ namespace BeldeRex.QuickSQL
         /// </summary>
         private void LoadPlugins()
         {
-            var loadp = pluginZipLoader.GetPlugins();
+            var plugins = pluginZipLoader.GetPlugins();
             lvPlugins.Items.Clear();
-            foreach (ZipPluginInfo<QuickSqlPluginBase> pl in loadp)
+            foreach (ZipPluginInfo<QuickSqlPluginBase> pl in plugins)
             {
                 var lvi = new ListViewItem(pl.Title) { Tag = pl };
                 lvi.SubItems.Add(pl.Company);
