@@ -104,7 +104,7 @@ namespace BeldeRex.QuickSQL
                 }
                 #endregion
 
-                PluginZipLoader pluginLoader = new(new DirectoryInfo(ApplicationInformation.TempPluginsFolder), ApplicationInformation.PluginsFolders.ToArray());
+                PluginZipLoader pluginLoader = new(new DirectoryInfo(ApplicationInformation.TempPluginsFolder), ApplicationInformation.PluginsFolders);
 
                 // A mode chosen with "-m" or in the help dialog applies to this run only and is
                 // never written to settings.
@@ -282,7 +282,7 @@ namespace BeldeRex.QuickSQL
                 SqlQueryResult? sqlResult = task.Result;
                 // A separate loader from the one in Main, built from the same folders, because
                 // this path can run without it.
-                PluginZipLoader pluginLoader = new(new DirectoryInfo(ApplicationInformation.TempPluginsFolder), ApplicationInformation.PluginsFolders.ToArray());
+                PluginZipLoader pluginLoader = new(new DirectoryInfo(ApplicationInformation.TempPluginsFolder), ApplicationInformation.PluginsFolders);
 
                 if (sqlResult is not null)
                 {
