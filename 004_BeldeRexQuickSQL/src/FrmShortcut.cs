@@ -132,7 +132,7 @@ namespace BeldeRex.QuickSQL
         }
 
         /// <summary>
-        /// Builds a new 32x32 bitmap on every read: the first medium icon of the application file
+        /// Builds a new 32x32 bitmap on every read: the first large icon of the application file
         /// with the shortcut overlay drawn at y = 19, so the overlay covers the bottom 13 rows.
         /// </summary>
         public Image ShortcutIconImage
