@@ -736,7 +736,7 @@ internal sealed partial class FrmQuickSQL : Form
         UseDatabaseOf(tableNode);
         var editor = pnlDocuments.Controls.OfType<UCSqlDocument>().FirstOrDefault(d => ReferenceEquals(d.Query, documentControl.ActiveDocument));
         if (helper.Settings.OpenTableQueryInNewTab || editor is null)
-            AddDocument(new SqlQueryResult(sql, FreeDocumentName(Extentions.GetSafeFilename(tableNode.Text), 0)));
+            AddDocument(new SqlQueryResult(sql, FreeDocumentName(Extensions.GetSafeFilename(tableNode.Text), 0)));
         else
             editor.SetQuery(sql);
     }

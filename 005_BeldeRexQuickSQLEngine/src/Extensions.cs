@@ -3,9 +3,9 @@ using System.Data;
 
 namespace BeldeRex.QuickSQL.Engine;
 /// <summary>
-/// Custom extention helper methods
+/// Custom extension helper methods
 /// </summary>
-internal static class Extentions
+internal static class Extensions
 {
     private static readonly Type boolType = typeof(bool);
     private static readonly Type byteArrayType = typeof(byte[]);
@@ -67,7 +67,7 @@ internal static class Extentions
         return newTable;
     }
 
-    public static void ShowTablesContextMenu(this TreeNode node, Point location, Image sqlIcon, Image sqlExcIcon, DatabaseConnectBase connection, Action<string> setQuery, Action<string, string> excecuteQuery)
+    public static void ShowTablesContextMenu(this TreeNode node, Point location, Image sqlIcon, Image sqlExcIcon, DatabaseConnectBase connection, Action<string> setQuery, Action<string, string> executeQuery)
     {
         node.TreeView.SelectedNode = node;
 
@@ -97,7 +97,7 @@ internal static class Extentions
         menu.Items.Add($"DESCRIBE", sqlExcIcon, (s, e2) =>
         {
             // The second argument names the result document, e.g. describe_Orders.sql.
-            excecuteQuery(string.Format(connection.DescribeSql, node.Text), "describe_" + node.Text + ".sql");
+            executeQuery(string.Format(connection.DescribeSql, node.Text), "describe_" + node.Text + ".sql");
         });
         // The menu goes once it has closed and a clicked item's handler has run.
         menu.Closed += (s, e) => node.TreeView.BeginInvoke(new Action(menu.Dispose));
