@@ -80,7 +80,7 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
         StartedConnectingToServer?.Invoke(sender, e);
 
     public event EventHandler? StartedExcecutingSql;
-    private void OnStartedExcecutingSql(object? sender, EventArgs e) =>
+    private void OnStartedExecutingSql(object? sender, EventArgs e) =>
         StartedExcecutingSql?.Invoke(sender, e);
 
     /// <summary>
@@ -100,7 +100,7 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
             connection.QueryExcecuted += OnQueryExecuted;
             connection.QueryException += OnQueryException;
             connection.StartedConnectingToServer += OnStartedConnectingToServer;
-            connection.StartedExcecutingSql += OnStartedExcecutingSql;
+            connection.StartedExcecutingSql += OnStartedExecutingSql;
         }
     }
 
@@ -120,7 +120,7 @@ public sealed class ConnectionManager : IDatabaseConnectBase, IEnumerable<Databa
             connection.QueryExcecuted -= OnQueryExecuted;
             connection.QueryException -= OnQueryException;
             connection.StartedConnectingToServer -= OnStartedConnectingToServer;
-            connection.StartedExcecutingSql -= OnStartedExcecutingSql;
+            connection.StartedExcecutingSql -= OnStartedExecutingSql;
         }
     }
 
