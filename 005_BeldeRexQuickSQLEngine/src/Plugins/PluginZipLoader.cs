@@ -39,7 +39,7 @@ namespace BeldeRex.QuickSQL.Engine.Plugins
     public class PluginZipLoader : PluginZipLoader<QuickSqlPluginBase>
     {
         private string[] pluginFolders;
-        private ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>> concurrentBag;
+        private ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>> pluginInfoBag;
         private ConcurrentBag<DatabaseConnectPlugin> connectPluginBag;
 
         /// <summary> QuickSQL Plugin Loader constructor </summary>
@@ -81,7 +81,7 @@ namespace BeldeRex.QuickSQL.Engine.Plugins
                     }
                 }
 
-                var profileType = p.PluginAssembly.GetTypes().FirstOrDefault(p => p.IsSubclassOf(typeof(DatabaseConnectBase)));
+                var profileType = p.PluginAssembly.GetTypes().FirstOrDefault(type => type.IsSubclassOf(typeof(DatabaseConnectBase)));
                 var profile = profileType?.GetCustomAttribute<ServerProfileAttribute>();
                 if (profile != null)
                 {
@@ -118,25 +118,25 @@ namespace BeldeRex.QuickSQL.Engine.Plugins
         /// </returns>
         public async Task<IEnumerable<ZipPluginInfo<QuickSqlPluginBase>>> GetPluginsAsync()
         {
-            if (concurrentBag != null && concurrentBag.IsEmpty)
+            if (pluginInfoBag != null && pluginInfoBag.IsEmpty)
             {
-                concurrentBag = null;
+                pluginInfoBag = null;
             }
 
-            if (concurrentBag == null)
+            if (pluginInfoBag == null)
             {
-                concurrentBag = new ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>>();
+                pluginInfoBag = new ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>>();
                 foreach (var info in await GetPluginDetailsAsync(pluginFolders))
                 {
-                    concurrentBag.Add(info);
+                    pluginInfoBag.Add(info);
                 }
             }
-            return concurrentBag;
+            return pluginInfoBag;
         }
 
         /// <summary> Retrieves all plugins </summary>
         /// <returns> An enumerable collection of <see cref="ZipPluginInfo{QuickSqlPluginBase}"/> </returns>
-        public IEnumerable<ZipPluginInfo<QuickSqlPluginBase>> GetPlugins() => concurrentBag ?? (concurrentBag = new ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>>());
+        public IEnumerable<ZipPluginInfo<QuickSqlPluginBase>> GetPlugins() => pluginInfoBag ?? (pluginInfoBag = new ConcurrentBag<ZipPluginInfo<QuickSqlPluginBase>>());
 
         /// <summary>
         /// Retrieves a collection of plugins that match a specified filter.
