@@ -112,7 +112,7 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
             {
                 // A reader with no columns came from a statement that returned no rows, so the
                 // previous tables are kept and only the counts and query change.
-                List<DataTable> dts = new();
+                List<DataTable> tables = new();
 
                 // Each DataTable.Load call consumes one result set and moves the reader to the
                 // next; the reader closes after the last one, which ends this loop.
@@ -132,11 +132,11 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
                     dataTable.EndLoadData();
                     dataTable.EndInit();
 
-                    dts.Add(dataTable);
+                    tables.Add(dataTable);
                 }
                 // Results read from a database are stored read-only, so adding to ResultTables
                 // afterwards throws, unlike results loaded from XML.
-                ResultTables = dts.AsReadOnly();
+                ResultTables = tables.AsReadOnly();
             }
 
             // Sets the query results data.
@@ -157,9 +157,9 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
     /// Only the reference to the table list is dropped; the tables themselves are not disposed
     /// here.
     /// </summary>
-    private void Dispose(bool native)
+    private void Dispose(bool disposing)
     {
-        if (native)
+        if (disposing)
         {
             // Clears all tables.
             ResultTables = null;
@@ -208,10 +208,10 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
                 // Save selected table only.
                 if (tableIndex != -1 || ResultTables.Count == 1)
                 {
-                    using BeldeRex.Data.Csv.CsvFile csvF = new(';') { Encoding = Encoding.UTF8 };
+                    using BeldeRex.Data.Csv.CsvFile csvFile = new(';') { Encoding = Encoding.UTF8 };
 
-                    csvF.Table = ResultTables[tableIndex == -1 ? 0 : tableIndex];
-                    await csvF.SaveAsync(fileName);
+                    csvFile.Table = ResultTables[tableIndex == -1 ? 0 : tableIndex];
+                    await csvFile.SaveAsync(fileName);
                 }
 
                 // Save all tables as index enumerated files.
@@ -219,15 +219,15 @@ public sealed class SqlQueryResult : IDisposable, ISqlQueryResult, IEquatable<IS
                 {
                     for (int i = 0; i < ResultTables.Count; i++)
                     {
-                        FileInfo pathToFilename = new(fileName);
+                        FileInfo fileInfo = new(fileName);
                         // Each table goes to its own file named after its position, for example
                         // "out.csv" with three tables gives "out.0.csv", "out.1.csv" and
                         // "out.2.csv".
-                        string name = Path.Combine(pathToFilename.DirectoryName, Path.GetFileNameWithoutExtension(pathToFilename.Name) + "." + i + ".csv");
-                        using BeldeRex.Data.Csv.CsvFile csvF = new(';') { Encoding = Encoding.UTF8 };
+                        string name = Path.Combine(fileInfo.DirectoryName, Path.GetFileNameWithoutExtension(fileInfo.Name) + "." + i + ".csv");
+                        using BeldeRex.Data.Csv.CsvFile csvFile = new(';') { Encoding = Encoding.UTF8 };
 
-                        csvF.Table = ResultTables[i];
-                        await csvF.SaveAsync(name);
+                        csvFile.Table = ResultTables[i];
+                        await csvFile.SaveAsync(name);
                     }
                 }
                 break;
