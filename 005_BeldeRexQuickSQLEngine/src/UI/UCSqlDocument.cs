@@ -54,21 +54,21 @@ public partial class UCSqlDocument : UserControl
         InitializeComponent();
         // The editor assembly is looked up next to the application; if the file is absent, a plain
         // TextBox is used.
-        var fCTextFile = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FastColoredTextBox.dll"));
-        if (fCTextFile.Exists)
+        var editorFile = new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FastColoredTextBox.dll"));
+        if (editorFile.Exists)
         {
-            var assembly = Assembly.LoadFrom(fCTextFile.FullName);
+            var assembly = Assembly.LoadFrom(editorFile.FullName);
             // The type is created by name so the editor is only needed when its file is present.
-            var alias = (Control)Activator.CreateInstance(assembly.GetType("FastColoredTextBoxNS.FastColoredTextBox"));
+            var editor = (Control)Activator.CreateInstance(assembly.GetType("FastColoredTextBoxNS.FastColoredTextBox"));
             // The control is added before Dock is set, so it fills this control once it has a
             // parent.
-            Controls.Add(alias);
-            alias.Dock = DockStyle.Fill;
-            sqlTextBox = CreateEditor(alias);
+            Controls.Add(editor);
+            editor.Dock = DockStyle.Fill;
+            sqlTextBox = CreateEditor(editor);
         }
         else
         {
-            var old = new TextBox()
+            var textBox = new TextBox()
             {
                 Multiline = true,
                 Dock = DockStyle.Fill,
@@ -80,8 +80,8 @@ public partial class UCSqlDocument : UserControl
                 WordWrap = false,
 
             };
-            Controls.Add(old);
-            sqlTextBox = new SqlTextBox(old);
+            Controls.Add(textBox);
+            sqlTextBox = new SqlTextBox(textBox);
         }
         // Every edit first syncs the unsaved state and the stored Sql, then raises this control's
         // TextChanged.
