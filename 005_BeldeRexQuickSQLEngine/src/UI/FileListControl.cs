@@ -254,20 +254,20 @@ public partial class FileListControl : ScrollableControl
         if (result != null)
         {
             var dirPath = Path.GetDirectoryName(result.FileName);
-            var nameFile = Path.GetFileName(result.FileName);
+            var fileName = Path.GetFileName(result.FileName);
             if (!string.IsNullOrWhiteSpace(dirPath))
             {
                 // A backslash is added back so the directory text ends where the file name starts;
                 // the name is drawn 3 pixels earlier to close the measured gap.
                 dirPath += "\\";
-                var firstSizeStr = g.MeasureString(dirPath, Font);
-                var secondXPos = firstSizeStr.Width - 3f;
+                var dirPathSize = g.MeasureString(dirPath, Font);
+                var fileNameX = dirPathSize.Width - 3f;
                 g.DrawString(dirPath, Font, isHovered && result.Unsaved ? System.Drawing.Brushes.White : System.Drawing.Brushes.Gray, new System.Drawing.PointF(5f, 16 - fileStrSize.Height / 2 + posY));
-                g.DrawString(nameFile, Font, isHovered && result.Unsaved ? System.Drawing.Brushes.White : System.Drawing.Brushes.Black, new System.Drawing.PointF(secondXPos, 16 - fileStrSize.Height / 2 + posY));
+                g.DrawString(fileName, Font, isHovered && result.Unsaved ? System.Drawing.Brushes.White : System.Drawing.Brushes.Black, new System.Drawing.PointF(fileNameX, 16 - fileStrSize.Height / 2 + posY));
             }
             else
             {
-                g.DrawString(nameFile, Font, isHovered && result.Unsaved ? System.Drawing.Brushes.White : System.Drawing.Brushes.Black, new System.Drawing.PointF(5f, 16 - fileStrSize.Height / 2 + posY));
+                g.DrawString(fileName, Font, isHovered && result.Unsaved ? System.Drawing.Brushes.White : System.Drawing.Brushes.Black, new System.Drawing.PointF(5f, 16 - fileStrSize.Height / 2 + posY));
             }
 
         }
