@@ -129,8 +129,8 @@ public class ClosableContainer : UserControl, ILanguagesObject
         var bounds = new Rectangle(left, 0, ClientSize.Width - left, Padding.Top);
         // Without a language object the raw key is shown with a % prefix, e.g. "%Title", which
         // marks it as untranslated; an empty key shows "---".
-        var actValue = string.IsNullOrWhiteSpace(TitleValue) ? "---" : LanguagesObject is null ? $"%{TitleValue}" : LanguagesObject[TitleValue];
-        TextRenderer.DrawText(g, actValue, Font, bounds, foreColor, backColor, TextFormatFlags.VerticalCenter);
+        var titleText = string.IsNullOrWhiteSpace(TitleValue) ? "---" : LanguagesObject is null ? $"%{TitleValue}" : LanguagesObject[TitleValue];
+        TextRenderer.DrawText(g, titleText, Font, bounds, foreColor, backColor, TextFormatFlags.VerticalCenter);
         //Draw the X
         using var closeFont = new Font(Font.FontFamily, 14, GraphicsUnit.Point);
         var fontColor = Color.Gray;
