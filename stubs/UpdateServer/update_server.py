@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stand-in for the update server that Lite (005_BeldeRexQuickSQLEngine/src/JalnoTra/Lite.cs) calls at
+# Stand-in for the update server that Lite (BeldeRex.QuickSQL.Engine/src/JalnoTra/Lite.cs) calls at
 # https://updates.example, answering from a folder of installer files.
 #
 # Folder layout:  <root>/<app guid>/<version>/<installer file>   (one file per version folder)
