@@ -57,7 +57,7 @@ public class DCMySQL : DatabaseConnectBase
 			string connectionStringBuilderName = "MySqlConnector.MySqlConnectionStringBuilder";
 			string databaseConnectionTypename = "MySqlConnector.MySqlConnection";
 
-			Dictionary<string, string> parameterDcitionary = new()
+			Dictionary<string, string> parameterDictionary = new()
 			{
 				{ "server", DataSource },
 				{ "User Id", User },
@@ -68,12 +68,12 @@ public class DCMySQL : DatabaseConnectBase
 
 			// Blank or whitespace names are left out so the connection opens with no default
 			// database.
-			if (!string.IsNullOrWhiteSpace(database)) parameterDcitionary.Add("database", database);
+			if (!string.IsNullOrWhiteSpace(database)) parameterDictionary.Add("database", database);
 
 			// The connector is loaded from the plugin's own folder at runtime, so the types are
 			// referenced only by name.
 			Connection = ConnectByReflection(dllPath, assemblyFile, connectionStringBuilderName,
-				databaseConnectionTypename, (s, e) => PerformConnectionStateChange(e), parameterDcitionary);
+				databaseConnectionTypename, (s, e) => PerformConnectionStateChange(e), parameterDictionary);
 
 			Connection.Open();
 
