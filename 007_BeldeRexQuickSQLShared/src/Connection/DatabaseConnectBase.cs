@@ -369,12 +369,12 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
     public DbCommand CreateCommand(string sql = "")
     {
         // A blank sql leaves the command text unset so the caller can fill it in later.
-        var concm = Connection.CreateCommand();
+        var command = Connection.CreateCommand();
         if (!string.IsNullOrWhiteSpace(sql))
         {
-            concm.CommandText = sql;
+            command.CommandText = sql;
         }
-        return concm;
+        return command;
     }
     /// <summary>
     /// Excecutes a SQL command and returns a <see cref="DbDataReader"/> object on the current connection based on the 
