@@ -533,14 +533,14 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
     {
         // A missing folder and a missing file both surface as the same driver exception, so
         // callers need only one catch.
-        var previous = new DirectoryInfo(assemblyFolder);
-        if (!previous.Exists)
+        var folder = new DirectoryInfo(assemblyFolder);
+        if (!folder.Exists)
         {
             throw new DbDriverDoesNotExistException();
         }
         // With several matches in subfolders, the last one in enumeration order is used, which the
         // file system does not guarantee to be stable.
-        var file = previous.GetFiles(assemblyFileName, SearchOption.AllDirectories).LastOrDefault();
+        var file = folder.GetFiles(assemblyFileName, SearchOption.AllDirectories).LastOrDefault();
         if (file == null)
         {
             throw new DbDriverDoesNotExistException();
