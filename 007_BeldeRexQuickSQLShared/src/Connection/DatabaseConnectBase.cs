@@ -51,9 +51,9 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
     /// <summary>
     /// An open connection is closed first; the connection is disposed in any state.
     /// </summary>
-    protected virtual void Dispose(bool native)
+    protected virtual void Dispose(bool disposing)
     {
-        if (native)
+        if (disposing)
         {
             if (threadConnect != null)
             {
