@@ -425,7 +425,7 @@ public abstract class DatabaseConnectBase : IDisposable, IDatabaseConnectBase
             PerformStartedExecutingSql();
             // The reader runs on a pool thread; the events below fire on whichever thread resumes
             // after the await.
-            var result = await Task<TResult>.Run(() =>
+            var result = await Task.Run(() =>
             {
                 var r = new TResult();
                 using (var reader = ExecuteReader(sql))
