@@ -64,7 +64,7 @@ namespace BeldeRex.Controls
 				case ImageBannerBackgroundStyle.DefaultBackground:
 					using (var brush = new SolidBrush(BackColor))
 						g.FillRectangle(brush, ClientRectangle); // Background
-					// The border is drawn on the last pixel row, height - 1, so it stays inside
+					// The border is drawn on the last pixel row, Height - 1, so it stays inside
 					// the client area.
 					using (var pen = new Pen(BorderColor, 1))
 						g.DrawLine(pen, new Point(0, Height - 1), new Point(ClientSize.Width, Height - 1)); // Bottom Border
